@@ -1,0 +1,467 @@
+using MQTTnet;
+using MQTTnet.Client;
+using Newtonsoft.Json;
+using QrDisplayTray;
+using System;
+using System.Data.SQLite;
+using System.Drawing;
+using System.IO.Ports;
+using System.Management;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using WebSocket4Net;
+
+namespace QrDisplayTray
+{
+    public partial class DisplayQr
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string _3_5_Inch_USB_Display_MQTT(string type, bool showMsg, string from, string qrs, string amount, string orderid, string bankrrn, string vpa, string welcome = "", string shop = "", string company = "", string submitbillData = "", string totalamount = "", string grandtotal = "", string savingdiscount = "", string taxamount = "", string itemname = "", string itemcode = "", string qty = "", string price = "", string total = "", string discount = "", string tax = "", string baseunit = "", string taxrate = "", string billid = "", string subtotal = "", string totaldiscount = "", string totaltax = "", string img = "")
+        {
+            try
+            {
+                try
+                {
+                    if (GlobalStatic.mqttClient != null)
+                    {
+                        if (!GlobalStatic.mqttClient.IsConnected)
+                        {
+                            var mqttClientOptions = new MqttClientOptionsBuilder().WithClientId(Guid.NewGuid().ToString()).WithTcpServer(GlobalStatic.mqtthost, Convert.ToInt32(GlobalStatic.mqttport)).WithCleanSession(true).WithCredentials(GlobalStatic.mqttusername, GlobalStatic.mqttpassword).Build();
+
+                            GlobalStatic.mqttFactory = new MqttFactory();
+                            GlobalStatic.mqttClient = GlobalStatic.mqttFactory.CreateMqttClient();
+                            GlobalStatic.mqttClient.ConnectAsync(mqttClientOptions).GetAwaiter().GetResult();
+                        }
+                    }
+                    else
+                    {
+                        var mqttClientOptions = new MqttClientOptionsBuilder().WithClientId(Guid.NewGuid().ToString()).WithTcpServer(GlobalStatic.mqtthost, Convert.ToInt32(GlobalStatic.mqttport)).WithCleanSession(true).WithCredentials(GlobalStatic.mqttusername, GlobalStatic.mqttpassword).Build();
+
+                        GlobalStatic.mqttFactory = new MqttFactory();
+                        GlobalStatic.mqttClient = GlobalStatic.mqttFactory.CreateMqttClient();
+                        GlobalStatic.mqttClient.ConnectAsync(mqttClientOptions).GetAwaiter().GetResult();
+                    }
+                }
+                catch (ObjectDisposedException ode) { }
+                catch { }
+
+                DateTime sDateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+                long epochTime = (long)(DateTime.UtcNow - sDateTime).TotalSeconds;
+
+                string mqttsubmitmsg = "";
+
+                if (from.ToString().Trim().ToLower() == "Touch UPI Scanner".ToString().Trim().ToLower())
+                {
+                    mqttsubmitmsg = "{\"status\":\"upiscanner\",\"qrstr\":\"" + qrs + "\",\"amount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
+                }
+                else if (from.ToString().Trim().ToLower() == "Success".ToString().Trim().ToLower())
+                {
+                    mqttsubmitmsg = "{\"status\":\"pinelabs\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
+                }
+                else if (from.ToString().Trim().ToLower() == "Ezetap".ToString().Trim().ToLower())
+                {
+                    mqttsubmitmsg = "{\"status\":\"ezetap\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
+                }
+                else if (from.ToString().Trim().ToLower() == "Moongold".ToString().Trim().ToLower())
+                {
+                    mqttsubmitmsg = "{\"status\":\"moongold\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
+                }
+                else if (from.ToString().Trim().ToLower() == "Order welcome".ToString().Trim().ToLower())
+                {
+                    mqttsubmitmsg = "{\"status\":\"welcome\",\"txnid\":\"" + welcome + "\",\"restaurantid\":\"" + company + "\",\"branchid\":\"" + shop + "\"}";
+                }
+                else if (from.ToString().Trim().ToLower() == "Bill SubmitBill".ToString().Trim().ToLower())
+                {
+                    mqttsubmitmsg = "{\"status\":\"billdesk\"" +
+                                                                        ",\"totalamount\":\"" + totalamount + "\"" +
+                                                                        ",\"savingdiscount\":\"" + savingdiscount + "\"" +
+                                                                        ",\"taxamount\":\"" + taxamount + "\"" +
+                                                                        ",\"grandtotal\":\"" + grandtotal + "\"" +
+                                                                        ",\"img\":\"" + img + "\"" +
+                                                                        "}";
+                }
+
+                var applicationMessage = new MqttApplicationMessageBuilder()
+                    .WithTopic(GlobalStatic.mqtttopic)
+                    .WithPayload(mqttsubmitmsg)
+                    .WithQualityOfServiceLevel(MQTTnet.Protocol.MqttQualityOfServiceLevel.AtLeastOnce)
+                    .Build();
+
+                GlobalStatic.mqttClient.PublishAsync(applicationMessage, CancellationToken.None).GetAwaiter().GetResult();
+
+                return "Success";
+            }
+            catch (Exception ex)
+            {
+                if (showMsg)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
+                return "Failure";
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string _3_5_Inch_WiFi_JPEG_Image_Display(string optype, string type, bool showMsg, Bitmap bitmap, byte[] bitmapByte, string source)
+        {
+            try
+            {
+                if (source.ToLower().ToString().Trim() == "third party")
+                {
+                    return _3_5_Inch_WiFi_JPEG_Image_Display(optype, type, showMsg, bitmapByte);
+                }
+                else
+                {
+                    return _3_5_Inch_WiFi_JPEG_Image_Display(optype, type, showMsg, bitmap);
+                }
+            }
+            catch (Exception ex)
+            {
+                if (showMsg)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
+                return "Failure";
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string _3_5_Inch_WiFi_JPEG_Image_Display(string optype, string type, bool showMsg, Bitmap bitmap)
+        {
+            try
+            {
+                if (bitmap == null)
+                {
+                    if (showMsg)
+                    {
+                        System.Windows.Forms.MessageBox.Show("Bitmap null error");
+
+                    }
+                    return "Bitmap null error";
+                }
+                string urlstr = GlobalStatic.api;
+                if (!urlstr.EndsWith("/"))
+                {
+                    urlstr = urlstr + "/";
+                }
+                if (urlstr.ToString().Trim().ToLower() != "")
+                {
+                    if (urlstr.ToString().ToLower().Contains("https"))
+                    {
+                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                    }
+                    byte[] byts = CompressedImage(showMsg, bitmap);
+
+                    GlobalStatic.AddRecord(type + "Bitmap compresed size :" + byts.Length);
+
+                    if (byts != null)
+                    {
+                        var client = new RestSharp.RestClient(urlstr + "information");
+                        client.Timeout = 10 * 1000;
+                        var request = new RestSharp.RestRequest(RestSharp.Method.POST);
+
+
+                        request.AlwaysMultipartFormData = true;
+                        request.AddFile("qrimage", byts, DateTime.Now.Ticks + ".jpg", "image/jpeg");
+
+                        var response = client.Execute(request);
+
+                        string datares = "";
+                        try
+                        {
+                            datares = response.Content;
+                        }
+                        catch
+                        {
+                        }
+                        try
+                        {
+                            datares = datares + ", ErrorMessage :" + response.ErrorMessage;
+                        }
+                        catch
+                        {
+                        }
+                        try
+                        {
+                            datares = datares + ", ErrorException :" + response.ErrorException;
+                        }
+                        catch
+                        {
+
+                        }
+
+                        GlobalStatic.AddRecord(type + " API Response : " + datares);
+
+                        return "Success";
+                    }
+                    else
+                    {
+                        if (showMsg)
+                        {
+                            System.Windows.Forms.MessageBox.Show("Third party image file binary convertion error.");
+                        }
+                        return "Third party image file binary convertion error.";
+                    }
+                }
+                else
+                {
+                    if (showMsg)
+                    {
+                        System.Windows.Forms.MessageBox.Show("Invalid third party Api URL");
+                    }
+                    return "Invalid third party Api URL";
+                }
+            }
+            catch (Exception ex)
+            {
+                if (showMsg)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
+                return "Failure";
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string _3_5_Inch_WiFi_JPEG_Image_Display(string optype, string type, bool showMsg, byte[] bitmapByte)
+        {
+            try
+            {
+                if (bitmapByte == null)
+                {
+                    if (showMsg)
+                    {
+                        System.Windows.Forms.MessageBox.Show("Bitmap null error");
+
+                    }
+                    return "Bitmap null error";
+                }
+                string urlstr = GlobalStatic.api;
+                if (!urlstr.EndsWith("/"))
+                {
+                    urlstr = urlstr + "/";
+                }
+                if (urlstr.ToString().Trim().ToLower() != "")
+                {
+                    if (urlstr.ToString().ToLower().Contains("https"))
+                    {
+                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                    }
+
+                    GlobalStatic.AddRecord(type + "Bitmap compresed size :" + bitmapByte.Length);
+
+                    var client = new RestSharp.RestClient(urlstr + "information");
+                    client.Timeout = 10 * 1000;
+                    var request = new RestSharp.RestRequest(RestSharp.Method.POST);
+
+
+                    request.AlwaysMultipartFormData = true;
+                    request.AddFile("qrimage", bitmapByte, DateTime.Now.Ticks + ".jpg", "image/jpeg");
+
+                    var response = client.Execute(request);
+
+                    string datares = "";
+                    try
+                    {
+                        datares = response.Content;
+                    }
+                    catch
+                    {
+                    }
+                    try
+                    {
+                        datares = datares + ", ErrorMessage :" + response.ErrorMessage;
+                    }
+                    catch
+                    {
+                    }
+                    try
+                    {
+                        datares = datares + ", ErrorException :" + response.ErrorException;
+                    }
+                    catch
+                    {
+
+                    }
+
+                    GlobalStatic.AddRecord(type + " API Response : " + datares);
+
+                    return "Success";
+                }
+                else
+                {
+                    if (showMsg)
+                    {
+                        System.Windows.Forms.MessageBox.Show("Invalid third party Api URL");
+                    }
+                    return "Invalid third party Api URL";
+                }
+            }
+            catch (Exception ex)
+            {
+                if (showMsg)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
+                return "Failure";
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string _3_5_Inch_USB_JPEG_Image_Display(string optype, string type, bool showMsg, Bitmap bitmap, byte[] bitmapByte, string source)
+        {
+            try
+            {
+                if (source.ToLower().ToString().Trim() == "third party")
+                {
+                    return _3_5_Inch_USB_JPEG_Image_Display(optype, type, showMsg, bitmapByte);
+                }
+                else
+                {
+                    return _3_5_Inch_USB_JPEG_Image_Display(optype, type, showMsg, bitmap);
+                }
+            }
+            catch (Exception ex)
+            {
+                if (showMsg)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
+                return "Failure";
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string _3_5_Inch_USB_JPEG_Image_Display(string optype, string type, bool showMsg, Bitmap bitmap)
+        {
+            try
+            {
+                if (bitmap == null)
+                {
+                    if (showMsg)
+                    {
+                        System.Windows.Forms.MessageBox.Show("Bitmap null error");
+
+                    }
+                    return "Bitmap null error";
+                }
+
+                string openresut = Open(showMsg);
+                if (openresut.ToString().Trim() == "Success")
+                {
+                    byte[] byts = CompressedImage(showMsg, bitmap);
+
+                    if (byts != null)
+                    {
+                        GlobalStatic.readserialdata = "";
+                        string filenamestr = "###0" + DateTime.Now.Ticks.ToString() + "0000" + byts.Length.ToString() + "%%%";
+                        SendByte.WriteWithoutNewLine(filenamestr);
+                        GlobalStatic.AddRecord(type + " FILENAME PACKET :" + filenamestr);
+                        GlobalStatic.AddRecord(type + "PANEL :COMPRESSED IMAGE SIZE :" + byts.Length);
+
+                        string readcom3 = WaitCommandResponse(500, 10, new string[] { "F", "OK" }, "OK", false);
+                        if (readcom3.ToLower().ToString().Trim() == "ok")
+                        {
+                            GlobalStatic.readserialdata = "";
+                            SendByte.WriteWithChunk(byts);
+                            string readcom2 = WaitCommandResponse(500, 10, new string[] { "STATUS:OK", "STATUS:BUSY" }, "STATUS:BUSY", false);
+                        }
+                        else
+                        {
+                            return "Failure";
+                        }
+                        return "Success";
+                    }
+                    else
+                    {
+                        if (showMsg)
+                        {
+                            System.Windows.Forms.MessageBox.Show("Third party image file binary convertion error.");
+                        }
+                        return "Third party image file binary convertion error.";
+                    }
+                }
+                return openresut;
+            }
+            catch (Exception ex)
+            {
+                if (showMsg)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
+                return "Failure";
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string _3_5_Inch_USB_JPEG_Image_Display(string optype, string type, bool showMsg, byte[] bitmapByte)
+        {
+            try
+            {
+                if (bitmapByte == null)
+                {
+                    if (showMsg)
+                    {
+                        System.Windows.Forms.MessageBox.Show("Bitmap null error");
+
+                    }
+                    return "Bitmap null error";
+                }
+                string openresut = Open(showMsg);
+                if (openresut.ToString().Trim() == "Success")
+                {
+                    GlobalStatic.readserialdata = "";
+                    string filenamestr = "###0" + DateTime.Now.Ticks.ToString() + "0000" + bitmapByte.Length.ToString() + "%%%";
+                    SendByte.WriteWithoutNewLine(filenamestr);
+                    GlobalStatic.AddRecord(type + " FILENAME PACKET :" + filenamestr);
+                    GlobalStatic.AddRecord(type + "PANEL :COMPRESSED IMAGE SIZE :" + bitmapByte.Length);
+
+                    string readcom3 = WaitCommandResponse(500, 10, new string[] { "F", "OK" }, "OK", false);
+                    if (readcom3.ToLower().ToString().Trim() == "ok")
+                    {
+                        GlobalStatic.readserialdata = "";
+                        SendByte.WriteWithChunk(bitmapByte);
+                        string readcom2 = WaitCommandResponse(500, 10, new string[] { "STATUS:OK", "STATUS:BUSY" }, "STATUS:BUSY", false);
+                    }
+                    else
+                    {
+                        return "Failure";
+                    }
+                    return "Success";
+                }
+                return openresut;
+            }
+            catch (Exception ex)
+            {
+                if (showMsg)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
+                return "Failure";
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string _7_0_Inch_USB_JPEG_Image_Display(string optype, string type, bool showMsg, Bitmap bitmap, byte[] bitmapByte, string source, bool setMode = false, bool isPortrait = false)
+        {
+            try
+            {
+                if (source.ToLower().ToString().Trim() == "third party")
+                {
+                    return _7_0_Inch_USB_JPEG_Image_Display(optype, type, showMsg, bitmapByte, setMode, isPortrait);
+                }
+                else
+                {
+                    return _7_0_Inch_USB_JPEG_Image_Display(optype, type, showMsg, bitmap, setMode, isPortrait);
+                }
+            }
+            catch (Exception ex)
+            {
+                if (showMsg)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
+                return "Failure";
+            }
+        }
+    }
+}

@@ -1,0 +1,238 @@
+using System;
+using ZXing;
+using ZXing.Common;
+using ZXing.QrCode;
+using System.Drawing;
+using ZXing.QrCode.Internal;
+using System.Runtime.CompilerServices;
+
+namespace QrDisplayTray
+{
+    /// <summary>
+    /// Renders the customer display image for one screen type from a stored layout row in
+    /// DisplayQrtray.
+    /// </summary>
+    public class DisplayQr
+    {
+        /// <summary>
+        /// NoInlining keeps this method as its own frame so the JIT does not inline it into
+        /// callers.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Bitmap DqrImage(string type, string qr, string amount, string orderid, string bankrrn)
+        {
+            try
+            {
+                Bitmap bitmap = null; System.Data.DataTable regiterd = new System.Data.DataTable();
+                // The type is trimmed and lower-cased before matching, and each screen is used
+                // only when its GlobalStatic flag is also set; any other type or a disabled screen
+                // returns null without touching the database.
+                if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQr && GlobalStatic.dqrqr == true)
+                {
+                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Display=1");
+                }
+                else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrSuccess && GlobalStatic.dqrsuccess == true)
+                {
+                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Success=1");
+                }
+                else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrPending && GlobalStatic.dqrpending == true)
+                {
+                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Pending=1");
+                }
+                else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrWelcome && GlobalStatic.dqrwelcome == true)
+                {
+                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Welcome=1");
+                }
+                else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrFail && GlobalStatic.dqrfail == true)
+                {
+                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Fail=1");
+                }
+                else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrCancel && GlobalStatic.dqrcancel == true)
+                {
+                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Cancel=1");
+                }
+                else
+                {
+                    return null;
+                }
+
+                int indx = -1;
+                int Width = 0, Height = 0;
+                string bg = "", fgColor = ""; int startmargin = 0, endmargin = 0, startamount = 0, endamount = 0;
+                string qrtext = "", fontfam = ""; string fontcolor = "";
+                float fontsize = 0;
+                string image = ""; bool aaa = false;
+                // No matching row leaves aaa false, so the method returns null.
+                if (regiterd != null && regiterd.Rows.Count > 0)
+                {
+                    if (regiterd.Rows.Count == 1)
+                    {
+                        indx = 0;
+                    }
+                    else
+                    {
+                        // Several layouts may be flagged for the same screen; one is picked at
+                        // random on each call, so repeated calls can show different layouts.
+                        indx = new Random().Next(0, regiterd.Rows.Count);
+                    }
+                    // Convert.ToInt32 throws on an empty or non-numeric column, and the catch
+                    // below turns that into a null result.
+                    Width = Convert.ToInt32(regiterd.Rows[indx]["Width"].ToString());
+                    Height = Convert.ToInt32(regiterd.Rows[indx]["Height"].ToString());
+                    bg = regiterd.Rows[indx]["Background"].ToString();
+                    fgColor = regiterd.Rows[indx]["FGColor"].ToString();
+                    startmargin = Convert.ToInt32(regiterd.Rows[indx]["StartMargin"].ToString());
+                    endmargin = Convert.ToInt32(regiterd.Rows[indx]["EndMargin"].ToString());
+                    startamount = Convert.ToInt32(regiterd.Rows[indx]["StartAmount"].ToString());
+                    endamount = Convert.ToInt32(regiterd.Rows[indx]["EndAmount"].ToString());
+                    qrtext = regiterd.Rows[indx]["Text"].ToString();
+                    fontfam = regiterd.Rows[indx]["FontFamily"].ToString();
+                    fontcolor = regiterd.Rows[indx]["FontColor"].ToString();
+                    // FontSize is parsed with the current culture's decimal separator.
+                    fontsize = (float)Convert.ToDouble(regiterd.Rows[indx]["FontSize"].ToString());
+                    image = regiterd.Rows[indx]["backgroundimg"].ToString();
+                    aaa = true;
+                }
+
+                if (aaa == true)
+                {
+                    if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQr)
+                    {
+                        // A zero margin keeps the QR exactly the configured Width x Height, so
+                        // placement is not shifted by a quiet zone. Level H trades capacity for
+                        // the most error recovery.
+                        BarcodeWriter writer = new BarcodeWriter()
+                        {
+                            Format = BarcodeFormat.QR_CODE,
+                            Options = new QrCodeEncodingOptions
+                            {
+                                DisableECI = true,
+                                CharacterSet = "UTF-8",
+                                Width = Width,
+                                Height = Height,
+                                Margin = 0,
+                                ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.H
+                            },
+                        };
+
+                        Bitmap qrbit = writer.Write(qr);
+                        var fs = new System.IO.FileStream(image, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                        Bitmap orgBitmap = null;
+                        byte[] imgdata = new byte[fs.Length];
+                        fs.Read(imgdata, 0, imgdata.Length);
+                        // The background is decoded from an in-memory copy of the file bytes, not
+                        // from the file path.
+                        using (System.IO.MemoryStream ms = new System.IO.MemoryStream(imgdata))
+                        {
+                            orgBitmap = new Bitmap(ms);
+                        }
+                        Graphics g = Graphics.FromImage(orgBitmap);
+                        // Only "Center" or "center" switches to centering; any other Background
+                        // value places the QR at the stored StartMargin/EndMargin.
+                        if (bg == "Center" || bg == "center")
+                        {
+                            // For example, an 800x480 background with a 300x300 QR gives an offset
+                            // of (250, 90). A QR larger than the background gives a negative
+                            // offset.
+                            startmargin = (orgBitmap.Width - qrbit.Width) / 2;
+                            endmargin = (orgBitmap.Height - qrbit.Height) / 2;
+                        }
+                        g.DrawImage(qrbit, startmargin, endmargin);
+                        // Text is drawn only when the layout has non-blank Text; the font and
+                        // color columns are read only in that case.
+                        if (!String.IsNullOrWhiteSpace(qrtext))
+                        {
+                            using (Font font = new Font(fontfam, fontsize))
+                            {
+                                using (Brush textBrush = new SolidBrush(ColorTranslator.FromHtml(fontcolor)))
+                                {
+                                    // The placeholders are matched case-insensitively, so
+                                    // "<orderid>" is replaced as well as "<OrderID>".
+                                    qrtext = System.Text.RegularExpressions.Regex.Replace(qrtext, "<TransactionAmount>", amount, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                    qrtext = System.Text.RegularExpressions.Regex.Replace(qrtext, "<OrderID>", orderid, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                    qrtext = System.Text.RegularExpressions.Regex.Replace(qrtext, "<BankRRN>", bankrrn, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                    // StartAmount/EndAmount give the top-left corner of the text,
+                                    // independent of where the QR was placed.
+                                    g.DrawString(qrtext, font, textBrush, startamount, endamount);
+                                }
+                            }
+                        }
+                        bitmap = orgBitmap;
+                        // Only the payment code image is written to GlobalStatic.DqrPath; the
+                        // other screens are just returned.
+                        bitmap.Save(GlobalStatic.DqrPath);
+                    }
+                    else
+                    {
+                        var fs = new System.IO.FileStream(image, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                        Bitmap orgBitmap = null;
+                        byte[] imgdata = new byte[fs.Length];
+                        fs.Read(imgdata, 0, imgdata.Length);
+                        using (System.IO.MemoryStream ms = new System.IO.MemoryStream(imgdata))
+                        {
+                            orgBitmap = new Bitmap(ms);
+                        }
+                        Graphics g = Graphics.FromImage(orgBitmap);
+                        if (!String.IsNullOrWhiteSpace(fgColor))
+                        {
+                            BarcodeWriter writer = new BarcodeWriter()
+                            {
+                                Format = BarcodeFormat.QR_CODE,
+                                Options = new QrCodeEncodingOptions
+                                {
+                                    DisableECI = true,
+                                    CharacterSet = "UTF-8",
+                                    Width = Width,
+                                    Height = Height,
+                                    Margin = 0,
+                                    ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.H
+                                },
+                            };
+
+                            // On every screen except the payment code, the FGColor column supplies
+                            // the QR content rather than a color; an empty value means no QR is
+                            // drawn.
+                            Bitmap qrbit = writer.Write(fgColor);
+
+                            if (bg == "Center" || bg == "center")
+                            {
+                                startmargin = (orgBitmap.Width - qrbit.Width) / 2;
+                                endmargin = (orgBitmap.Height - qrbit.Height) / 2;
+                            }
+                            g.DrawImage(qrbit, startmargin, endmargin);
+                        }
+
+
+                        if (!String.IsNullOrWhiteSpace(qrtext))
+                        {
+                            using (Font font = new Font(fontfam, fontsize))
+                            {
+                                using (Brush textBrush = new SolidBrush(ColorTranslator.FromHtml(fontcolor)))
+                                {
+                                    qrtext = System.Text.RegularExpressions.Regex.Replace(qrtext, "<TransactionAmount>", amount, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                    qrtext = System.Text.RegularExpressions.Regex.Replace(qrtext, "<OrderID>", orderid, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                    qrtext = System.Text.RegularExpressions.Regex.Replace(qrtext, "<BankRRN>", bankrrn, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                    g.DrawString(qrtext, font, textBrush, startamount, endamount);
+                                }
+                            }
+                        }
+                        bitmap = orgBitmap;
+
+                    }
+                    return bitmap;
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (Exception ex)
+            {
+                // Every failure returns null, the same result as a disabled or unconfigured
+                // screen. This covers a missing background file, a non-numeric size or margin
+                // column, and an unparsable font color.
+                return null;
+            }
+        }
+    }
+}

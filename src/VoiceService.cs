@@ -1,0 +1,149 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Speech.Synthesis;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace QrDisplayTray
+{
+
+    public class VoiceService
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async void SpeechAsync(string type,string amount)
+        {
+            try
+            {
+                //{type} is qr, success, fail, pending, welcome, cancel
+                var task= Task.Run(() =>
+                {
+                    lock (GlobalStatic._lockSpeech)
+                    {
+                        string essay = "";
+                        if (type.ToLower().Trim() == "qr")
+                        {
+                            if (!GlobalStatic.voiceqr)
+                            {
+                                return;
+                            }
+                            essay = GlobalStatic.voiceqrgrammer;
+                            essay = Regex.Replace(essay,
+                     "{amount}", amount, RegexOptions.IgnoreCase);
+                        }
+                        else if (type.ToLower().Trim() == "success")
+                        {
+                            if (!GlobalStatic.voicesuccess)
+                            {
+                                return;
+                            }
+                            essay = GlobalStatic.voicesuccessgrammer;
+                            essay = Regex.Replace(essay,
+                     "{amount}", amount, RegexOptions.IgnoreCase);
+                        }
+                        else if (type.ToLower().Trim() == "fail")
+                        {
+                            if (!GlobalStatic.voicefail)
+                            {
+                                return;
+                            }
+                            essay = GlobalStatic.voicefailgrammer;
+                            essay = Regex.Replace(essay,
+                     "{amount}", amount, RegexOptions.IgnoreCase);
+                        }
+                        else if (type.ToLower().Trim() == "pending")
+                        {
+                            if (!GlobalStatic.voicepending)
+                            {
+                                return;
+                            }
+                            essay = GlobalStatic.voicependinggrammer;
+                            essay = Regex.Replace(essay,
+                     "{amount}", amount, RegexOptions.IgnoreCase);
+                        }
+                        else if (type.ToLower().Trim() == "welcome")
+                        {
+                            if (!GlobalStatic.voicewelcome)
+                            {
+                                return;
+                            }
+                            essay = GlobalStatic.voicewelcomegrammer;
+                            essay = Regex.Replace(essay,
+                     "{amount}", amount, RegexOptions.IgnoreCase);
+                        }
+                        else if (type.ToLower().Trim() == "cancel")
+                        {
+                            if (!GlobalStatic.voicecancel)
+                            {
+                                return;
+                            }
+                            essay = GlobalStatic.voicecancelgrammer;
+                            essay = Regex.Replace(essay,
+                     "{amount}", amount, RegexOptions.IgnoreCase);
+                        }
+                        else
+                        {
+                            return;
+                        }
+                        VoiceGender voiceGenderValue = VoiceGender.Female;
+                        if (GlobalStatic.voicegender.ToString().Trim().ToLower() == "female")
+                        {
+                            voiceGenderValue = VoiceGender.Female;
+                        }
+                        else if (GlobalStatic.voicegender.ToString().Trim().ToLower() == "male")
+                        {
+                            voiceGenderValue = VoiceGender.Male;
+                        }
+                        else if (GlobalStatic.voicegender.ToString().Trim().ToLower() == "neutral")
+                        {
+                            voiceGenderValue = VoiceGender.Neutral;
+                        }
+                        else if (GlobalStatic.voicegender.ToString().Trim().ToLower() == "notset")
+                        {
+                            voiceGenderValue = VoiceGender.NotSet;
+                        }
+
+                        VoiceAge voiceAgeValue = VoiceAge.Adult;
+                        if (GlobalStatic.voiceage.ToString().Trim().ToLower() == "adult")
+                        {
+                            voiceAgeValue = VoiceAge.Adult;
+                        }
+                        else if (GlobalStatic.voiceage.ToString().Trim().ToLower() == "child")
+                        {
+                            voiceAgeValue = VoiceAge.Child;
+                        }
+                        else if (GlobalStatic.voiceage.ToString().Trim().ToLower() == "notset")
+                        {
+                            voiceAgeValue = VoiceAge.NotSet;
+                        }
+                        else if (GlobalStatic.voiceage.ToString().Trim().ToLower() == "senior")
+                        {
+                            voiceAgeValue = VoiceAge.Senior;
+                        }
+                        else if (GlobalStatic.voiceage.ToString().Trim().ToLower() == "teen")
+                        {
+                            voiceAgeValue = VoiceAge.Teen;
+                        }
+                        SpeechSynthesizer voice = new SpeechSynthesizer();
+                        voice.Rate = GlobalStatic.voicerate;
+                        voice.Volume = GlobalStatic.voicevolume;
+                        voice.SelectVoiceByHints(voiceGenderValue, voiceAgeValue);
+                        if (!string.IsNullOrWhiteSpace(essay))
+                        {
+                            voice.SpeakAsync(essay.ToString());
+                        }
+                    }
+                }).CancelAfter(18000*1000);
+                await task;
+            }
+            catch (ThreadAbortException tx)
+            {
+            }
+            catch (Exception ex)
+            {
+            }
+            catch { }
+        }
+
+    }
+}
