@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
-using BasicToolBox;
 using Newtonsoft.Json;
 using QrDisplayTray.Model;
 using SuperSocket.ClientEngine;
@@ -208,7 +207,7 @@ namespace QrDisplayTray {
 
 					AmazonCallbackMessageModel amazonCallbackMsg = JsonConvert.DeserializeObject<AmazonCallbackMessageModel>(outgoingMsg.Msg);
 					
-					Writer.AmazonLog(callBackReceived1.ToString(), true, "CentralTMS IncomingMsg - _END_", amazonCallbackMsg.sellerOrderId.ToLower().Trim(), t1, DateTime.Now);
+					Writer.AmazonLog(callBackReceived1.ToString(), true, "CentralTMS IncomingMsg - _END_", amazonCallbackMsg.sellerOrderId.ToLower().Trim(), t1, DateTime.Now, amazonCallbackMsg.status?.status);
 
 
 					string amt = "";
@@ -403,7 +402,7 @@ namespace QrDisplayTray {
 								}
 							}
 
-							File.WriteAllLines(Application.StartupPath + "//advertise.txt", localImagesArray);
+							File.WriteAllLines(Application.StartupPath + "//txtAd.txt", localImagesArray);
 							try {
 								GlobalStatic.form1.AdLoad();
 							} catch {

@@ -14,7 +14,7 @@ using RJCP.IO.Ports;
 
 namespace QrDisplayTray
 {
-    public class DisplayQr
+    public partial class DisplayQr
     {
         #region Android_API 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -22,74 +22,11 @@ namespace QrDisplayTray
         {
             try
             {
-                try
-                {
-                    if (GlobalStatic.mqttClient != null)
-                    {
-                        if (!GlobalStatic.mqttClient.IsConnected)
-                        {
-                            var mqttClientOptions = new MqttClientOptionsBuilder().WithClientId(Guid.NewGuid().ToString()).WithTcpServer(GlobalStatic.mqtthost, Convert.ToInt32(GlobalStatic.mqttport)).WithCleanSession(true).WithCredentials(GlobalStatic.mqttusername, GlobalStatic.mqttpassword).Build();
+                ConnectMqttClient();
 
-                            GlobalStatic.mqttFactory = new MqttFactory();
-                            GlobalStatic.mqttClient = GlobalStatic.mqttFactory.CreateMqttClient();
-                            GlobalStatic.mqttClient.ConnectAsync(mqttClientOptions).GetAwaiter().GetResult();
-                        }
-                    }
-                    else
-                    {
-                        var mqttClientOptions = new MqttClientOptionsBuilder().WithClientId(Guid.NewGuid().ToString()).WithTcpServer(GlobalStatic.mqtthost, Convert.ToInt32(GlobalStatic.mqttport)).WithCleanSession(true).WithCredentials(GlobalStatic.mqttusername, GlobalStatic.mqttpassword).Build();
+                string mqttsubmitmsg = MqttMessage(from, qrs, amount, orderid, bankrrn, welcome, shop, company, totalamount, grandtotal, savingdiscount, taxamount, img);
 
-                        GlobalStatic.mqttFactory = new MqttFactory();
-                        GlobalStatic.mqttClient = GlobalStatic.mqttFactory.CreateMqttClient();
-                        GlobalStatic.mqttClient.ConnectAsync(mqttClientOptions).GetAwaiter().GetResult();
-                    }
-                }
-                catch (ObjectDisposedException ode) { }
-                catch { }
-
-                DateTime sDateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                long epochTime = (long)(DateTime.UtcNow - sDateTime).TotalSeconds;
-
-                string mqttsubmitmsg = "";
-
-                if (from.ToString().Trim().ToLower() == "Touch UPI Scanner".ToString().Trim().ToLower())
-                {
-                    mqttsubmitmsg = "{\"status\":\"upiscanner\",\"qrstr\":\"" + qrs + "\",\"amount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
-                }
-                else if (from.ToString().Trim().ToLower() == "Success".ToString().Trim().ToLower())
-                {
-                    mqttsubmitmsg = "{\"status\":\"pinelabs\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
-                }
-                else if (from.ToString().Trim().ToLower() == "Ezetap".ToString().Trim().ToLower())
-                {
-                    mqttsubmitmsg = "{\"status\":\"ezetap\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
-                }
-                else if (from.ToString().Trim().ToLower() == "Moongold".ToString().Trim().ToLower())
-                {
-                    mqttsubmitmsg = "{\"status\":\"moongold\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
-                }
-                else if (from.ToString().Trim().ToLower() == "Order welcome".ToString().Trim().ToLower())
-                {
-                    mqttsubmitmsg = "{\"status\":\"welcome\",\"txnid\":\"" + welcome + "\",\"restaurantid\":\"" + company + "\",\"branchid\":\"" + shop + "\"}";
-                }
-                else if (from.ToString().Trim().ToLower() == "Bill SubmitBill".ToString().Trim().ToLower())
-                {
-                    mqttsubmitmsg = "{\"status\":\"billdesk\"" +
-                                                                        ",\"totalamount\":\"" + totalamount + "\"" +
-                                                                        ",\"savingdiscount\":\"" + savingdiscount + "\"" +
-                                                                        ",\"taxamount\":\"" + taxamount + "\"" +
-                                                                        ",\"grandtotal\":\"" + grandtotal + "\"" +
-                                                                        ",\"img\":\"" + img + "\"" +
-                                                                        "}";
-                }
-
-                var applicationMessage = new MqttApplicationMessageBuilder()
-                    .WithTopic(GlobalStatic.mqtttopic)
-                    .WithPayload(mqttsubmitmsg)
-                    .WithQualityOfServiceLevel(MQTTnet.Protocol.MqttQualityOfServiceLevel.AtLeastOnce)
-                    .Build();
-
-                GlobalStatic.mqttClient.PublishAsync(applicationMessage, CancellationToken.None).GetAwaiter().GetResult();
+                PublishMqtt(mqttsubmitmsg);
 
                 return "Success";
             }
@@ -100,6 +37,169 @@ namespace QrDisplayTray
                     System.Windows.Forms.MessageBox.Show(ex.Message);
                 }
                 return "Failure";
+            }
+        }
+
+        /// <summary>
+        /// Connects GlobalStatic.mqttClient to the configured broker when it is missing or not
+        /// connected; a failure leaves it as it is for the publish to report.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void ConnectMqttClient()
+        {
+            try
+            {
+                if (GlobalStatic.mqttClient != null)
+                {
+                    if (!GlobalStatic.mqttClient.IsConnected)
+                    {
+                        var mqttClientOptions = new MqttClientOptionsBuilder().WithClientId(Guid.NewGuid().ToString()).WithTcpServer(GlobalStatic.mqtthost, Convert.ToInt32(GlobalStatic.mqttport)).WithCleanSession(true).WithCredentials(GlobalStatic.mqttusername, GlobalStatic.mqttpassword).Build();
+
+                        GlobalStatic.mqttFactory = new MqttFactory();
+                        GlobalStatic.mqttClient = GlobalStatic.mqttFactory.CreateMqttClient();
+                        GlobalStatic.mqttClient.ConnectAsync(mqttClientOptions).GetAwaiter().GetResult();
+                    }
+                }
+                else
+                {
+                    var mqttClientOptions = new MqttClientOptionsBuilder().WithClientId(Guid.NewGuid().ToString()).WithTcpServer(GlobalStatic.mqtthost, Convert.ToInt32(GlobalStatic.mqttport)).WithCleanSession(true).WithCredentials(GlobalStatic.mqttusername, GlobalStatic.mqttpassword).Build();
+
+                    GlobalStatic.mqttFactory = new MqttFactory();
+                    GlobalStatic.mqttClient = GlobalStatic.mqttFactory.CreateMqttClient();
+                    GlobalStatic.mqttClient.ConnectAsync(mqttClientOptions).GetAwaiter().GetResult();
+                }
+            }
+            catch (ObjectDisposedException ode) { }
+            catch { }
+        }
+
+        /// <summary>
+        /// The JSON message of the MQTT and serial string displays for 'from'; empty for any other.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string MqttMessage(string from, string qrs, string amount, string orderid, string bankrrn, string welcome, string shop, string company, string totalamount, string grandtotal, string savingdiscount, string taxamount, string img)
+        {
+            DateTime sDateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            long epochTime = (long)(DateTime.UtcNow - sDateTime).TotalSeconds;
+
+            string mqttsubmitmsg = "";
+
+            if (from.ToString().Trim().ToLower() == "Touch UPI Scanner".ToString().Trim().ToLower())
+            {
+                mqttsubmitmsg = "{\"status\":\"upiscanner\",\"qrstr\":\"" + qrs + "\",\"amount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
+            }
+            else if (from.ToString().Trim().ToLower() == "Success".ToString().Trim().ToLower())
+            {
+                mqttsubmitmsg = "{\"status\":\"pinelabs\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
+            }
+            else if (from.ToString().Trim().ToLower() == "Ezetap".ToString().Trim().ToLower())
+            {
+                mqttsubmitmsg = "{\"status\":\"ezetap\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
+            }
+            else if (from.ToString().Trim().ToLower() == "Moongold".ToString().Trim().ToLower())
+            {
+                mqttsubmitmsg = "{\"status\":\"moongold\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
+            }
+            else if (from.ToString().Trim().ToLower() == "Order welcome".ToString().Trim().ToLower())
+            {
+                mqttsubmitmsg = "{\"status\":\"welcome\",\"txnid\":\"" + welcome + "\",\"restaurantid\":\"" + company + "\",\"branchid\":\"" + shop + "\"}";
+            }
+            else if (from.ToString().Trim().ToLower() == "Bill SubmitBill".ToString().Trim().ToLower())
+            {
+                mqttsubmitmsg = "{\"status\":\"billdesk\"" +
+                                                                    ",\"totalamount\":\"" + totalamount + "\"" +
+                                                                    ",\"savingdiscount\":\"" + savingdiscount + "\"" +
+                                                                    ",\"taxamount\":\"" + taxamount + "\"" +
+                                                                    ",\"grandtotal\":\"" + grandtotal + "\"" +
+                                                                    ",\"img\":\"" + img + "\"" +
+                                                                    "}";
+            }
+            return mqttsubmitmsg;
+        }
+
+        /// <summary>
+        /// Publishes the payload to GlobalStatic.mqtttopic at QoS 1 over GlobalStatic.mqttClient.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void PublishMqtt(string mqttsubmitmsg)
+        {
+            var applicationMessage = new MqttApplicationMessageBuilder()
+                .WithTopic(GlobalStatic.mqtttopic)
+                .WithPayload(mqttsubmitmsg)
+                .WithQualityOfServiceLevel(MQTTnet.Protocol.MqttQualityOfServiceLevel.AtLeastOnce)
+                .Build();
+
+            GlobalStatic.mqttClient.PublishAsync(applicationMessage, CancellationToken.None).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// The MQTT sibling of Android_API: the page for 'from' and the call's values, as JSON on
+        /// GlobalStatic.mqtttopic, connecting as the 3.5" MQTT display does.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string Android_MQTT(string type, bool showMsg, string from, string qrs, string amount, string orderid, string bankrrn, string vpa, string welcome = "", string shop = "", string company = "", string submitbillData = "", string totalamount = "", string grandtotal = "", string savingdiscount = "", string taxamount = "", string itemname = "", string itemcode = "", string qty = "", string price = "", string total = "", string discount = "", string tax = "", string baseunit = "", string taxrate = "", string billid = "", string subtotal = "", string totaldiscount = "", string totaltax = "", string img = "")
+        {
+            try
+            {
+                ConnectMqttClient();
+                PublishMqtt(JsonConvert.SerializeObject(new System.Collections.Generic.Dictionary<string, string>
+                {
+                    { "page", from }, { "qr", qrs }, { "amount", amount }, { "billnumber", orderid }, { "refrence_no", bankrrn }, { "upi_id", vpa },
+                    { "welcome_lable", welcome }, { "store_name", shop }, { "company_name", company }, { "datetime", DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") },
+                    { "totalamount", totalamount }, { "savingdiscount", savingdiscount }, { "taxamount", taxamount }, { "grandtotal", grandtotal }, { "base64img", img }
+                }));
+                return "Success";
+            }
+            catch (Exception ex)
+            {
+                if (showMsg)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
+                return "Failure";
+            }
+        }
+
+        /// <summary>
+        /// The serial sibling of the 3.5" WIFI and MQTT string displays: the MQTT display's JSON
+        /// message for 'from', as one line on the COM port.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string _3_5_Inch_USB_Display(string type, bool showMsg, string from, string qrs, string amount, string orderid, string bankrrn, string vpa, string welcome = "", string shop = "", string company = "", string submitbillData = "", string totalamount = "", string grandtotal = "", string savingdiscount = "", string taxamount = "", string itemname = "", string itemcode = "", string qty = "", string price = "", string total = "", string discount = "", string tax = "", string baseunit = "", string taxrate = "", string billid = "", string subtotal = "", string totaldiscount = "", string totaltax = "", string img = "")
+        {
+            return SerialStringDisplay(type, showMsg, MqttMessage(from, qrs, amount, orderid, bankrrn, welcome, shop, company, totalamount, grandtotal, savingdiscount, taxamount, img));
+        }
+
+        /// <summary>
+        /// The 7" serial panel in text mode: the same line as the 3.5" USB display.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string _7_0_Inch_USB_Display(string type, bool showMsg, string from, string qrs, string amount, string orderid, string bankrrn, string vpa, string welcome = "", string shop = "", string company = "", string submitbillData = "", string totalamount = "", string grandtotal = "", string savingdiscount = "", string taxamount = "", string itemname = "", string itemcode = "", string qty = "", string price = "", string total = "", string discount = "", string tax = "", string baseunit = "", string taxrate = "", string billid = "", string subtotal = "", string totaldiscount = "", string totaltax = "", string img = "")
+        {
+            return SerialStringDisplay(type, showMsg, MqttMessage(from, qrs, amount, orderid, bankrrn, welcome, shop, company, totalamount, grandtotal, savingdiscount, taxamount, img));
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static string SerialStringDisplay(string type, bool showMsg, string message)
+        {
+            try
+            {
+                string command_serial_open = Open(showMsg);
+                if (command_serial_open.Trim() != MessageReturnLanguage.ok)
+                {
+                    return command_serial_open;
+                }
+                SendByte.Write(message);
+                GlobalStatic.AddRecord(type + " : " + message);
+                return MessageReturnLanguage.ok;
+            }
+            catch (Exception ex)
+            {
+                if (showMsg)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                }
+                return MessageReturnLanguage.comport_io_exception;
             }
         }
 
@@ -347,7 +447,7 @@ namespace QrDisplayTray
                 }
 
                 string openresut = Open(showMsg);
-                if (openresut.ToString().Trim() == "Success")
+                if (openresut.ToString().Trim() == MessageReturnLanguage.ok)
                 {
                     byte[] byts = CompressedImage(showMsg, bitmap);
 
@@ -407,7 +507,7 @@ namespace QrDisplayTray
                     return "Bitmap null error";
                 }
                 string openresut = Open(showMsg);
-                if (openresut.ToString().Trim() == "Success")
+                if (openresut.ToString().Trim() == MessageReturnLanguage.ok)
                 {
                     GlobalStatic.readserialdata = "";
                     string filenamestr = "###0" + DateTime.Now.Ticks.ToString() + "0000" + bitmapByte.Length.ToString() + "%%%";

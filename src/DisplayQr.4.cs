@@ -46,7 +46,7 @@ namespace QrDisplayTray
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_success;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "failure")
+                            else if (optype.ToString().Trim().ToLower() == "fail")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_failure;
                             }
@@ -82,7 +82,7 @@ namespace QrDisplayTray
                             {
                                 voice = GlobalStatic.voicesuccessgrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "failure")
+                            else if (optype.ToString().Trim().ToLower() == "fail")
                             {
                                 voice = GlobalStatic.voicefailgrammer;
                             }
@@ -205,7 +205,7 @@ namespace QrDisplayTray
                                 {
                                     command = apiurl + "lcd/display/voicedisplaysuccess";
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "failure")
+                                else if (optype.ToString().Trim().ToLower() == "fail")
                                 {
                                     command = apiurl + "lcd/display/voicedisplayfailure";
                                 }
@@ -248,7 +248,7 @@ namespace QrDisplayTray
                                 {
                                     voice = GlobalStatic.voicesuccessgrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "failure")
+                                else if (optype.ToString().Trim().ToLower() == "fail")
                                 {
                                     voice = GlobalStatic.voicefailgrammer;
                                 }
@@ -305,7 +305,7 @@ namespace QrDisplayTray
                                 {
                                     voice = GlobalStatic.voicesuccessgrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "failure")
+                                else if (optype.ToString().Trim().ToLower() == "fail")
                                 {
                                     voice = GlobalStatic.voicefailgrammer;
                                 }
@@ -375,7 +375,7 @@ namespace QrDisplayTray
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_success;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "failure")
+                            else if (optype.ToString().Trim().ToLower() == "fail")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_failure;
                             }
@@ -409,7 +409,7 @@ namespace QrDisplayTray
                             {
                                 voice = GlobalStatic.voicesuccessgrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "failure")
+                            else if (optype.ToString().Trim().ToLower() == "fail")
                             {
                                 voice = GlobalStatic.voicefailgrammer;
                             }
@@ -504,9 +504,9 @@ namespace QrDisplayTray
 
                 string openResult = Open(showMsg);
 
-                // Any result other than "success" from Open is passed back to the caller
-                // unchanged, and nothing is written to the port.
-                if (openResult.ToString().Trim() != "success")
+                // Any result other than ok from Open is passed back to the caller unchanged, and
+                // nothing is written to the port.
+                if (openResult.ToString().Trim() != MessageReturnLanguage.ok)
                 {
                     return openResult;
                 }

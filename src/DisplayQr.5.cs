@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Net;
 using System.Net.Sockets;
 using System.IO.Ports;
-using AutoClosingMessageBoxFactory;
 using System.Data.SQLite;
 using System.Data.Odbc;
 using System.Text.RegularExpressions;
@@ -42,7 +41,7 @@ namespace QrDisplayTray
                     return "Bitmap is empty";
                 }
                 string Resault = Open(showMsg);
-                if (Resault.ToString().Trim() != "OK")
+                if (Resault.ToString().Trim() != MessageReturnLanguage.ok)
                 {
                     return Resault;
                 }
@@ -56,13 +55,13 @@ namespace QrDisplayTray
                         GlobalStatic.isAppLoadFirstTime = false;
                         if (isPortrait)
                         {
-                            cmd = "!CNC:REFRESH_LANDSCAPE";
+                            cmd = "!CNC:REFRESH_PORTRAIT";
                             SendByte.WriteWithoutNewLine(cmd);
                             GlobalStatic.AddRecord(type + "(isAppLoadFirstTime)(isPortrait)" + cmd);
                         }
                         else
                         {
-                            cmd = "!CNC:REFRESH_PORTRAIT";
+                            cmd = "!CNC:REFRESH_LANDSCAPE";
                             SendByte.WriteWithoutNewLine(cmd);
                             GlobalStatic.AddRecord(type + "(isAppLoadFirstTime)(isPortrait)" + cmd);
                         }
@@ -343,7 +342,7 @@ namespace QrDisplayTray
                     GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
                 {
                     string Resault = Open(showMsg);
-                    if (Resault.ToString().Trim() != "OK")
+                    if (Resault.ToString().Trim() != MessageReturnLanguage.ok)
                     {
                         return Resault;
                     }
@@ -442,7 +441,7 @@ namespace QrDisplayTray
                     GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
                 {
                     string Resault = Open(showMsg);
-                    if (Resault.ToString().Trim() != "OK")
+                    if (Resault.ToString().Trim() != MessageReturnLanguage.ok)
                     {
                         return Resault;
                     }

@@ -12,7 +12,7 @@ namespace QrDisplayTray
     /// Renders the customer display image for one screen type from a stored layout row in
     /// DisplayQrtray.
     /// </summary>
-    public class DisplayQr
+    public partial class DisplayQr
     {
         /// <summary>
         /// NoInlining keeps this method as its own frame so the JIT does not inline it into

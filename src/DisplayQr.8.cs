@@ -144,7 +144,7 @@ namespace QrDisplayTray
                                 Thread.Sleep(GlobalStatic.adtimeqr * 1000);
                             }
                         }
-                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "declinefail")
+                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "failed")
                         {
                             if (GlobalStatic.advertisementonfail == false)
                             {
@@ -159,7 +159,7 @@ namespace QrDisplayTray
                                 Thread.Sleep(GlobalStatic.adtimefail * 1000);
                             }
                         }
-                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "declinepending")
+                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "pending")
                         {
                             if (GlobalStatic.advertisementonpending == false)
                             {
@@ -174,7 +174,7 @@ namespace QrDisplayTray
                                 Thread.Sleep(GlobalStatic.adtimepending * 1000);
                             }
                         }
-                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "approved")
+                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "success")
                         {
                             if (GlobalStatic.advertisementonsuccess == false)
                             {
@@ -248,7 +248,7 @@ namespace QrDisplayTray
                                 // state, or to an empty mode, stops the slideshow on the next
                                 // image instead of after the whole list.
                                 if (
-                                     (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "approved")
+                                     (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "success")
                                      &&
                                      (GlobalStatic.advertisementonsuccess == false)
                                    )
@@ -256,7 +256,7 @@ namespace QrDisplayTray
                                     break;
                                 }
                                 else if (
-                                            (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "declinefail")
+                                            (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "failed")
                                             &&
                                             (GlobalStatic.advertisementonfail == false)
                                         )
@@ -272,7 +272,7 @@ namespace QrDisplayTray
                                     break;
                                 }
                                 else if (
-                                            (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "declinepending")
+                                            (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "pending")
                                             &&
                                             (GlobalStatic.advertisementonpending == false)
                                         )

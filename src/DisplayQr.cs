@@ -19,6 +19,16 @@ namespace QrDisplayTray
         public static Thread advertisementThread = null;
 
         /// <summary>
+        /// The extensions uploadImageFilter accepts, set by the settings window's API test.
+        /// </summary>
+        public string[] imageExtensions;
+
+        public bool uploadImageFilter(string path)
+        {
+            return imageExtensions != null && imageExtensions.Contains(Path.GetExtension(path).ToLower());
+        }
+
+        /// <summary>
         /// Inputs at or below sizeLimit come back as the same array instance. Longer inputs are cut
         /// to their first sizeLimit bytes, so a 5000-byte array with a limit of 4096 returns a new
         /// 4096-byte array. A negative sizeLimit makes the allocation throw.

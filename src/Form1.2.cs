@@ -11,7 +11,6 @@ using NAudio.Wave;
 using MQTTnet;
 using MQTTnet.Client;
 using MQTTnet.Protocol;
-using MQTTnet.Packets;
 using System.Threading;
 using System.Security.Cryptography;
 using ZXing;
@@ -277,7 +276,7 @@ namespace QrDisplayTray
                                 // JPEG with handshake.
                                 if (displaysetcmb.Text.ToString().Trim().ToLower() == GlobalStatic.displayType_Generic_320_X_480_Pixels_Display.ToString().Trim().ToLower())
                                 {
-                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromFile(GlobalStatic.resource_folder + "ZALTELIO-LOGO.bmp"), new Size(320, 480));
+                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(320, 480));
                                     // Opening is skipped if the port is already open. An open
                                     // failure is ignored here and surfaces as an exception on the
                                     // first write.
@@ -319,7 +318,7 @@ namespace QrDisplayTray
                                 }
                                 else if (displaysetcmb.Text.ToString().Trim().ToLower() == GlobalStatic.displayType_Generic_320_X_480_Pixels_Display_With_Audio.ToString().Trim().ToLower())
                                 {
-                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromFile(GlobalStatic.resource_folder + "ZALTELIO-LOGO.bmp"), new Size(320, 480));
+                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(320, 480));
                                     if ((!comSerial.IsOpen))
                                     {
                                         try
@@ -424,7 +423,7 @@ namespace QrDisplayTray
                                 {
                                     // The 240x320 display takes RGB565 pixel data, not the ToBmp16
                                     // format used for the 320x480 types.
-                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromFile(GlobalStatic.resource_folder + "ZALTELIO-LOGO.bmp"), new Size(240, 320));
+                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(240, 320));
                                     if ((!comSerial.IsOpen))
                                     {
                                         try
@@ -457,7 +456,7 @@ namespace QrDisplayTray
                                 {
                                     // The 3.5 inch JPEG display uses the same 320x480 logo, sent
                                     // as a JPEG file rather than raw pixels.
-                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromFile(GlobalStatic.resource_folder + "ZALTELIO-LOGO.bmp"), new Size(320, 480));
+                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(320, 480));
                                     if ((!comSerial.IsOpen))
                                     {
                                         try
@@ -662,11 +661,11 @@ namespace QrDisplayTray
                                     // 800x480.
                                     if (portraitchk.Checked)
                                     {
-                                        t_f = new Bitmap((Bitmap)Image.FromFile(Application.StartupPath + "\\ZALTELIO-LOGO-PORT-7-Inch.bmp"), new Size(480, 800));
+                                        t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\ZALTELIO-LOGO-PORT-7-Inch.bmp"))), new Size(480, 800));
                                     }
                                     else
                                     {
-                                        t_f = new Bitmap((Bitmap)Image.FromFile(Application.StartupPath + "\\ZALTELIO-LOGO-LAND-7-Inch.bmp"), new Size(800, 480));
+                                        t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\ZALTELIO-LOGO-LAND-7-Inch.bmp"))), new Size(800, 480));
                                     }
 
                                     if ((!comSerial.IsOpen))

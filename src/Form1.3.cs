@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using AutoClosingMessageBox;
 using System.IO;
 using System.Runtime.InteropServices;
 using RestSharp;
@@ -37,16 +36,16 @@ namespace QrDisplayTray
                     {
                         adlines[i] = advertisementlist.Items[i].ToString();
                     }
-                    File.WriteAllLines(System.Windows.Forms.Application.StartupPath + "\\conf\\ad.txt", adlines);
+                    File.WriteAllLines(System.Windows.Forms.Application.StartupPath + "\\txtAd.txt", adlines);
                     // The list is read back from the file it was just written to, so the in-memory
                     // list holds exactly the lines on disk, one entry per line.
-                    GlobalStatic.advertisementArray = File.ReadAllLines(System.Windows.Forms.Application.StartupPath + "\\conf\\ad.txt").ToList(); ;
+                    GlobalStatic.advertisementArray = File.ReadAllLines(System.Windows.Forms.Application.StartupPath + "\\txtAd.txt").ToList(); ;
                 }
                 else
                 {
                     // With no entries, the file is cleared rather than deleted and the in-memory
                     // list becomes empty instead of null.
-                    File.WriteAllText(System.Windows.Forms.Application.StartupPath + "\\conf\\ad.txt", "");
+                    File.WriteAllText(System.Windows.Forms.Application.StartupPath + "\\txtAd.txt", "");
                     GlobalStatic.advertisementArray = new List<string>();
                 }
 

@@ -341,7 +341,7 @@ namespace QrDisplayTray
         }
 
         /// <summary>
-        /// Removes the selected entries, then writes the remaining list to advertisements.txt and
+        /// Removes the selected entries, then writes the remaining list to txtAd.txt and
         /// reloads advertisementArray from it.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -377,12 +377,12 @@ namespace QrDisplayTray
                     {
                         data[k] = advertisementlist.Items[k].ToString();
                     }
-                    File.WriteAllLines(Application.StartupPath + Tools.ReadVector("\\advertisements.txt"), data);
-                    GlobalStatic.advertisementArray = File.ReadAllLines(Application.StartupPath + Tools.ReadVector("\\advertisements.txt")).ToList();
+                    File.WriteAllLines(Application.StartupPath + Tools.ReadVector("\\txtAd.txt"), data);
+                    GlobalStatic.advertisementArray = File.ReadAllLines(Application.StartupPath + Tools.ReadVector("\\txtAd.txt")).ToList();
                 }
                 else
                 {
-                    File.WriteAllText(Application.StartupPath + Tools.ReadVector("\\advertisements.txt"), "");
+                    File.WriteAllText(Application.StartupPath + Tools.ReadVector("\\txtAd.txt"), "");
                     GlobalStatic.advertisementArray = new List<string>();
                 }
             }
@@ -410,12 +410,12 @@ namespace QrDisplayTray
                     {
                         data[k] = advertisementlist.Items[k].ToString();
                     }
-                    File.WriteAllLines(Application.StartupPath + Tools.ReadVector("\\advertisements.txt"), data);
-                    GlobalStatic.advertisementArray = File.ReadAllLines(Application.StartupPath + Tools.ReadVector("\\advertisements.txt")).ToList();
+                    File.WriteAllLines(Application.StartupPath + Tools.ReadVector("\\txtAd.txt"), data);
+                    GlobalStatic.advertisementArray = File.ReadAllLines(Application.StartupPath + Tools.ReadVector("\\txtAd.txt")).ToList();
                 }
                 else
                 {
-                    File.WriteAllText(Application.StartupPath + Tools.ReadVector("\\advertisements.txt"), "");
+                    File.WriteAllText(Application.StartupPath + Tools.ReadVector("\\txtAd.txt"), "");
                     GlobalStatic.advertisementArray = new List<string>();
                 }
             }
@@ -466,12 +466,12 @@ namespace QrDisplayTray
                     {
                         data[k] = advertisementlist.Items[k].ToString();
                     }
-                    File.WriteAllLines(Application.StartupPath + Tools.ReadVector("\\advertisements.txt"), data);
-                    GlobalStatic.advertisementArray = File.ReadAllLines(Application.StartupPath + Tools.ReadVector("\\advertisements.txt")).ToList();
+                    File.WriteAllLines(Application.StartupPath + Tools.ReadVector("\\txtAd.txt"), data);
+                    GlobalStatic.advertisementArray = File.ReadAllLines(Application.StartupPath + Tools.ReadVector("\\txtAd.txt")).ToList();
                 }
                 else
                 {
-                    File.WriteAllText(Application.StartupPath + Tools.ReadVector("\\advertisements.txt"), "");
+                    File.WriteAllText(Application.StartupPath + Tools.ReadVector("\\txtAd.txt"), "");
                     GlobalStatic.advertisementArray = new List<string>();
                 }
             }
@@ -519,7 +519,7 @@ namespace QrDisplayTray
 
         /// <summary>
         /// Adds every file chosen, in the order the dialog returns them. Duplicates are not
-        /// checked, and this handler does not write advertisements.txt.
+        /// checked, and this handler does not write txtAd.txt.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void addtoolstripbtn_Click(object sender, EventArgs e)

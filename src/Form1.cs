@@ -60,8 +60,8 @@ namespace QrDisplayTray
 			catch
 			{
 			}
-			// All four option groups start hidden whatever display type is saved; nothing in this
-			// method makes them visible again.
+			// All four option groups start hidden; selecting the saved display type below shows its
+			// group through displaysetcmb_SelectedIndexChanged.
 			comgrp.Visible = false;
 			apigrp.Visible = false;
 			mqttgrp.Visible = false;
@@ -1147,7 +1147,7 @@ namespace QrDisplayTray
 				// throws, the label keeps its designer text.
 				if (GlobalStatic.Dia.AxActiveLock1.RegisteredUser)
 				{
-					registerlinklbl.Text = "Registered";
+					registerlinklbl.Text = "Dashboard";
 				}
 				else
 				{
@@ -1157,6 +1157,9 @@ namespace QrDisplayTray
 			catch
 			{
 			}
+			serialchecktimer.Start();
+			tmsstatustimer.Start();
+			tmslogtimer.Start();
 			try
 			{
 				// This closes the wait form shown earlier, once all controls are filled.

@@ -42,7 +42,7 @@ namespace QrDisplayTray
     /// ReadFile overwrite at startup, so the values here apply only when no row or file supplies
     /// one. None of the fields are synchronised.
     /// </summary>
-    public class GlobalStatic
+    public partial class GlobalStatic
     {
         public static bool texttomp3 = false;
         public static bool texttomp3api = false;
@@ -58,8 +58,6 @@ namespace QrDisplayTray
         public static bool dqrwelcome = false;
         public static bool dqrcancel = false;
 
-        public static bool checkSerialWhenClose = false;
-        public static bool checkAppIsNotClosing = false;
         public static object _lockSpeech=new object();
 
         public static bool voiceqr = false;
@@ -150,7 +148,6 @@ namespace QrDisplayTray
 
 
         public static MqttFactory mqttFactory = new MqttFactory();
-        public static IMqttClient mqttClient;
         public static string comPort = "";
         public static object _sendDataLock = new object();
         public static string readserialdata = "";
@@ -159,7 +156,6 @@ namespace QrDisplayTray
         public static bool isReg = false;
         public static bool blockSoftware = false;
         public static Dialog1 Dia1 = new Dialog1();
-        public static Dialog2 Dia2 = new Dialog2();
         public static int counter = 0;
         public static modDirectory modDirectory = new modDirectory();
         public static modLicUtil modLicUtil = new modLicUtil();
@@ -167,7 +163,6 @@ namespace QrDisplayTray
         public static modSHA1 modSHA1 = new modSHA1();
 
         public static readonly object _lock = new object();
-        public static Dialog Dia = new Dialog();
         public static Queue<string> records = new Queue<string>();
 
         /// <summary>

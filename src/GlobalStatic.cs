@@ -100,6 +100,57 @@ namespace QrDisplayTray
         public static string pdfPath = "";
         public static DataTable printSettingTable = new DataTable();
 
+        // Display layer results; passVal equals MessageReturnLanguage.ok, which Open returns.
+        public static string passVal = "ok";
+        public static string newLine = Environment.NewLine;
+        public static string NEGATIVENUMBERSYMBOL = "-";
+        public static string connectFailError = "The display did not confirm the command.";
+        public static string sendEmptyApiErrorMessage = "Display API is empty.";
+        public static string deviceDoesNotSupportCommandError = "The display does not support this command.";
+        public static string errorMesssage = "error";
+        public static string displayDoesNotSupportError = "Unsupported display type.";
+        public static string displayType_None = "None";
+
+        // Event kinds, lower-case: "{type} is qr, success, fail, pending, welcome, cancel".
+        public static string opTypeqr = "qr";
+        public static string opTypeSuccess = "success";
+        public static string opTypeFail = "fail";
+        public static string opTypeCancel = "cancel";
+        public static string opTypePending = "pending";
+        public static string opTypeWelcome = "welcome";
+
+        // Screen types of DqrImage, lower-case.
+        public static string DisplayQr = "qr";
+        public static string DisplayQrSuccess = "success";
+        public static string DisplayQrFail = "fail";
+        public static string DisplayQrPending = "pending";
+        public static string DisplayQrWelcome = "welcome";
+        public static string DisplayQrCancel = "cancel";
+        public static string DqrPath = Path.Combine(Application.StartupPath, "dqrqr.png");
+
+        // Placeholders of the voice grammar.
+        public static string amountvoiceextract = "{amount}";
+        public static string orderidvoiceextract = "{orderid}";
+
+        // Serial display protocol; def_status_success equals passVal.
+        public static string def_status_success = "ok";
+        public static string def_status_failure = "failure";
+        public static string def_lcd_image_jpg_begin = "jpg";
+        public static string def_Image_Ready_To_Receive = "ready";
+        public static string def_Image_No_Open_File = "nofile";
+        public static string def_Image_Transfer_Successful = "imgok";
+        public static string def_Image_Transfer_Failed = "imgfail";
+        public static string def_mp3_Transfer_Successful = "mp3ok";
+        public static string def_mp3_Transfer_Failed = "mp3fail";
+        public static string def_portrait_lcd_mode = "!CNC:REFRESH_PORTRAIT";
+        public static string def_landscape_lcd_mode = "!CNC:REFRESH_LANDSCAPE";
+        public static string def_lcd_content_voice_display_qr = "!CNC:VOICE_QR";
+        public static string def_lcd_content_voice_display_success = "!CNC:VOICE_SUCCESS";
+        public static string def_lcd_content_voice_display_failure = "!CNC:VOICE_FAILURE";
+        public static string def_lcd_content_voice_display_pending = "!CNC:VOICE_PENDING";
+        public static string def_lcd_content_voice_display_welcome = "!CNC:VOICE_WELCOME";
+        public static string def_lcd_content_voice_display_cancel = "!CNC:VOICE_CANCEL";
+
         /// <summary>
         /// Returns false instead of throwing when the path is malformed, too long or not
         /// accessible, so callers can pass unchecked strings.

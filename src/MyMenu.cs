@@ -191,6 +191,18 @@ namespace QrDisplayTray
 
             try
             {
+                comPortConnectMenuItem.Click -= new EventHandler(ComPortConnectMenuItem_Click);
+            }
+            catch { }
+
+            try
+            {
+                autoStartMenuItem.Click -= new EventHandler(AutoStartMenuItem_Click);
+            }
+            catch { }
+
+            try
+            {
                 advertisementQrMenuItem.Click -= new EventHandler(AdvertisementQrMenuItem_Click);
             }
             catch { }
@@ -343,8 +355,8 @@ namespace QrDisplayTray
             catch { }
 
             volumeControlMenuItem.Click += new EventHandler(VolumeControlMenuItem_Click);
+            comPortConnectMenuItem.Click += new EventHandler(ComPortConnectMenuItem_Click);
             settingMenuItem.Click += new EventHandler(SettingMenuItem_Click);
-            // The auto start handler is added here without a matching removal above.
             autoStartMenuItem.Click += new EventHandler(AutoStartMenuItem_Click);
             advertisementQrMenuItem.Click += new EventHandler(AdvertisementQrMenuItem_Click);
             advertisementCancelMenuItem.Click += new EventHandler(AdvertisementCancelMenuItem_Click);
@@ -1385,6 +1397,46 @@ namespace QrDisplayTray
                 }
                 catch { }
 
+            }
+        }
+
+        /// <summary>
+        /// Closes the port of the serial type in use when it is open, otherwise opens it for
+        /// GlobalStatic.comPort as DisplayQr.Open does; the item then reads the port's state.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ComPortConnectMenuItem_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                bool isOpen = GlobalStatic.serialType != 1
+                    ? MySerial.comSerial != null && MySerial.comSerial.IsOpen
+                    : MySerialCore.comSerial != null && MySerialCore.comSerial.IsOpen;
+                if (isOpen)
+                {
+                    if (GlobalStatic.serialType != 1)
+                    {
+                        MySerial.Close();
+                    }
+                    else
+                    {
+                        MySerialCore.Close();
+                    }
+                    comPortConnectMenuItem.Text = "Connect";
+                }
+                else
+                {
+                    string result = DisplayQr.Open(true);
+                    if (result != MessageReturnLanguage.ok)
+                    {
+                        MessageBox.Show(result);
+                    }
+                    comPortConnectMenuItem.Text = result == MessageReturnLanguage.ok ? "Disconnect" : "Connect";
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
             }
         }
 

@@ -137,13 +137,14 @@ namespace QrDisplayTray
         }
 
         /// <summary>
-        /// Replies are gathered only for the two JPEG image display types; for every other type
+        /// Replies are gathered only for the two JPEG image display types and the 7" USB display,
+        /// whose audio upload waits for them; for every other type
         /// incoming bytes stay in the port for read or readAll to take.
         /// </summary>
         private static void ComSerial_DataReceived(object sender, RJCP.IO.Ports.SerialDataReceivedEventArgs e)
         {
             try { 
-            if(GlobalStatic.displayType.Trim().ToLower()==GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower() || GlobalStatic.displayType.Trim().ToLower() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower())
+            if(GlobalStatic.displayType.Trim().ToLower()==GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower() || GlobalStatic.displayType.Trim().ToLower() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower() || GlobalStatic.displayType.Trim().ToLower() == GlobalStatic.displayType_7_0_Inch_USB_Display.ToLower())
             {
                     RJCP.IO.Ports.SerialPortStream sp = (RJCP.IO.Ports.SerialPortStream)sender;
 

@@ -133,12 +133,13 @@ namespace QrDisplayTray
         }
 
         /// <summary>
-        /// Fires on a worker thread; text is buffered only for the JPEG image display types.
+        /// Fires on a worker thread; text is buffered only for the JPEG image display types and the
+        /// 7" USB display.
         /// </summary>
         private static void ComSerial_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             try { 
-            if(GlobalStatic.displayType.Trim().ToLower()==GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower() || GlobalStatic.displayType.Trim().ToLower() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower())
+            if(GlobalStatic.displayType.Trim().ToLower()==GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower() || GlobalStatic.displayType.Trim().ToLower() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower() || GlobalStatic.displayType.Trim().ToLower() == GlobalStatic.displayType_7_0_Inch_USB_Display.ToLower())
             {
                 SerialPort sp = (SerialPort)sender;
 

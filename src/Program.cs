@@ -416,8 +416,8 @@ namespace QrDisplayTray
         }
 
         /// <summary>
-        /// Kills every process with this program's name. Under the device-debug name one copy is
-        /// allowed to keep running; otherwise any match, including this process, is killed.
+        /// Kills every other process with this program's name, so this copy is the one that runs.
+        /// Under the device-debug name they are killed only when more than one copy runs.
         /// </summary>
         private static void check()
         {
@@ -434,7 +434,10 @@ namespace QrDisplayTray
                     {
                         foreach (System.Diagnostics.Process pro in System.Diagnostics.Process.GetProcessesByName(processName))
                         {
-                            pro.Kill();
+                            if (pro.Id != System.Diagnostics.Process.GetCurrentProcess().Id)
+                            {
+                                pro.Kill();
+                            }
                         }
                     }
                 }else
@@ -443,7 +446,10 @@ namespace QrDisplayTray
                     {
                         foreach (System.Diagnostics.Process pro in System.Diagnostics.Process.GetProcessesByName(processName))
                         {
-                            pro.Kill();
+                            if (pro.Id != System.Diagnostics.Process.GetCurrentProcess().Id)
+                            {
+                                pro.Kill();
+                            }
                         }
                     }
                 }

@@ -1,4 +1,3 @@
-using QrDisplayTray.Services;
 using System.Collections.Generic;
 
 namespace QrDisplayTray.Model

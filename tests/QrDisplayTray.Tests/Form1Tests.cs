@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace QrDisplayTray.Tests
+{
+    /// <summary>
+    /// The settings window (Form1), created and shown as the tray creates it.
+    /// </summary>
+    public class Form1Tests : IDisposable
+    {
+        private readonly Form1 form = new Form1();
+
+        public Form1Tests()
+        {
+            form.Show();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+        }
+
+        private T Get<T>(string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// Picks a display type on the display page, as the user does before pressing its test
+        /// button (a button on a hidden group does not click).
+        /// </summary>
+        private void Choose(string displayType)
+        {
+            TabControl tabs = Get<TabControl>("tabControl1");
+            tabs.SelectedTab = tabs.TabPages["GeneralTABPAGE"];
+            Get<ComboBox>("displaysetcmb").Text = displayType;
+        }
+
+        /// <summary>
+        /// Closes the message boxes the window shows (they are modal and would block the test)
+        /// and keeps their texts, read from Mono's message box form.
+        /// </summary>
+        private sealed class Boxes : IDisposable
+        {
+            private readonly List<Form> seen = new List<Form>();
+            public readonly List<string> Texts = new List<string>();
+            private readonly System.Threading.Timer timer;
+
+            public Boxes()
+            {
+                timer = new System.Threading.Timer(_ => CloseAll(), null, 200, 200);
+            }
+
+            private void CloseAll()
+            {
+                try
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        if (box.GetType().Name == "MessageBoxForm" && !seen.Contains(box))
+                        {
+                            seen.Add(box);
+                            lock (Texts)
+                            {
+                                Texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                            }
+                            box.BeginInvoke(new Action(box.Close));
+                        }
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+
+            public bool Shown(string text)
+            {
+                lock (Texts)
+                {
+                    return Texts.Any(t => t.Contains(text));
+                }
+            }
+
+            public void Dispose()
+            {
+                timer.Dispose();
+            }
+        }
+
+        [Fact]
+        public void Opens_with_its_tabs_and_its_load_fills_the_display_types()
+        {
+            TabControl tabs = Get<TabControl>("tabControl1");
+            foreach (string page in new[] { "Setting", "GeneralTABPAGE", "Advertisement Settings", "TMS Remote Settings", "Voice Settings", "DQRQR Settings", "Audio Settings" })
+            {
+                Assert.NotNull(tabs.TabPages[page]);
+            }
+            Assert.Equal(13, Get<ComboBox>("displaysetcmb").Items.Count);
+        }
+
+        [Fact]
+        public void Choosing_a_display_type_shows_its_group()
+        {
+            Choose(GlobalStatic.displayType_3_5_Inch_USB_Display_MQTT);
+            Assert.True(Get<GroupBox>("mqttgrp").Visible);
+            Assert.False(Get<GroupBox>("comgrp").Visible);
+        }
+
+        [Fact]
+        public void Removing_ad_entries_writes_the_list_the_start_reads()
+        {
+            ListBox list = Get<ListBox>("advertisementlist");
+            list.Items.AddRange(new object[] { "a.jpg", "b.jpg", "c.jpg" });
+            list.SetSelected(1, true);
+            ((ToolStrip)form.Controls.Find("toolStrip1", true)[0]).Items["removetoolstripbtn"].PerformClick();
+            Assert.Equal(new[] { "a.jpg", "c.jpg" }, GlobalStatic.advertisementArray);
+            GlobalStatic.advertisementArray = new List<string>();
+            GlobalStatic.ReadFile();
+            Assert.Equal(new[] { "a.jpg", "c.jpg" }, GlobalStatic.advertisementArray);
+            using (Form1 again = new Form1())
+            {
+                again.Show();
+                Assert.Equal(new object[] { "a.jpg", "c.jpg" }, ((ListBox)again.Controls.Find("advertisementlist", true)[0]).Items.Cast<object>());
+            }
+            ((ToolStrip)form.Controls.Find("toolStrip1", true)[0]).Items["removealltoolstripbtn"].PerformClick();
+            Assert.Equal("", File.ReadAllText(Application.StartupPath + "/txtAd.txt"));
+        }
+
+        [Fact]
+        public void Mqtt_test_round_trips_a_message_through_mosquitto()
+        {
+            using (StandIn broker = StandIn.Mosquitto())
+            using (Boxes boxes = new Boxes())
+            {
+                Choose(GlobalStatic.displayType_3_5_Inch_USB_Display_MQTT);
+                Get<TextBox>("hosttxt").Text = broker.Address;
+                Get<TextBox>("mqttporttxt").Text = broker.Port.ToString();
+                Get<TextBox>("topictxt").Text = "qrdisplay/test";
+                Get<Button>("mqtttestbtn").PerformClick();
+                Assert.True(StandIn.Until(() => boxes.Shown("Hello world from QR Display Tray application"), 10000), string.Join("\n", boxes.Texts));
+            }
+        }
+
+        [Fact]
+        public void Api_test_posts_an_image_to_the_wifi_display()
+        {
+            using (StandIn display = StandIn.WifiDisplay())
+            using (Boxes boxes = new Boxes())
+            {
+                // Application.StartupPath is the test host's folder here: give it the sample
+                // image the build ships next to the program.
+                Directory.CreateDirectory(Path.Combine(Application.StartupPath, "JPEG_Images"));
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JPEG_Images", "default.jpg"), Path.Combine(Application.StartupPath, "JPEG_Images", "default.jpg"), true);
+                Choose(GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display);
+                Get<TextBox>("apitxt").Text = display.Address;
+                Get<Button>("apitestbtn").PerformClick();
+                display.WaitFor("POST /api/ImageUpload/UploadFile");
+                display.WaitFor("file filedata");
+            }
+        }
+
+        [Fact]
+        public void Volume_control_reads_and_sets_the_display_volume()
+        {
+            using (StandIn display = StandIn.WifiDisplay())
+            {
+                GlobalStatic.displayType = GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display;
+                GlobalStatic.api = display.Address;
+                VolumeControlForm.Show();
+                Form volume = Application.OpenForms.OfType<VolumeControlForm>().Single();
+                try
+                {
+                    Assert.Equal("00:50", volume.Controls["resultlbl"].Text);
+                    volume.Controls["volumetxt"].Text = "7";
+                    ((Button)volume.Controls["setbtn"]).PerformClick();
+                    Assert.Equal("00:7", volume.Controls["resultlbl"].Text);
+                    display.WaitFor("GET /setvolume?val=7");
+                }
+                finally
+                {
+                    volume.Dispose();
+                    GlobalStatic.displayType = GlobalStatic.displayType_Generic_320_X_480_Pixels_Display;
+                    GlobalStatic.api = "";
+                }
+            }
+        }
+    }
+}

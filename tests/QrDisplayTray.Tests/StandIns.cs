@@ -1,0 +1,192 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+// GlobalStatic is the program's shared state: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace QrDisplayTray.Tests
+{
+    /// <summary>
+    /// Starts the stand-ins of stubs/ (and mosquitto) for a test and stops them again.
+    /// </summary>
+    public class StandIn : IDisposable
+    {
+        public static readonly string Root = FindRoot();
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "qrtest-" + Guid.NewGuid().ToString("N"));
+        public string Address;
+        public int Port;
+        private Process process;
+
+        private static string FindRoot()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "stubs")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            }
+            return dir;
+        }
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private StandIn Start(string file, string arguments, Func<bool> ready)
+        {
+            Directory.CreateDirectory(Dir);
+            process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false });
+            Assert.True(Until(ready, 10000), file + " " + arguments + " did not start");
+            return this;
+        }
+
+        /// <summary>The serial display on a pty; Address is the COM port to open.</summary>
+        public static StandIn SerialDisplay()
+        {
+            StandIn s = new StandIn();
+            s.Address = Path.Combine(s.Dir, "tty");
+            return s.Start("python3", Path.Combine(Root, "stubs", "serial_display.py") + " --link " + s.Address + " --dir " + s.Dir, () => File.Exists(s.Address));
+        }
+
+        /// <summary>The WiFi display; Address is the display API address.</summary>
+        public static StandIn WifiDisplay()
+        {
+            return Server(Path.Combine(Root, "stubs", "wifi_display.py"), s => " --port " + s.Port + " --dir " + s.Dir);
+        }
+
+        /// <summary>The web text-to-MP3 service.</summary>
+        public static StandIn TtsServer()
+        {
+            return Server(Path.Combine(Root, "stubs", "tts_server.py"), s => " --port " + s.Port);
+        }
+
+        /// <summary>Debian's mosquitto broker on 127.0.0.1.</summary>
+        public static StandIn Mosquitto()
+        {
+            StandIn s = new StandIn { Port = FreePort() };
+            Directory.CreateDirectory(s.Dir);
+            File.WriteAllText(Path.Combine(s.Dir, "mosquitto.conf"), "listener " + s.Port + " 127.0.0.1\nallow_anonymous true\n");
+            s.Address = "127.0.0.1";
+            return s.Start("mosquitto", "-c " + Path.Combine(s.Dir, "mosquitto.conf"), () => Accepts(s.Port));
+        }
+
+        private static StandIn Server(string script, Func<StandIn, string> arguments)
+        {
+            StandIn s = new StandIn { Port = FreePort() };
+            s.Address = "http://127.0.0.1:" + s.Port;
+            return s.Start("python3", script + arguments(s), () => Accepts(s.Port));
+        }
+
+        private static bool Accepts(int port)
+        {
+            try
+            {
+                using (TcpClient client = new TcpClient("127.0.0.1", port))
+                {
+                    return true;
+                }
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        public static bool Until(Func<bool> condition, int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                {
+                    return false;
+                }
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Runs action on this thread and closes every message box it opens once it shows, as a
+        /// user answering them would; gives how many there were.
+        /// </summary>
+        public static int AnswerDialogs(Action action)
+        {
+            var answered = new System.Collections.Generic.HashSet<Form>();
+            bool done = false;
+            Thread answer = new Thread(() =>
+            {
+                while (!done)
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        if (form.GetType().Name == "MessageBoxForm" && form.IsHandleCreated && answered.Add(form))
+                        {
+                            form.BeginInvoke((Action)form.Close);
+                        }
+                    }
+                    Thread.Sleep(200);
+                }
+            });
+            answer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                done = true;
+                answer.Join();
+            }
+            return answered.Count;
+        }
+
+        /// <summary>What the stand-in has logged so far.</summary>
+        public string Log
+        {
+            get
+            {
+                string path = Path.Combine(Dir, "log.txt");
+                return File.Exists(path) ? File.ReadAllText(path) : "";
+            }
+        }
+
+        /// <summary>Waits until the log holds text and returns the log.</summary>
+        public string WaitFor(string text, int milliseconds = 15000)
+        {
+            Until(() => Log.Contains(text), milliseconds);
+            Assert.Contains(text, Log);
+            return Log;
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                process.Kill();
+                process.WaitForExit(5000);
+            }
+            catch (InvalidOperationException)
+            {
+            }
+            try
+            {
+                Directory.Delete(Dir, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
