@@ -374,7 +374,7 @@ namespace QrDisplayTray {
 									HttpWebRequest httpWebRequest = (HttpWebRequest) WebRequest.Create(imageDownloadUrl);
 									httpWebRequest.Method = "GET";
 									try {
-										string downloadedFilepath = localAdDir + localAdFilename;
+										string downloadedFilepath = localAdDir + "\\" + localAdFilename;
 										using (HttpWebResponse webResponse = (HttpWebResponse) httpWebRequest.GetResponse()) {
 											using (Stream responseStream = webResponse.GetResponseStream()) {
 												using (FileStream fileStream = new FileStream(downloadedFilepath, FileMode.Create)) {
@@ -449,7 +449,7 @@ namespace QrDisplayTray {
 
 								bool overWrite = false;
 								bool downloadMedia = true;
-								savePath = savePath + filename;
+								savePath = savePath + "\\" + filename;
 
 								if (File.Exists(savePath)) {
 									FileInfo fileInfo = new FileInfo(savePath);
@@ -696,17 +696,17 @@ namespace QrDisplayTray {
 											}
 
 											if (catmain.ToString().ToLower().Trim() == "image") {
-												downloadedPath = catDirImage + GetFileNameFromUrl(fileURL);
+												downloadedPath = catDirImage + "\\" + GetFileNameFromUrl(fileURL);
 											} else if (catmain.ToString().ToLower().Trim() == "success") {
-												downloadedPath = catDirAmout + GetFileNameFromUrl(fileURL);
+												downloadedPath = catDirAmout + "\\" + GetFileNameFromUrl(fileURL);
 											} else if (catmain.ToString().ToLower().Trim() == "failed") {
-												downloadedPath = catDirExample + GetFileNameFromUrl(fileURL);
+												downloadedPath = catDirExample + "\\" + GetFileNameFromUrl(fileURL);
 											} else if (catmain.ToString().ToLower().Trim() == "fontfamily") {
-												downloadedPath = catDirFont + GetFileNameFromUrl(fileURL);
+												downloadedPath = catDirFont + "\\" + GetFileNameFromUrl(fileURL);
 											} else if (catmain.ToString().ToLower().Trim() == "pending") {
-												downloadedPath = catDirSuccess + GetFileNameFromUrl(fileURL);
+												downloadedPath = catDirSuccess + "\\" + GetFileNameFromUrl(fileURL);
 											} else if (catmain.ToString().ToLower().Trim() == "sound") {
-												downloadedPath = catDirSound + GetFileNameFromUrl(fileURL);
+												downloadedPath = catDirSound + "\\" + GetFileNameFromUrl(fileURL);
 											}
 
 											if (string.IsNullOrWhiteSpace(fileURL)) {

@@ -65,22 +65,23 @@ namespace QrDisplayTray
             int contentStart = split + headerEnd.Length;
             // The CRLF before the next delimiter belongs to the delimiter.
             int contentLength = Math.Max(0, to - 2 - contentStart);
-            Match name = Regex.Match(headers, "name=\"([^\"]*)\"", RegexOptions.IgnoreCase);
+            // Browsers quote the field name and filename; .NET's HttpClient sends them bare.
+            Match name = Regex.Match(headers, "\\bname=(?:\"([^\"]*)\"|([^;\\s]+))", RegexOptions.IgnoreCase);
             if (!name.Success)
             {
                 return;
             }
-            Match fileName = Regex.Match(headers, "filename=\"([^\"]*)\"", RegexOptions.IgnoreCase);
+            Match fileName = Regex.Match(headers, "\\bfilename=(?:\"([^\"]*)\"|([^;\\s]+))", RegexOptions.IgnoreCase);
             if (fileName.Success)
             {
                 byte[] content = new byte[contentLength];
                 Array.Copy(data, contentStart, content, 0, contentLength);
                 Match type = Regex.Match(headers, "Content-Type:\\s*([^\\r\\n]*)", RegexOptions.IgnoreCase);
-                Files[name.Groups[1].Value] = new FilePart { FileName = fileName.Groups[1].Value, ContentType = type.Groups[1].Value.Trim(), Data = content };
+                Files[name.Groups[1].Value + name.Groups[2].Value] = new FilePart { FileName = fileName.Groups[1].Value + fileName.Groups[2].Value, ContentType = type.Groups[1].Value.Trim(), Data = content };
             }
             else
             {
-                Parameters[name.Groups[1].Value] = Encoding.UTF8.GetString(data, contentStart, contentLength);
+                Parameters[name.Groups[1].Value + name.Groups[2].Value] = Encoding.UTF8.GetString(data, contentStart, contentLength);
             }
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for NAudio.Lame (LAMEPreset and LameMP3FileWriter), which is not served here.
-// The PCM written in is kept in memory; on Dispose it is handed on to Debian's lame as raw
-// PCM and the MP3 it makes is written to the output stream, which is left open for the caller.
+// The audio written in is kept in memory; on Dispose it is put in a temporary WAV file (with
+// the writer's WaveFormat) and handed on to Debian's lame, and the MP3 it makes is written to
+// the output stream, which is left open for the caller.
 // Only the members the program calls are here.
 using System;
 using System.Diagnostics;
@@ -31,9 +32,6 @@ namespace NAudio.Lame
         {
             if (outStream == null)
                 throw new ArgumentNullException("outStream");
-            if (format.Encoding != WaveFormatEncoding.Pcm || (format.BitsPerSample != 8 && format.BitsPerSample != 16)
-                || (format.Channels != 1 && format.Channels != 2))
-                throw new ArgumentException("Only 8 or 16 bit mono or stereo PCM is supported", "format");
             output = outStream;
             this.format = format;
             preset = quality;
@@ -59,16 +57,14 @@ namespace NAudio.Lame
 
         private void Encode(byte[] data)
         {
-            string rawFile = Path.GetTempFileName();
+            string wavFile = Path.GetTempFileName();
             string mp3File = Path.GetTempFileName();
             try
             {
-                File.WriteAllBytes(rawFile, data);
-                string sign = format.BitsPerSample == 8 ? "--unsigned" : "--signed --little-endian";
-                string args = string.Format(CultureInfo.InvariantCulture,
-                    "--quiet -r -s {0} --bitwidth {1} {2} -m {3} {4} \"{5}\" \"{6}\"",
-                    format.SampleRate / 1000.0, format.BitsPerSample, sign,
-                    format.Channels == 1 ? "m" : "j", PresetArgs(), rawFile, mp3File);
+                using (var wav = new WaveFileWriter(wavFile, format))
+                    wav.Write(data, 0, data.Length);
+                string args = string.Format("--quiet -m {0} {1} \"{2}\" \"{3}\"",
+                    format.Channels == 1 ? "m" : "j", PresetArgs(), wavFile, mp3File);
                 var info = new ProcessStartInfo("lame", args);
                 info.UseShellExecute = false;
                 using (Process p = Process.Start(info))
@@ -82,7 +78,7 @@ namespace NAudio.Lame
             }
             finally
             {
-                File.Delete(rawFile);
+                File.Delete(wavFile);
                 File.Delete(mp3File);
             }
         }

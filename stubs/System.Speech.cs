@@ -147,11 +147,11 @@ namespace System.Speech.Synthesis
                 }
                 else if (OnPath("aplay"))
                 {
-                    Run("aplay", "-q \"" + wavFile + "\"");
+                    Run("aplay", "-q \"" + wavFile + "\"", true);
                 }
                 else if (OnPath("paplay"))
                 {
-                    Run("paplay", "\"" + wavFile + "\"");
+                    Run("paplay", "\"" + wavFile + "\"", true);
                 }
                 // With no player, the speech is only synthesised.
             }
@@ -176,12 +176,22 @@ namespace System.Speech.Synthesis
             output = null;
         }
 
-        private static int Run(string program, string args)
+        private static int Run(string program, string args, bool dropOutput = false)
         {
             var info = new ProcessStartInfo(program, args);
             info.UseShellExecute = false;
+            info.RedirectStandardOutput = dropOutput;
+            info.RedirectStandardError = dropOutput;
             using (Process p = Process.Start(info))
             {
+                if (dropOutput)
+                {
+                    // Players' complaints about missing sound devices are read and dropped.
+                    p.OutputDataReceived += (s, e) => { };
+                    p.ErrorDataReceived += (s, e) => { };
+                    p.BeginOutputReadLine();
+                    p.BeginErrorReadLine();
+                }
                 p.WaitForExit();
                 return p.ExitCode;
             }

@@ -20,7 +20,7 @@ namespace QrDisplayTray.Tests
     {
         private const string Boundary = "----pos7f3a";
         private readonly int oldPort = GlobalStatic.port, oldCounter = GlobalStatic.counter, oldPosition = GlobalStatic.startPositionAdFile, oldDelay = GlobalStatic.usbdisplaysenddelaytimeafterconnect;
-        private readonly string oldType = GlobalStatic.displayType, oldCom = GlobalStatic.comPort, oldApi = GlobalStatic.api;
+        private readonly string oldType = GlobalStatic.displayType, oldMode = GlobalStatic.currentAdMode, oldCom = GlobalStatic.comPort, oldApi = GlobalStatic.api;
         private readonly List<string> oldAds = GlobalStatic.advertisementArray;
 
         public ListenerTests()
@@ -39,6 +39,7 @@ namespace QrDisplayTray.Tests
             GlobalStatic.startPositionAdFile = oldPosition;
             GlobalStatic.usbdisplaysenddelaytimeafterconnect = oldDelay;
             GlobalStatic.displayType = oldType;
+            GlobalStatic.currentAdMode = oldMode;
             GlobalStatic.comPort = oldCom;
             GlobalStatic.api = oldApi;
             GlobalStatic.advertisementArray = oldAds;
@@ -76,11 +77,11 @@ namespace QrDisplayTray.Tests
             return display;
         }
 
-        /// <summary>The last picture the serial display received.</summary>
-        private static Bitmap Shown(StandIn display)
+        /// <summary>The file of the last picture the serial display received.</summary>
+        private static string Shown(StandIn display)
         {
             string line = display.WaitFor("jpeg ").Split('\n').Last(l => l.StartsWith("jpeg "));
-            return new Bitmap(Path.Combine(display.Dir, line.Split(' ')[2].Trim()));
+            return Path.Combine(display.Dir, line.Split(' ')[2].Trim());
         }
 
         [Theory]
@@ -97,7 +98,7 @@ namespace QrDisplayTray.Tests
             {
                 var reply = method == "POST" ? Call(path, method, "text/plain", Encoding.UTF8.GetBytes(code)) : Call(path + Uri.EscapeDataString(code));
                 Assert.Equal(("11.12", answer), reply);
-                using (Bitmap shown = Shown(display))
+                using (Bitmap shown = new Bitmap(Shown(display)))
                 {
                     Assert.Equal(code, new BarcodeReader().Decode(shown)?.Text);
                 }
@@ -139,7 +140,7 @@ namespace QrDisplayTray.Tests
                 }).ToList();
                 GlobalStatic.startPositionAdFile = 1;
                 Assert.Equal(("11.12", "Success"), Call(path));
-                using (Bitmap shown = Shown(display))
+                using (Bitmap shown = new Bitmap(Shown(display)))
                 {
                     Color centre = shown.GetPixel(160, 240);
                     Assert.True(Math.Abs(centre.R - colors[shownAd].R) < 40 && Math.Abs(centre.G - colors[shownAd].G) < 40 && Math.Abs(centre.B - colors[shownAd].B) < 40, centre.ToString());
@@ -158,12 +159,12 @@ namespace QrDisplayTray.Tests
             using (StandIn display = SerialJpegDisplay())
             {
                 Assert.Equal(("11.12", "Success"), Call("GetByteArrayImage64Bit", "POST", form.Headers.ContentType.ToString(), form.ReadAsByteArrayAsync().Result));
-                using (Bitmap shown = Shown(display))
+                byte[] jpeg = File.ReadAllBytes(Shown(display));
+                Assert.Equal(GlobalStatic.FromBmp16(data, 320, 480), jpeg);
+                using (Bitmap shown = new Bitmap(new MemoryStream(jpeg)))
                 {
                     Assert.Equal(new Size(320, 480), shown.Size);
                 }
-                string file = display.Log.Split('\n').Last(l => l.StartsWith("jpeg ")).Split(' ')[2].Trim();
-                Assert.Equal(GlobalStatic.FromBmp16(data, 320, 480), File.ReadAllBytes(Path.Combine(display.Dir, file)));
                 Assert.Equal("GetByteArrayImage64Bit", GlobalStatic.currentAdMode);
             }
         }
