@@ -245,7 +245,7 @@ namespace QrDisplayTray
                 {
                     urlstr = urlstr + "/";
                 }
-                if (urlstr.ToString().Trim().ToLower() != "")
+                if (urlstr.ToString().Trim().TrimEnd('/').ToLower() != "")
                 {
                     if (urlstr.ToString().ToLower().Contains("https"))
                     {
@@ -342,7 +342,7 @@ namespace QrDisplayTray
                 {
                     urlstr = urlstr + "/";
                 }
-                if (urlstr.ToString().Trim().ToLower() != "")
+                if (urlstr.ToString().Trim().TrimEnd('/').ToLower() != "")
                 {
                     if (urlstr.ToString().ToLower().Contains("https"))
                     {

@@ -137,9 +137,9 @@ namespace QrDisplayTray
                                     // expects exactly that many bytes.
                                     SendByte.WriteWithoutNewLine("mp " + System.DateTime.Now.Ticks + " " + mp3Buffer.Length.ToString() + "\r\n");
 
-                                    // Waits up to 10 polls of 500 ms for either the no-open-file
-                                    // reply or the ready reply. The raw bytes are streamed only
-                                    // after the ready reply arrives.
+                                    // Waits up to 500 polls of 10 ms for either the no-open-file
+                                    // reply or the ready reply; either one counts as ready. The raw
+                                    // bytes are streamed only after one of them arrives.
                                     if (DisplayQr.WaitCommandResponse(500, 10, new string[] { GlobalStatic.def_Image_No_Open_File, GlobalStatic.def_Image_Ready_To_Receive }, GlobalStatic.def_Image_Ready_To_Receive, false).ToLower().ToString().Trim() == GlobalStatic.def_Image_Ready_To_Receive)
                                     {
                                         // Clear the buffer again so the ready reply is not
@@ -179,7 +179,7 @@ namespace QrDisplayTray
                             apiurl += @"/";
                         }
 
-                        if (apiurl.ToString().Trim().ToLower() != "")
+                        if (apiurl.ToString().Trim().TrimEnd('/').ToLower() != "")
                         {
                             // Three modes are possible. With neither flag set, the device plays a
                             // preset prompt. With textasmp3 set, the device synthesizes speech
@@ -550,9 +550,8 @@ namespace QrDisplayTray
                 GlobalStatic.AddRecord(type + " - " + command2);
                 GlobalStatic.AddRecord(type + " - " + bitmapByte.Length);
 
-                // Waits up to 10 polls of 500 ms. Anything other than the ready reply, including
-                // the no-open-file reply or a timeout, returns failure before any image bytes are
-                // sent.
+                // Waits up to 500 polls of 10 ms. The no-open-file reply counts as ready too; a
+                // timeout returns failure before any image bytes are sent.
                 if (DisplayQr.WaitCommandResponse(500, 10, new string[] { GlobalStatic.def_Image_No_Open_File, GlobalStatic.def_Image_Ready_To_Receive }, GlobalStatic.def_Image_Ready_To_Receive, false).ToLower().ToString().Trim() == GlobalStatic.def_Image_Ready_To_Receive)
                 {
                     GlobalStatic.readserialdata = "";

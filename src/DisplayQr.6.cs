@@ -36,7 +36,8 @@ namespace QrDisplayTray
             {
                 GlobalStatic.isAppLoadFirstTime = false;
 
-                string op = Open(showMsg);
+                // Only the USB display is on the COM port; the WiFi one is reached over HTTP.
+                string op = GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim() ? Open(showMsg) : GlobalStatic.passVal;
                 if (op.ToString().Trim() != GlobalStatic.passVal)
                 {
                     return op;
@@ -57,7 +58,7 @@ namespace QrDisplayTray
                         {
                             url = url + "/";
                         }
-                        if (url.ToString().Trim().ToLower() != "")
+                        if (url.ToString().Trim().TrimEnd('/').ToLower() != "")
                         {
                             if (url.ToString().ToLower().Contains("https"))
                             {
@@ -115,7 +116,7 @@ namespace QrDisplayTray
                         {
                             url = url + "/";
                         }
-                        if (url.ToString().Trim().ToLower() != "")
+                        if (url.ToString().Trim().TrimEnd('/').ToLower() != "")
                         {
                             if (url.ToString().ToLower().Contains("https"))
                             {
@@ -193,7 +194,7 @@ namespace QrDisplayTray
                     {
                         url = url + "/";
                     }
-                    if (url.ToString().Trim().ToLower() != "")
+                    if (url.ToString().Trim().TrimEnd('/').ToLower() != "")
                     {
                         if (url.ToString().ToLower().Contains("https"))
                         {
@@ -271,7 +272,7 @@ namespace QrDisplayTray
                     {
                         url = url + "/";
                     }
-                    if (url.ToString().Trim().ToLower() != "")
+                    if (url.ToString().Trim().TrimEnd('/').ToLower() != "")
                     {
                         if (url.ToString().ToLower().Contains("https"))
                         {
@@ -473,8 +474,11 @@ namespace QrDisplayTray
             try
             {
                 using (var ms = new System.IO.MemoryStream(byteArray))
+                using (var image = new System.Drawing.Bitmap(ms))
                 {
-                    return new System.Drawing.Bitmap(ms);
+                    // A copy, decoded while the stream is still open; bytes that make no picture
+                    // fail here and give null.
+                    return new System.Drawing.Bitmap(image);
                 }
             }
             catch

@@ -68,7 +68,8 @@ namespace QrDisplayTray
                 byte[] bytes = null;
                 string source = "";
                 string picture = null;
-                if (command == "getimage64bit" || command == "getimage64bitskipitem")
+                bool upload = command == "getimage64bit" || command == "getimage64bitskipitem";
+                if (upload)
                 {
                     source = ByteSource();
                     if (source == "")
@@ -95,7 +96,8 @@ namespace QrDisplayTray
                     picture = MoveAd(0);
                 }
 
-                if (!panel.IsEmpty && bytes == null && screen == null)
+                // An upload shows only itself: bytes that make no picture reach the display as none.
+                if (!panel.IsEmpty && !upload)
                 {
                     if (picture != null)
                     {

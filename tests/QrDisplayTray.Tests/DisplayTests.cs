@@ -27,6 +27,8 @@ namespace QrDisplayTray.Tests
         public DisplayTests()
         {
             Directory.CreateDirectory(temp);
+            // A port another test left (open or not) would be reused for the new COM port.
+            MySerial.Close();
             GlobalStatic.usbdisplaysenddelaytimeafterconnect = 0;
             GlobalStatic.isAppLoadFirstTime = true;
         }
@@ -239,6 +241,7 @@ namespace QrDisplayTray.Tests
         [InlineData("Generic 320 X 480 Pixels Display", "success", "COM port input/output error.")]
         [InlineData("3.5 Inch WiFi JPEG Image Display", "success", "Invalid third party Api URL")]
         [InlineData("3.5 Inch USB JPEG Image Display", "displayimage", "Bitmap null error")]
+        [InlineData("Generic 320 X 480 Pixels Display", "GetImage64Bit", "Image is empty.")]
         public void ErrorComesBack(string displayType, string type, string error)
         {
             GlobalStatic.displayType = displayType;
@@ -246,7 +249,7 @@ namespace QrDisplayTray.Tests
             GlobalStatic.api = "";
             string notAPicture = Path.Combine(temp, "ad.png");
             File.WriteAllText(notAPicture, "not a picture");
-            Assert.Equal(error, type == "displayimage" ? Slideshow(notAPicture) : Tms(type));
+            Assert.Equal(error, type == "displayimage" ? Slideshow(notAPicture) : type == "success" ? Tms(type) : Upload(File.ReadAllBytes(notAPicture)));
         }
     }
 }
