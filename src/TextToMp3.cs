@@ -1,5 +1,5 @@
 using NAudio.Lame;
-using NAudio.MediaFoundation;
+using NAudio.Wave.SampleProviders;
 using NAudio.Wave;
 using System;
 using System.IO;
@@ -171,10 +171,8 @@ namespace QrDisplayTray
                                         GlobalStatic.blockAlign,
                                         GlobalStatic.bitsPerSampleResampler
                                 );
-                                using (var resampler = new MediaFoundationResampler(reader, targetFormat))
+                                var resampler = new WdlResamplingSampleProvider(targetFormat.Channels == 1 ? reader.ToSampleProvider().ToMono() : reader.ToSampleProvider().ToStereo(), targetFormat.SampleRate).ToWaveProvider16();
                                 {
-                                    resampler.ResamplerQuality = GlobalStatic.ResamplerQuality;
-
                                     using (var lameWriter = new LameMP3FileWriter(fileOut, resampler.WaveFormat, GlobalStatic.lAMEPresetValue
                                     ))
                                     {
@@ -270,14 +268,14 @@ namespace QrDisplayTray
                     GlobalStatic.hardDiskSerialNumber = Regex.Replace(GlobalStatic.GetHardDiskSerialNumber(), "[^0-9a-zA-Z]+", "");
                 }
 
-                //add mac address here
-                url = AddOrUpdateQueryParam(url, "ha", GlobalStatic.macAddress + GlobalStatic.hardDiskSerialNumber
-                );
-
                 url = Regex.Replace(url,
                     @"%t1", System.Uri.EscapeDataString(text), RegexOptions.IgnoreCase);
                 url = Regex.Replace(url,
                     @"%T1", System.Uri.EscapeDataString(text), RegexOptions.IgnoreCase);
+
+                //add mac address here
+                url = AddOrUpdateQueryParam(url, "ha", GlobalStatic.macAddress + GlobalStatic.hardDiskSerialNumber
+                );
                 try
                 {
                     var request = (HttpWebRequest)WebRequest.Create(url);

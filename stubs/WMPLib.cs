@@ -1,6 +1,8 @@
 // Stand-in for WMPLib's WindowsMediaPlayer (a Windows COM control, not available here).
-// Playing is handed on to Debian's mpg123: play() starts "mpg123 -q <URL>" and stop() kills
-// that process by its id. A new player starts nothing until play() is called.
+// Playing is handed on to Debian's mpg123: play() starts "mpg123 -q -o pulse,alsa,oss <URL>"
+// and stop() kills that process by its id. A new player starts nothing until play() is called.
+// The output modules are named because, with no sound device, mpg123's own choice falls
+// through to modules that hang busy and ignore SIGTERM; with the list it exits at once.
 // Only the members the program calls are here; the small mpg123 helper is shared with
 // the DirectShowLib stand-in.
 using System;
@@ -36,9 +38,23 @@ namespace WMPLib
     {
         public static Process Start(string path)
         {
-            var info = new ProcessStartInfo("mpg123", "-q \"" + path.Replace("\"", "\\\"") + "\"");
+            // The program names files the Windows way; mpg123 needs the path with slashes.
+            if (System.IO.File.Exists(path.Replace('\\', '/')))
+            {
+                path = path.Replace('\\', '/');
+            }
+            var info = new ProcessStartInfo("mpg123",
+                "-q -o pulse,alsa,oss \"" + path.Replace("\"", "\\\"") + "\"");
             info.UseShellExecute = false;
-            return Process.Start(info);
+            // Its complaints about missing sound devices are read and dropped.
+            info.RedirectStandardOutput = true;
+            info.RedirectStandardError = true;
+            Process process = Process.Start(info);
+            process.OutputDataReceived += (s, e) => { };
+            process.ErrorDataReceived += (s, e) => { };
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            return process;
         }
 
         public static void Stop(Process process)
