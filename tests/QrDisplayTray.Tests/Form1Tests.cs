@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -39,57 +38,6 @@ namespace QrDisplayTray.Tests
             TabControl tabs = Get<TabControl>("tabControl1");
             tabs.SelectedTab = tabs.TabPages["GeneralTABPAGE"];
             Get<ComboBox>("displaysetcmb").Text = displayType;
-        }
-
-        /// <summary>
-        /// Closes the message boxes the window shows (they are modal and would block the test)
-        /// and keeps their texts, read from Mono's message box form.
-        /// </summary>
-        private sealed class Boxes : IDisposable
-        {
-            private readonly List<Form> seen = new List<Form>();
-            public readonly List<string> Texts = new List<string>();
-            private readonly System.Threading.Timer timer;
-
-            public Boxes()
-            {
-                timer = new System.Threading.Timer(_ => CloseAll(), null, 200, 200);
-            }
-
-            private void CloseAll()
-            {
-                try
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().ToArray())
-                    {
-                        if (box.GetType().Name == "MessageBoxForm" && !seen.Contains(box))
-                        {
-                            seen.Add(box);
-                            lock (Texts)
-                            {
-                                Texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                            }
-                            box.BeginInvoke(new Action(box.Close));
-                        }
-                    }
-                }
-                catch (InvalidOperationException)
-                {
-                }
-            }
-
-            public bool Shown(string text)
-            {
-                lock (Texts)
-                {
-                    return Texts.Any(t => t.Contains(text));
-                }
-            }
-
-            public void Dispose()
-            {
-                timer.Dispose();
-            }
         }
 
         [Fact]
@@ -135,7 +83,7 @@ namespace QrDisplayTray.Tests
         public void Mqtt_test_round_trips_a_message_through_mosquitto()
         {
             using (StandIn broker = StandIn.Mosquitto())
-            using (Boxes boxes = new Boxes())
+            using (MessageBoxes boxes = new MessageBoxes())
             {
                 Choose(GlobalStatic.displayType_3_5_Inch_USB_Display_MQTT);
                 Get<TextBox>("hosttxt").Text = broker.Address;
@@ -150,7 +98,7 @@ namespace QrDisplayTray.Tests
         public void Api_test_posts_an_image_to_the_wifi_display()
         {
             using (StandIn display = StandIn.WifiDisplay())
-            using (Boxes boxes = new Boxes())
+            using (MessageBoxes boxes = new MessageBoxes())
             {
                 // Application.StartupPath is the test host's folder here: give it the sample
                 // image the build ships next to the program.

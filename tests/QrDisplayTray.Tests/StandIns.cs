@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
@@ -117,41 +119,6 @@ namespace QrDisplayTray.Tests
             return true;
         }
 
-        /// <summary>
-        /// Runs action on this thread and closes every message box it opens once it shows, as a
-        /// user answering them would; gives how many there were.
-        /// </summary>
-        public static int AnswerDialogs(Action action)
-        {
-            var answered = new System.Collections.Generic.HashSet<Form>();
-            bool done = false;
-            Thread answer = new Thread(() =>
-            {
-                while (!done)
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
-                    {
-                        if (form.GetType().Name == "MessageBoxForm" && form.IsHandleCreated && answered.Add(form))
-                        {
-                            form.BeginInvoke((Action)form.Close);
-                        }
-                    }
-                    Thread.Sleep(200);
-                }
-            });
-            answer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                done = true;
-                answer.Join();
-            }
-            return answered.Count;
-        }
-
         /// <summary>What the stand-in has logged so far.</summary>
         public string Log
         {
@@ -187,6 +154,57 @@ namespace QrDisplayTray.Tests
             catch (IOException)
             {
             }
+        }
+    }
+
+    /// <summary>
+    /// Closes the message boxes the program shows (they are modal and would block a test),
+    /// as a user answering them would, and keeps their texts, read from Mono's message box form.
+    /// </summary>
+    public sealed class MessageBoxes : IDisposable
+    {
+        private readonly List<Form> seen = new List<Form>();
+        public readonly List<string> Texts = new List<string>();
+        private readonly System.Threading.Timer timer;
+
+        public MessageBoxes()
+        {
+            timer = new System.Threading.Timer(_ => CloseAll(), null, 200, 200);
+        }
+
+        private void CloseAll()
+        {
+            try
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (box.GetType().Name == "MessageBoxForm" && !seen.Contains(box))
+                    {
+                        seen.Add(box);
+                        lock (Texts)
+                        {
+                            Texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                        }
+                        box.BeginInvoke(new Action(box.Close));
+                    }
+                }
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
+
+        public bool Shown(string text)
+        {
+            lock (Texts)
+            {
+                return Texts.Any(t => t.Contains(text));
+            }
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
         }
     }
 }

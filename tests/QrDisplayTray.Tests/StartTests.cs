@@ -52,18 +52,22 @@ namespace QrDisplayTray.Tests
         }
 
         /// <summary>
-        /// Auto Start flips the flag and reports the write of the setting (which fails here, the
-        /// database being inert).
+        /// Auto Start flips the flag and reports the write of the setting, which fails here, the
+        /// database being inert.
         /// </summary>
         [Fact]
         public void AutoStartFlipsTheFlagAndReportsTheFailedWrite()
         {
             MyMenu.Set();
             bool before = MyMenu.autoStartMenuItem.Checked;
-            Assert.Equal(1, StandIn.AnswerDialogs(() => MyMenu.autoStartMenuItem.PerformClick()));
-            Assert.Equal(!before, GlobalStatic.autoStart);
-            Assert.Equal(!before, MyMenu.autoStartMenuItem.Checked);
-            StandIn.AnswerDialogs(() => MyMenu.autoStartMenuItem.PerformClick());
+            using (MessageBoxes boxes = new MessageBoxes())
+            {
+                MyMenu.autoStartMenuItem.PerformClick();
+                Assert.Equal(!before, GlobalStatic.autoStart);
+                Assert.Equal(!before, MyMenu.autoStartMenuItem.Checked);
+                Assert.Equal(new[] { "Something went wrong while updating Auto start" }, boxes.Texts);
+                MyMenu.autoStartMenuItem.PerformClick();
+            }
         }
 
         /// <summary>
