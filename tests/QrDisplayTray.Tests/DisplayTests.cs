@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Text;
-using System.Threading.Tasks;
-using MQTTnet;
-using MQTTnet.Client;
 using Xunit;
 
 namespace QrDisplayTray.Tests
@@ -20,9 +16,7 @@ namespace QrDisplayTray.Tests
         private static readonly string[] Fields = { "displayType", "comPort", "api", "mqtthost", "mqttport", "mqtttopic", "portrait", "playaudio", "texttomp3", "isAppLoadFirstTime", "usbdisplaysenddelaytimeafterconnect", "advertisementArray", "startPositionAdFile", "allowWait" };
         private readonly Dictionary<string, object> saved = Fields.ToDictionary(f => f, f => typeof(GlobalStatic).GetField(f).GetValue(null));
         private readonly string temp = Path.Combine(Path.GetTempPath(), "qrdisplay-" + Guid.NewGuid().ToString("N"));
-        private readonly List<string> messages = new List<string>();
         private StandIn device;
-        private IMqttClient subscriber;
 
         public DisplayTests()
         {
@@ -36,10 +30,7 @@ namespace QrDisplayTray.Tests
         public void Dispose()
         {
             MySerial.Close();
-            foreach (IMqttClient client in new[] { subscriber, GlobalStatic.mqttClient }.Where(c => c != null))
-            {
-                client.DisconnectAsync().Wait(5000);
-            }
+            GlobalStatic.mqttClient?.DisconnectAsync().Wait(5000);
             GlobalStatic.mqttClient = null;
             foreach (var field in saved)
             {
@@ -51,26 +42,17 @@ namespace QrDisplayTray.Tests
 
         /// <summary>
         /// Starts the stand-in of the display type and points the settings at it; MQTT messages on
-        /// the topic are kept in messages.
+        /// the topic are kept in the broker's Messages.
         /// </summary>
         private void Use(string displayType)
         {
             GlobalStatic.displayType = displayType;
             if (displayType.Contains("MQTT"))
             {
-                device = StandIn.Mosquitto();
+                device = StandIn.Mosquitto().Subscribe("display");
                 GlobalStatic.mqtthost = device.Address;
                 GlobalStatic.mqttport = device.Port.ToString();
                 GlobalStatic.mqtttopic = "display";
-                MqttFactory factory = new MqttFactory();
-                subscriber = factory.CreateMqttClient();
-                subscriber.ApplicationMessageReceivedAsync += e =>
-                {
-                    lock (messages) messages.Add(Encoding.UTF8.GetString(e.ApplicationMessage.Payload));
-                    return Task.CompletedTask;
-                };
-                subscriber.ConnectAsync(new MqttClientOptionsBuilder().WithClientId("tests").WithTcpServer(device.Address, device.Port).Build()).Wait();
-                subscriber.SubscribeAsync(factory.CreateSubscribeOptionsBuilder().WithTopicFilter(f => f.WithTopic("display")).Build()).Wait();
             }
             else if (displayType.ToUpper().Contains("WIFI") || displayType.StartsWith("ANDROID"))
             {
@@ -103,19 +85,10 @@ namespace QrDisplayTray.Tests
             return path;
         }
 
-        /// <summary>The file of the last picture or frame the stand-in received.</summary>
-        private string Received()
-        {
-            string line = null;
-            StandIn.Until(() => (line = device.Log.Split('\n').LastOrDefault(l => l.StartsWith("jpeg ") || l.StartsWith("file ") || l.StartsWith("frame "))) != null, 10000);
-            Assert.NotNull(line);
-            return Path.Combine(device.Dir, line.Trim().Split(' ').Last());
-        }
-
         /// <summary>The size and the strongest channel (0 red, 1 green, 2 blue) of the centre of the last picture.</summary>
         private string Picture()
         {
-            using (Bitmap b = new Bitmap(Received()))
+            using (Bitmap b = new Bitmap(device.Received("jpeg ", "file ", "frame ")))
             {
                 Color c = b.GetPixel(b.Width / 2, b.Height / 2);
                 byte[] rgb = { c.R, c.G, c.B };
@@ -132,9 +105,9 @@ namespace QrDisplayTray.Tests
                 {
                     Assert.StartsWith(part, Picture());
                 }
-                else if (subscriber != null)
+                else if (GlobalStatic.displayType.Contains("MQTT"))
                 {
-                    Assert.True(StandIn.Until(() => { lock (messages) return messages.Any(m => m.Contains(part)); }, 10000), part + " not in " + string.Join("\n", messages));
+                    Assert.True(StandIn.Until(() => { lock (device.Messages) return device.Messages.Any(m => m.Contains(part)); }, 10000), part + " not in " + string.Join("\n", device.Messages));
                 }
                 else
                 {
@@ -187,7 +160,7 @@ namespace QrDisplayTray.Tests
             // A red 320x480 RGB565 upload, made into JPEG bytes as the listener does.
             byte[] jpeg = GlobalStatic.FromBmp16(Enumerable.Range(0, 320 * 480 * 2).Select(i => (byte)(i % 2 == 0 ? 0xF8 : 0)).ToArray(), 320, 480);
             Assert.Contains(Upload(jpeg).ToLower(), new[] { "ok", "success" });
-            byte[] received = File.ReadAllBytes(Received());
+            byte[] received = File.ReadAllBytes(device.Received("jpeg ", "file ", "frame "));
             if (displayType.StartsWith("Generic"))
             {
                 Assert.Equal(307200, received.Length);

@@ -77,13 +77,6 @@ namespace QrDisplayTray.Tests
             return display;
         }
 
-        /// <summary>The file of the last picture the serial display received.</summary>
-        private static string Shown(StandIn display)
-        {
-            string line = display.WaitFor("jpeg ").Split('\n').Last(l => l.StartsWith("jpeg "));
-            return Path.Combine(display.Dir, line.Split(' ')[2].Trim());
-        }
-
         [Theory]
         [InlineData("POST", "ClearQr", "")]
         [InlineData("GET", "GetClearQrString?top=Pay&bottom=Thanks&keyword=", "Success")]
@@ -98,7 +91,7 @@ namespace QrDisplayTray.Tests
             {
                 var reply = method == "POST" ? Call(path, method, "text/plain", Encoding.UTF8.GetBytes(code)) : Call(path + Uri.EscapeDataString(code));
                 Assert.Equal(("11.12", answer), reply);
-                using (Bitmap shown = new Bitmap(Shown(display)))
+                using (Bitmap shown = new Bitmap(display.Received("jpeg ")))
                 {
                     Assert.Equal(code, new BarcodeReader().Decode(shown)?.Text);
                 }
@@ -140,7 +133,7 @@ namespace QrDisplayTray.Tests
                 }).ToList();
                 GlobalStatic.startPositionAdFile = 1;
                 Assert.Equal(("11.12", "Success"), Call(path));
-                using (Bitmap shown = new Bitmap(Shown(display)))
+                using (Bitmap shown = new Bitmap(display.Received("jpeg ")))
                 {
                     Color centre = shown.GetPixel(160, 240);
                     Assert.True(Math.Abs(centre.R - colors[shownAd].R) < 40 && Math.Abs(centre.G - colors[shownAd].G) < 40 && Math.Abs(centre.B - colors[shownAd].B) < 40, centre.ToString());
@@ -159,7 +152,7 @@ namespace QrDisplayTray.Tests
             using (StandIn display = SerialJpegDisplay())
             {
                 Assert.Equal(("11.12", "Success"), Call("GetByteArrayImage64Bit", "POST", form.Headers.ContentType.ToString(), form.ReadAsByteArrayAsync().Result));
-                byte[] jpeg = File.ReadAllBytes(Shown(display));
+                byte[] jpeg = File.ReadAllBytes(display.Received("jpeg "));
                 Assert.Equal(GlobalStatic.FromBmp16(data, 320, 480), jpeg);
                 using (Bitmap shown = new Bitmap(new MemoryStream(jpeg)))
                 {

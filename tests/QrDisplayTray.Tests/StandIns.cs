@@ -6,8 +6,12 @@ using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using MQTTnet;
+using MQTTnet.Client;
 using Xunit;
 
 // GlobalStatic is the program's shared state: the tests run one at a time.
@@ -24,7 +28,9 @@ namespace QrDisplayTray.Tests
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "qrtest-" + Guid.NewGuid().ToString("N"));
         public string Address;
         public int Port;
+        public readonly List<string> Messages = new List<string>();
         private Process process;
+        private IMqttClient subscriber;
 
         private static string FindRoot()
         {
@@ -119,6 +125,33 @@ namespace QrDisplayTray.Tests
             return true;
         }
 
+        /// <summary>On the broker: keeps every message published to topic in Messages.</summary>
+        public StandIn Subscribe(string topic)
+        {
+            MqttFactory factory = new MqttFactory();
+            subscriber = factory.CreateMqttClient();
+            subscriber.ApplicationMessageReceivedAsync += e =>
+            {
+                lock (Messages) Messages.Add(Encoding.UTF8.GetString(e.ApplicationMessage.Payload));
+                return Task.CompletedTask;
+            };
+            subscriber.ConnectAsync(new MqttClientOptionsBuilder().WithClientId("tests").WithTcpServer(Address, Port).Build()).Wait();
+            subscriber.SubscribeAsync(factory.CreateSubscribeOptionsBuilder().WithTopicFilter(f => f.WithTopic(topic)).Build()).Wait();
+            return this;
+        }
+
+        /// <summary>
+        /// Waits for a log line of one of the kinds ("jpeg ", "frame ", "file ") and gives the
+        /// file the last such line names.
+        /// </summary>
+        public string Received(params string[] kinds)
+        {
+            string line = null;
+            Until(() => (line = Log.Split('\n').LastOrDefault(l => kinds.Any(l.StartsWith))) != null, 15000);
+            Assert.NotNull(line);
+            return Path.Combine(Dir, line.Trim().Split(' ').Last());
+        }
+
         /// <summary>What the stand-in has logged so far.</summary>
         public string Log
         {
@@ -139,6 +172,7 @@ namespace QrDisplayTray.Tests
 
         public void Dispose()
         {
+            subscriber?.DisconnectAsync().Wait(5000);
             try
             {
                 process.Kill();

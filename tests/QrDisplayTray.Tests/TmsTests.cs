@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using System.Windows.Forms;
-using MQTTnet;
 using MQTTnet.Client;
 using Newtonsoft.Json;
 using QrDisplayTray.Model;
@@ -111,21 +108,15 @@ namespace QrDisplayTray.Tests
         /// </summary>
         private static Dictionary<string, string> PaymentScreen(string action, object callback)
         {
-            using (StandIn broker = StandIn.Mosquitto())
+            using (StandIn broker = StandIn.Mosquitto().Subscribe("display/tms"))
             {
                 GlobalStatic.displayType = GlobalStatic.displayType_Android_MQTT;
                 GlobalStatic.mqtthost = broker.Address;
                 GlobalStatic.mqttport = broker.Port.ToString();
                 GlobalStatic.mqtttopic = "display/tms";
-                List<string> got = new List<string>();
-                IMqttClient display = new MqttFactory().CreateMqttClient();
-                display.ApplicationMessageReceivedAsync += a => { lock (got) got.Add(Encoding.UTF8.GetString(a.ApplicationMessage.Payload)); return Task.CompletedTask; };
-                display.ConnectAsync(new MqttClientOptionsBuilder().WithClientId("tms-test").WithTcpServer(broker.Address, broker.Port).Build()).Wait();
-                display.SubscribeAsync(new MqttFactory().CreateSubscribeOptionsBuilder().WithTopicFilter(f => f.WithTopic("display/tms")).Build()).Wait();
                 Push(new OutSocketMsgModel { Action = action, Msg = callback as string ?? JsonConvert.SerializeObject(callback) });
-                StandIn.Until(() => { lock (got) return got.Count > 0; }, 5000);
-                display.DisconnectAsync().Wait();
-                lock (got) return got.Select(JsonConvert.DeserializeObject<Dictionary<string, string>>).SingleOrDefault();
+                StandIn.Until(() => { lock (broker.Messages) return broker.Messages.Count > 0; }, 5000);
+                lock (broker.Messages) return broker.Messages.Select(JsonConvert.DeserializeObject<Dictionary<string, string>>).SingleOrDefault();
             }
         }
 
