@@ -311,19 +311,19 @@ namespace QrDisplayTray
 
                 try
                 {
-                    // Voice rate must be an int from 0 to 100, inclusive at both ends.
+                    // Voice rate must be an int from -10 to 10, inclusive at both ends.
                     int voiRa;
                     if (int.TryParse(voiceratetxt.Text.ToString(), out voiRa) == false)
                     {
-                        System.Windows.Forms.MessageBox.Show("Please Put Number From 0 To 100 For Voice Rate");
+                        System.Windows.Forms.MessageBox.Show("Please Put Number From -10 To 10 For Voice Rate");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voiceratetxt.Focus();
                         return;
                     }
 
-                    if (Convert.ToInt32(voiceratetxt.Text.ToString()) < 0 || Convert.ToInt32(voiceratetxt.Text.ToString()) > 100)
+                    if (Convert.ToInt32(voiceratetxt.Text.ToString()) < -10 || Convert.ToInt32(voiceratetxt.Text.ToString()) > 10)
                     {
-                        System.Windows.Forms.MessageBox.Show("Please Put Number From 0 To 100 For Voice Rate");
+                        System.Windows.Forms.MessageBox.Show("Please Put Number From -10 To 10 For Voice Rate");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voiceratetxt.Focus();
                         return;

@@ -136,6 +136,13 @@ namespace QrDisplayTray
 
                     try
                     {
+                        MyMenu.trayIcon.Visible = false;
+                        MyMenu.trayIcon.Dispose();
+                    }
+                    catch { }
+
+                    try
+                    {
                         // ExitThread ends this thread's message loop, then Exit closes all windows
                         // and loops. Both are guarded the same way so a failure in the first still
                         // reaches the second.

@@ -731,7 +731,7 @@ namespace QrDisplayTray
                     txt.Focus();
                 }
             }
-            else if (txt.Text != "")
+            else if (txt.Text != "" && txt.Text != GlobalStatic.NEGATIVENUMBERSYMBOL)
             {
                 txt.Text = "0";
             }
@@ -818,9 +818,9 @@ namespace QrDisplayTray
                 }
                 else
                 {
-                    // This branch is reached when the rate does not parse, although the message
-                    // names volume. Focus goes to the rate box.
-                    MessageBox.Show("Invalid volume value!");
+                    // This branch is reached when the rate does not parse. Focus goes to the rate
+                    // box.
+                    MessageBox.Show("Invalid rate value!");
                     this.tabControl1.SelectedTab = tabControl1.TabPages[5];
                     voiceratetxt.Focus();
                 }

@@ -2072,7 +2072,6 @@ namespace QrDisplayTray
                             }
 
                             string _uriquerystring = @"/api/v2/PoView/Update?peopleName=sample";
-                            _uriquerystring = System.Text.RegularExpressions.Regex.Replace(_uriquerystring, @"(peopleName).*?(?==).", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
                             try
                             {

@@ -865,7 +865,8 @@ namespace QrDisplayTray
         }
 
         /// <summary>
-        /// Starts the central processor only when tmsAutoStart is exactly "1" after trimming and
+        /// Starts the central processor only when tmsAutoStart is "True" (the check box's text, as
+        /// the settings window writes it), compared case-insensitively after trimming, and
         /// the server, merchant, API key and POS name are all non-blank. Otherwise, or if Start
         /// throws, nothing happens. ReadParam must run first so these fields are filled.
         /// </summary>
@@ -874,7 +875,7 @@ namespace QrDisplayTray
         {
             try
             {
-                if (tmsAutoStart.ToString().Trim().ToLower() == "1")
+                if (tmsAutoStart.ToString().Trim().ToLower() == "true")
                 {
                     if (!string.IsNullOrWhiteSpace(tmsServer) && !string.IsNullOrWhiteSpace(tmsMerchantName) && !string.IsNullOrWhiteSpace(tmsApiKey) && !string.IsNullOrWhiteSpace(tmsPosName))
                     {

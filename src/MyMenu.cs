@@ -1590,6 +1590,13 @@ namespace QrDisplayTray
 
                 try
                 {
+                    trayIcon.Visible = false;
+                    trayIcon.Dispose();
+                }
+                catch { }
+
+                try
+                {
                     // ExitThread ends the message loop on this thread. Application.Exit below then
                     // closes every message loop and its forms.
                     Application.ExitThread();

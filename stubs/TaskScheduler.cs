@@ -3,7 +3,8 @@
 // Windows Task Scheduler: under Mono `new TaskService()` throws and the half-built object's
 // finalizer then ends the process, so it cannot be referenced here.
 // A logon task is kept as an XDG autostart entry, $XDG_CONFIG_HOME/autostart/<name>.desktop
-// (~/.config/autostart when XDG_CONFIG_HOME is unset). Exec= runs the action's program under mono,
+// (~/.config/autostart when XDG_CONFIG_HOME is unset). Exec= runs the action's program under mono
+// with MONO_IOMAP=all, as the README's start command does, so its backslash paths work at logon;
 // Comment= holds the description, and Hidden=true marks the task disabled (Hidden=false enabled).
 // Running instances are found by scanning /proc/*/cmdline for the program's path.
 using System;
@@ -266,6 +267,8 @@ namespace Microsoft.Win32.TaskScheduler
             return Path.Combine(Path.Combine(config, "autostart"), file);
         }
 
+        const string Launcher = "env MONO_IOMAP=all ";
+
         public static void Write(string name, TaskDefinition definition)
         {
             if (definition.Actions.Count == 0 || string.IsNullOrEmpty(definition.Actions[0].Path))
@@ -273,7 +276,7 @@ namespace Microsoft.Win32.TaskScheduler
                 throw new InvalidOperationException("The task has no program to run.");
             }
             ExecAction action = definition.Actions[0];
-            string exec = "mono " + QuoteArgument(action.Path);
+            string exec = Launcher + "mono " + QuoteArgument(action.Path);
             if (!string.IsNullOrEmpty(action.Arguments))
             {
                 exec += " " + action.Arguments;
@@ -347,10 +350,14 @@ namespace Microsoft.Win32.TaskScheduler
             return b.Append('"').ToString();
         }
 
-        // Takes "mono <program> <arguments>" apart; the program may be quoted.
+        // Takes "[env MONO_IOMAP=all ]mono <program> <arguments>" apart; the program may be quoted.
         static void SplitExec(string exec, out string path, out string arguments)
         {
             string rest = exec.Trim();
+            if (rest.StartsWith(Launcher, StringComparison.Ordinal))
+            {
+                rest = rest.Substring(Launcher.Length).TrimStart();
+            }
             if (rest.StartsWith("mono ", StringComparison.Ordinal))
             {
                 rest = rest.Substring(5).TrimStart();

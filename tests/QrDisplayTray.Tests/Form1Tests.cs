@@ -109,6 +109,11 @@ namespace QrDisplayTray.Tests
                 Get<Button>("apitestbtn").PerformClick();
                 display.WaitFor("POST /api/ImageUpload/UploadFile");
                 display.WaitFor("file filedata");
+                // The ANDROID API request carries the welcome text typed in the window.
+                Choose(GlobalStatic.displayType_Android_API);
+                Get<TextBox>("welcometxt").Text = "Namaste";
+                Get<Button>("apitestbtn").PerformClick();
+                display.WaitFor("GET /api/v2/PoView/Update?peopleName=Namaste");
             }
         }
 

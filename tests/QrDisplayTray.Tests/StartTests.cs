@@ -23,7 +23,7 @@ namespace QrDisplayTray.Tests
             Assert.True(MyMenu.trayIcon.Visible);
             string[] items = MyMenu.trayIcon.ContextMenu.MenuItems.Cast<MenuItem>().Select(i => i.Text).ToArray();
             Assert.Equal(new[] { "Product", "Setting", "Com Port Setting", "Volume Control", "Central TMS", "Advertisement On Screen", "Voice QR Response", "D-QR Loader On Screen", "Start && Stop Listener", "Records History", "Exit" }, items);
-            Assert.Equal(new[] { "Register...", "UnRegister...", Application.ProductVersion }, MyMenu.productMenuItem.MenuItems.Cast<MenuItem>().Select(i => i.Text));
+            Assert.Equal(new[] { "Register...", "UnRegister...", typeof(Program).Assembly.GetName().Version.ToString(3) }, MyMenu.productMenuItem.MenuItems.Cast<MenuItem>().Select(i => i.Text));
             Assert.False(MyMenu.unRegisterMenuItem.Enabled);
         }
 
