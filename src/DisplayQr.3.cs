@@ -25,6 +25,10 @@ namespace QrDisplayTray
                 ConnectMqttClient();
 
                 string mqttsubmitmsg = MqttMessage(from, qrs, amount, orderid, bankrrn, welcome, shop, company, totalamount, grandtotal, savingdiscount, taxamount, img);
+                if (mqttsubmitmsg == "")
+                {
+                    return GlobalStatic.deviceDoesNotSupportCommandError;
+                }
 
                 PublishMqtt(mqttsubmitmsg);
 
@@ -182,6 +186,10 @@ namespace QrDisplayTray
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static string SerialStringDisplay(string type, bool showMsg, string message)
         {
+            if (message == "")
+            {
+                return GlobalStatic.deviceDoesNotSupportCommandError;
+            }
             try
             {
                 string command_serial_open = Open(showMsg);

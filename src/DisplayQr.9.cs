@@ -71,10 +71,14 @@ namespace QrDisplayTray
                 bool upload = command == "getimage64bit" || command == "getimage64bitskipitem";
                 if (upload)
                 {
+                    // Bytes go as they are only when their picture has the panel's size; any
+                    // other upload is fitted to the panel like every other picture.
+                    Bitmap uploaded = ByteArrayToBitmap(imageBytes);
                     source = ByteSource();
-                    if (source == "")
+                    if (source == "" || uploaded == null || uploaded.Size != panel)
                     {
-                        screen = FitToPanel(ByteArrayToBitmap(imageBytes), panel);
+                        source = "";
+                        screen = FitToPanel(uploaded, panel);
                     }
                     else
                     {

@@ -166,10 +166,22 @@ namespace QrDisplayTray.Tests
                 Assert.Equal(307200, received.Length);
                 Assert.Equal(0xF8, received[0]);
             }
+            else if (displayType.StartsWith("7.0"))
+            {
+                AssertShown("800x480 0");
+            }
             else
             {
                 Assert.Equal(jpeg, received);
             }
+        }
+
+        [Fact]
+        public void JobWithNoMessageSendsNothingToAStringDisplay()
+        {
+            Use("3.5 Inch USB Display");
+            Assert.Equal(GlobalStatic.deviceDoesNotSupportCommandError, Tms("failed"));
+            Assert.Null(MySerial.comSerial);
         }
 
         [Fact]
