@@ -2161,7 +2161,7 @@ namespace QrDisplayTray
         /// <summary>
         /// This is the inverse of ToBmp16. It expects big-endian words and bottom-up rows, and
         /// returns JPEG bytes, not a bitmap. rgb565Data must hold at least width*height*2 bytes, or
-        /// the indexing throws IndexOutOfRangeException. The working Bitmap is never disposed here.
+        /// the indexing throws IndexOutOfRangeException.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static byte[] FromBmp16(byte[] rgb565Data, int width, int height)
@@ -2204,6 +2204,7 @@ namespace QrDisplayTray
                 image.Save(ms, ImageFormat.Jpeg);
                 jpegBytes = ms.ToArray();
             }
+            image.Dispose();
 
             return jpegBytes;
         }
@@ -2241,8 +2242,8 @@ namespace QrDisplayTray
         }
 
         /// <summary>
-        /// Creates the folder and grants Everyone (the World SID) full control, inherited by files
-        /// and subfolders. ACL failures are swallowed, so the folder can exist with default rights.
+        /// Creates the folder and grants the current user modify rights, inherited by files and
+        /// subfolders. ACL failures are swallowed, so the folder can exist with default rights.
         /// Permissions are only added when the folder is newly created; an existing folder is left
         /// as it is.
         /// </summary>
@@ -2260,7 +2261,7 @@ namespace QrDisplayTray
                         DirectorySecurity security = directoryInfo.GetAccessControl();
                         // NoPropagateInherit applies the rule to direct children only, not to
                         // deeper descendants.
-                        security.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
+                        security.AddAccessRule(new FileSystemAccessRule(WindowsIdentity.GetCurrent().User, FileSystemRights.Modify, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
                         directoryInfo.SetAccessControl(security);
                     }
                     catch

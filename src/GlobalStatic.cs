@@ -200,6 +200,7 @@ namespace QrDisplayTray
                         }
                     }
                 }
+                currentPath.Dispose();
                 // MakeTransparent clears only pixels that exactly match the corner colour's RGB.
                 // The tolerance only decides which pixels go into currentPath.
                 bmp.MakeTransparent(Color.FromArgb(mask.R, mask.G, mask.B));

@@ -74,9 +74,9 @@ namespace QrDisplayTray
                 {
 
 
-                    // Granting Everyone full control happens only when the folder is first
-                    // created. If that step fails, the folder is still used with its inherited
-                    // permissions.
+                    // Granting the current user modify rights happens only when the folder is
+                    // first created. If that step fails, the folder is still used with its
+                    // inherited permissions.
                     if (!Directory.Exists(Application.StartupPath + @"\Devices\CallBackLog\"))
                     {
                         Directory.CreateDirectory(Application.StartupPath + @"\Devices\CallBackLog\");
@@ -90,8 +90,8 @@ namespace QrDisplayTray
                                 dInfo.GetAccessControl();
 
                             // Add the FileSystemAccessRule to the security settings.
-                            dSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                                FileSystemRights.FullControl,
+                            dSecurity.AddAccessRule(new FileSystemAccessRule(WindowsIdentity.GetCurrent().User,
+                                FileSystemRights.Modify,
                                 InheritanceFlags.ContainerInherit |
                                 InheritanceFlags.ObjectInherit,
                                 PropagationFlags.NoPropagateInherit,
@@ -147,18 +147,17 @@ namespace QrDisplayTray
                         StringBuilder sb = new StringBuilder();
                         sb.Append(type); sb.Append(",");
                         sb.Append(orderId); sb.Append(",");
-                        // The "hh" format is a 12-hour clock with no AM/PM marker, so 01:00 and
-                        // 13:00 print alike. Commas and line breaks are stripped so a value cannot
-                        // split a CSV cell.
-                        sb.AppendFormat("{0}", request.ToString("yyyy-MM-dd hh:mm:ss.fffffff").Replace(",", "").Replace("\r", "").Replace(Environment.NewLine, "").Replace("\r", ""));
+                        // The "HH" format is a 24-hour clock, so 01:00 and 13:00 print apart.
+                        // Commas and line breaks are stripped so a value cannot split a CSV cell.
+                        sb.AppendFormat("{0}", request.ToString("yyyy-MM-dd HH:mm:ss.fffffff").Replace(",", "").Replace("\r", "").Replace(Environment.NewLine, "").Replace("\r", ""));
                         sb.Append(",");
-                        sb.AppendFormat("{0}", response.ToString("yyyy-MM-dd hh:mm:ss.fffffff").Replace(",", "").Replace("\r", "").Replace(Environment.NewLine, "").Replace("\r", ""));
+                        sb.AppendFormat("{0}", response.ToString("yyyy-MM-dd HH:mm:ss.fffffff").Replace(",", "").Replace("\r", "").Replace(Environment.NewLine, "").Replace("\r", ""));
                         sb.Append(",");
-                        // ToString uses the current culture. Where the decimal separator is a
-                        // comma, stripping it turns 1,5 into 15.
-                        sb.AppendFormat("{0}", totalseconds.ToString().Replace(",", "").Replace("\r", "").Replace(Environment.NewLine, "").Replace("\r", ""));
+                        // The invariant culture writes a decimal point whatever the machine's
+                        // culture, so 1.5 stays 1.5.
+                        sb.AppendFormat("{0}", totalseconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Replace(",", "").Replace("\r", "").Replace(Environment.NewLine, "").Replace("\r", ""));
                         sb.Append(",");
-                        sb.AppendFormat("{0}", totalseconds2.ToString().Replace(",", "").Replace("\r", "").Replace(Environment.NewLine, "").Replace("\r", ""));
+                        sb.AppendFormat("{0}", totalseconds2.ToString(System.Globalization.CultureInfo.InvariantCulture).Replace(",", "").Replace("\r", "").Replace(Environment.NewLine, "").Replace("\r", ""));
                         sb.Append(",");
                         // Type, orderId and status are written unescaped. A comma or newline in
                         // any of them shifts or breaks the row.

@@ -129,6 +129,13 @@ namespace QrDisplayTray.Tests
             Assert.Equal("success", GlobalStatic.currentAdMode);
             string log = Path.Combine(Startup, "Devices", "CallBackLog", DateTime.Now.ToString("dd-MMMM-yyyy") + ".csv");
             Assert.Contains(File.ReadAllLines(log), l => l.StartsWith("CentralTMS IncomingMsg - _END_,amz-order-7,") && l.EndsWith(",SUCCESS,"));
+            // Durations keep their decimal point whatever the thread's culture.
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            Writer.AmazonLog("de-DE", true, "T", "o1", new DateTime(2024, 1, 1, 13, 0, 0), new DateTime(2024, 1, 1, 13, 0, 1, 500), "SUCCESS");
+            log = Path.Combine(Startup, "Devices", "CallBackLog", DateTime.Now.ToString("dd-MMMM-yyyy") + ".csv");
+            Thread.CurrentThread.CurrentCulture = culture;
+            Assert.Contains(File.ReadAllLines(log), l => l.StartsWith("T,o1,") && l.EndsWith(",1.5,1500,SUCCESS,"));
         }
 
         [Fact]
