@@ -25,6 +25,7 @@ namespace QrDisplayTray {
     public class CentralTMSProcessor {
 
 		public static string tmsLog = "";
+		private static readonly object logLock = new object();
 		public static bool isOpen = false;
 		public static bool isConnected = false;
 		public static string connectedStatus = "CLOSED";
@@ -89,8 +90,7 @@ namespace QrDisplayTray {
 				} catch (Exception) {
 				}
 
-				tmsSocket = new WebSocket("wss://" + url.Trim(), "");
-				if (tmsSocket.State == WebSocketState.Open) {
+				if (tmsSocket != null && tmsSocket.State == WebSocketState.Open) {
 					tmsSocket.Close();
 				}
 				isOpen = false;
@@ -122,6 +122,7 @@ namespace QrDisplayTray {
 				} catch {
 				}
 
+				tmsSocket = new WebSocket("wss://" + url.Trim(), "");
 				tmsSocket.Opened += Tms_Offline_WebSoc_Opened;
 				tmsSocket.MessageReceived += Tms_Offline_WebSoc_MessageReceived;
 				tmsSocket.Error += Tms_Offline_WebSoc_Error;
@@ -804,7 +805,7 @@ namespace QrDisplayTray {
 						try {
 							TimeSpan ts;
 							ts = DateTime.Now - pingTime;
-							if (ts.Seconds > pingInterval) {
+							if (ts.TotalSeconds > pingInterval) {
 								IncomingSocketMsgModel incomingMsg = new IncomingSocketMsgModel();
 								incomingMsg.Action = "tms_ping";
 								incomingMsg.Key = key;
@@ -818,7 +819,7 @@ namespace QrDisplayTray {
 								pingTime = DateTime.Now;
 
 								ts = DateTime.Now - pongTime;
-								if (ts.Seconds > pingInterval + pingInterval) {
+								if (ts.TotalSeconds > pingInterval + pingInterval) {
 									// Not Connected.
 									isConnected = false;
 									isOpen = false;
@@ -834,6 +835,8 @@ namespace QrDisplayTray {
 								}
 							}
 						} catch (Exception e) {
+							InsertLog(DateTime.Now + " - TmsOffline_CheckState - Exception: " + e.Message + Environment.NewLine);
+							InsertLog(Environment.NewLine);
 						}
 
 						Thread.Sleep(1000);
@@ -865,12 +868,13 @@ namespace QrDisplayTray {
 
 
 		public static void InsertLog(string log) {
+			lock (logLock) {
+				if (tmsLog.Length > 8000) {
+					tmsLog = tmsLog.Substring(0, 8000);
+				}
 
-			if (tmsLog.Length > 8000) {
-				tmsLog = tmsLog.Substring(0, 8000);
+				tmsLog = tmsLog.Insert(0, log);
 			}
-
-			tmsLog = tmsLog.Insert(0, log);
 		}
 
 	}

@@ -115,6 +115,8 @@ namespace QrDisplayTray
                                         string path1 = "";
 
                                         path1 = new Uri(wildcardPath).AbsolutePath.Trim('/');
+                                        // A multipart upload to the Skip/Advance routes goes to their upload branch, past their plain branches.
+                                        bool upload = ctx.Request.HttpMethod == "POST" && ctx.Request.ContentType != null && ctx.Request.ContentType.Contains("multipart/form-data");
 
 
                                         Random rand = new Random();
@@ -329,13 +331,13 @@ namespace QrDisplayTray
                                             string bottom = "";
                                             try
                                             {
-                                                top = HttpUtility.UrlDecode(ctx.Request.QueryString["top"].ToString());
+                                                top = ctx.Request.QueryString["top"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                bottom = HttpUtility.UrlDecode(ctx.Request.QueryString["bottom"].ToString());
+                                                bottom = ctx.Request.QueryString["bottom"].ToString();
                                             }
                                             catch
                                             { }
@@ -343,7 +345,7 @@ namespace QrDisplayTray
                                             string tag = "";
                                             try
                                             {
-                                                tag = HttpUtility.UrlDecode(ctx.Request.QueryString["tag"].ToString());
+                                                tag = ctx.Request.QueryString["tag"].ToString();
                                             }
                                             catch
                                             { }
@@ -352,7 +354,7 @@ namespace QrDisplayTray
                                             string keyword = "";
                                             try
                                             {
-                                                keyword = HttpUtility.UrlDecode(ctx.Request.QueryString["keyword"].ToString());
+                                                keyword = ctx.Request.QueryString["keyword"].ToString();
                                             }
                                             catch
                                             { }
@@ -405,104 +407,104 @@ namespace QrDisplayTray
                                             string tag = "";
                                             try
                                             {
-                                                string0 = HttpUtility.UrlDecode(ctx.Request.QueryString["string0"].ToString());
+                                                string0 = ctx.Request.QueryString["string0"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string1 = HttpUtility.UrlDecode(ctx.Request.QueryString["string1"].ToString());
+                                                string1 = ctx.Request.QueryString["string1"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string2 = HttpUtility.UrlDecode(ctx.Request.QueryString["string2"].ToString());
+                                                string2 = ctx.Request.QueryString["string2"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string3 = HttpUtility.UrlDecode(ctx.Request.QueryString["string3"].ToString());
+                                                string3 = ctx.Request.QueryString["string3"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string4 = HttpUtility.UrlDecode(ctx.Request.QueryString["string4"].ToString());
+                                                string4 = ctx.Request.QueryString["string4"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string5 = HttpUtility.UrlDecode(ctx.Request.QueryString["string5"].ToString());
+                                                string5 = ctx.Request.QueryString["string5"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string6 = HttpUtility.UrlDecode(ctx.Request.QueryString["string6"].ToString());
+                                                string6 = ctx.Request.QueryString["string6"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string7 = HttpUtility.UrlDecode(ctx.Request.QueryString["string7"].ToString());
+                                                string7 = ctx.Request.QueryString["string7"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string8 = HttpUtility.UrlDecode(ctx.Request.QueryString["string8"].ToString());
+                                                string8 = ctx.Request.QueryString["string8"].ToString();
                                             }
                                             catch
                                             { }
 
                                             try
                                             {
-                                                string9 = HttpUtility.UrlDecode(ctx.Request.QueryString["string9"].ToString());
+                                                string9 = ctx.Request.QueryString["string9"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string10 = HttpUtility.UrlDecode(ctx.Request.QueryString["string10"].ToString());
+                                                string10 = ctx.Request.QueryString["string10"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string11 = HttpUtility.UrlDecode(ctx.Request.QueryString["string11"].ToString());
+                                                string11 = ctx.Request.QueryString["string11"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string12 = HttpUtility.UrlDecode(ctx.Request.QueryString["string12"].ToString());
+                                                string12 = ctx.Request.QueryString["string12"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string13 = HttpUtility.UrlDecode(ctx.Request.QueryString["string13"].ToString());
+                                                string13 = ctx.Request.QueryString["string13"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string14 = HttpUtility.UrlDecode(ctx.Request.QueryString["string14"].ToString());
+                                                string14 = ctx.Request.QueryString["string14"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                string15 = HttpUtility.UrlDecode(ctx.Request.QueryString["string15"].ToString());
+                                                string15 = ctx.Request.QueryString["string15"].ToString();
                                             }
                                             catch
                                             { }
                                             try
                                             {
-                                                tag = HttpUtility.UrlDecode(ctx.Request.QueryString["tag"].ToString());
+                                                tag = ctx.Request.QueryString["tag"].ToString();
                                             }
                                             catch
                                             { }
@@ -550,7 +552,7 @@ namespace QrDisplayTray
                                             string top = "";
                                             try
                                             {
-                                                top = HttpUtility.UrlDecode(ctx.Request.QueryString["top"].ToString());
+                                                top = ctx.Request.QueryString["top"].ToString();
                                             }
                                             catch
                                             {
@@ -566,7 +568,7 @@ namespace QrDisplayTray
                                             string bottom = "";
                                             try
                                             {
-                                                bottom = HttpUtility.UrlDecode(ctx.Request.QueryString["bottom"].ToString());
+                                                bottom = ctx.Request.QueryString["bottom"].ToString();
                                             }
                                             catch
                                             { }
@@ -574,7 +576,7 @@ namespace QrDisplayTray
                                             string tag = "";
                                             try
                                             {
-                                                tag = HttpUtility.UrlDecode(ctx.Request.QueryString["tag"].ToString());
+                                                tag = ctx.Request.QueryString["tag"].ToString();
                                             }
                                             catch
                                             { }
@@ -582,7 +584,7 @@ namespace QrDisplayTray
                                             string keyword = "";
                                             try
                                             {
-                                                keyword = HttpUtility.UrlDecode(ctx.Request.QueryString["keyword"].ToString());
+                                                keyword = ctx.Request.QueryString["keyword"].ToString();
                                             }
                                             catch
                                             { }
@@ -627,7 +629,7 @@ namespace QrDisplayTray
                                             string top = "";
                                             try
                                             {
-                                                top = HttpUtility.UrlDecode(ctx.Request.QueryString["top"].ToString());
+                                                top = ctx.Request.QueryString["top"].ToString();
                                             }
                                             catch
                                             {
@@ -644,7 +646,7 @@ namespace QrDisplayTray
                                             string bottom = "";
                                             try
                                             {
-                                                bottom = HttpUtility.UrlDecode(ctx.Request.QueryString["bottom"].ToString());
+                                                bottom = ctx.Request.QueryString["bottom"].ToString();
                                             }
                                             catch
                                             { }
@@ -653,14 +655,14 @@ namespace QrDisplayTray
                                             string tag = "";
                                             try
                                             {
-                                                tag = HttpUtility.UrlDecode(ctx.Request.QueryString["tag"].ToString());
+                                                tag = ctx.Request.QueryString["tag"].ToString();
                                             }
                                             catch
                                             { }
                                             string keyword = "";
                                             try
                                             {
-                                                keyword = HttpUtility.UrlDecode(ctx.Request.QueryString["keyword"].ToString());
+                                                keyword = ctx.Request.QueryString["keyword"].ToString();
                                             }
                                             catch
                                             { }
@@ -704,7 +706,7 @@ namespace QrDisplayTray
                                             string top = "";
                                             try
                                             {
-                                                top = HttpUtility.UrlDecode(ctx.Request.QueryString["top"].ToString());
+                                                top = ctx.Request.QueryString["top"].ToString();
                                             }
                                             catch
                                             {
@@ -720,7 +722,7 @@ namespace QrDisplayTray
                                             string bottom = "";
                                             try
                                             {
-                                                bottom = HttpUtility.UrlDecode(ctx.Request.QueryString["bottom"].ToString());
+                                                bottom = ctx.Request.QueryString["bottom"].ToString();
                                             }
                                             catch
                                             { }
@@ -728,7 +730,7 @@ namespace QrDisplayTray
                                             string tag = "";
                                             try
                                             {
-                                                tag = HttpUtility.UrlDecode(ctx.Request.QueryString["tag"].ToString());
+                                                tag = ctx.Request.QueryString["tag"].ToString();
                                             }
                                             catch
                                             { }
@@ -736,7 +738,7 @@ namespace QrDisplayTray
                                             string keyword = "";
                                             try
                                             {
-                                                keyword = HttpUtility.UrlDecode(ctx.Request.QueryString["keyword"].ToString());
+                                                keyword = ctx.Request.QueryString["keyword"].ToString();
                                             }
                                             catch
                                             { }
@@ -784,7 +786,7 @@ namespace QrDisplayTray
 
                                             try
                                             {
-                                                top = HttpUtility.UrlDecode(ctx.Request.QueryString["top"].ToString());
+                                                top = ctx.Request.QueryString["top"].ToString();
                                             }
                                             catch
                                             {
@@ -798,21 +800,21 @@ namespace QrDisplayTray
 
                                             try
                                             {
-                                                bottom = HttpUtility.UrlDecode(ctx.Request.QueryString["bottom"].ToString());
+                                                bottom = ctx.Request.QueryString["bottom"].ToString();
                                             }
                                             catch
                                             { }
 
                                             try
                                             {
-                                                tag = HttpUtility.UrlDecode(ctx.Request.QueryString["tag"].ToString());
+                                                tag = ctx.Request.QueryString["tag"].ToString();
                                             }
                                             catch
                                             { }
 
                                             try
                                             {
-                                                keyword = HttpUtility.UrlDecode(ctx.Request.QueryString["keyword"].ToString());
+                                                keyword = ctx.Request.QueryString["keyword"].ToString();
                                             }
                                             catch
                                             { }
@@ -843,7 +845,7 @@ namespace QrDisplayTray
                                         }
 
 
-                                        else if (path1.ToLower().Trim() == "SkipItem".ToLower().Trim())
+                                        else if (!upload && path1.ToLower().Trim() == "SkipItem".ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             try
@@ -879,7 +881,7 @@ namespace QrDisplayTray
                                             ctx.Response.OutputStream.Close(); //Don't forget to close!!
                                             return;
                                         }
-                                        else if (path1.ToLower().Trim() == "AdvanceItem".ToLower().Trim())
+                                        else if (!upload && path1.ToLower().Trim() == "AdvanceItem".ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             try
@@ -915,7 +917,7 @@ namespace QrDisplayTray
                                             ctx.Response.OutputStream.Close(); //Don't forget to close!!
                                             return;
                                         }
-                                        else if (path1.ToLower().Trim() == "SkipToPreviousItem".ToLower().Trim())
+                                        else if (!upload && path1.ToLower().Trim() == "SkipToPreviousItem".ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             try
@@ -951,7 +953,7 @@ namespace QrDisplayTray
                                             ctx.Response.OutputStream.Close(); //Don't forget to close!!
                                             return;
                                         }
-                                        else if (path1.ToLower().Trim() == "SkipToNextItem".ToLower().Trim())
+                                        else if (!upload && path1.ToLower().Trim() == "SkipToNextItem".ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             int skipstep = 1;

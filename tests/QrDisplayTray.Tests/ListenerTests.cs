@@ -86,7 +86,7 @@ namespace QrDisplayTray.Tests
         [InlineData("GET", "GetQrString_th?top=Pay&bottom=Thanks&keyword=", "Success")]
         public void A_qr_command_shows_its_code_on_the_display(string method, string path, string answer)
         {
-            const string code = "upi://pay?pa=shop@bank&am=12.50";
+            const string code = "upi://pay?pa=shop@bank&pn=Tea%20Shop&am=12.50";
             using (StandIn display = SerialJpegDisplay())
             {
                 var reply = method == "POST" ? Call(path, method, "text/plain", Encoding.UTF8.GetBytes(code)) : Call(path + Uri.EscapeDataString(code));
@@ -141,24 +141,27 @@ namespace QrDisplayTray.Tests
             }
         }
 
-        [Fact]
-        public void An_rgb565_upload_reaches_the_display_as_a_picture()
+        [Theory]
+        [InlineData("GetByteArrayImage64Bit")]
+        [InlineData("SkipItem")]
+        [InlineData("SkipToNextItem")]
+        public void An_upload_reaches_the_display_as_a_picture(string path)
         {
-            // Raw RGB565 320x480 of every byte value, in the multipart form .NET's HttpClient sends
-            // (unquoted field names).
+            // Raw RGB565 320x480 of every byte value (the Skip/Advance routes take its JPEG), in the
+            // multipart form .NET's HttpClient sends (unquoted field names).
             byte[] data = new byte[320 * 480 * 2];
             new Random(7).NextBytes(data);
-            MultipartFormDataContent form = new MultipartFormDataContent { { new StringContent("true"), "isOrg" }, { new ByteArrayContent(data), "Data", "screen.bin" } };
+            MultipartFormDataContent form = new MultipartFormDataContent { { new StringContent("true"), "isOrg" }, { new ByteArrayContent(path.StartsWith("Skip") ? GlobalStatic.FromBmp16(data, 320, 480) : data), "Data", "screen.bin" } };
             using (StandIn display = SerialJpegDisplay())
             {
-                Assert.Equal(("11.12", "Success"), Call("GetByteArrayImage64Bit", "POST", form.Headers.ContentType.ToString(), form.ReadAsByteArrayAsync().Result));
+                Assert.Equal(("11.12", "Success"), Call(path, "POST", form.Headers.ContentType.ToString(), form.ReadAsByteArrayAsync().Result));
                 byte[] jpeg = File.ReadAllBytes(display.Received("jpeg "));
                 Assert.Equal(GlobalStatic.FromBmp16(data, 320, 480), jpeg);
                 using (Bitmap shown = new Bitmap(new MemoryStream(jpeg)))
                 {
                     Assert.Equal(new Size(320, 480), shown.Size);
                 }
-                Assert.Equal("GetByteArrayImage64Bit", GlobalStatic.currentAdMode);
+                Assert.Equal(path, GlobalStatic.currentAdMode);
             }
         }
 
