@@ -51,11 +51,11 @@ namespace QrDisplayTray
                         try { responseContent1 = responseContent1 + ":" + response1.ErrorMessage; } catch { }
                         try { responseContent1 = responseContent1 + ":" + response1.ErrorException; } catch { }
                         GlobalStatic.AddRecord(type + " RESPONSE : " + responseContent1);
-                        return "1";
+                        return response1.IsSuccessful ? "1" : "error";
                     }
                     else if (from.ToString().Trim().ToLower() == "MQTTPaymentTotal".ToString().Trim().ToLower())
                     {
-                        data = "MQTTPaymentTotal.html";
+                        data = "MQTTPaymentTotal.html?totalamount=%TOTALAMOUNT%&savingdiscount=%SAVINGDISCOUNT%&taxamount=%TAXAMOUNT%&grandtotal=%GRANDTOTAL%&base64img=%BASE64IMG%";
                         data = Regex.Replace(data, Regex.Escape("%BASE64IMG%"), HttpUtility.UrlEncode(img.Trim()), RegexOptions.IgnoreCase);
                         data = Regex.Replace(data, Regex.Escape("%TOTALAMOUNT%"), HttpUtility.UrlEncode(totalamount.Trim()), RegexOptions.IgnoreCase);
                         data = Regex.Replace(data, Regex.Escape("%SAVINGDISCOUNT%"), HttpUtility.UrlEncode(savingdiscount.Trim()), RegexOptions.IgnoreCase);
@@ -72,11 +72,11 @@ namespace QrDisplayTray
                         try { responseContent2 = responseContent2 + ":" + response2.ErrorMessage; } catch { }
                         try { responseContent2 = responseContent2 + ":" + response2.ErrorException; } catch { }
                         GlobalStatic.AddRecord(type + " RESPONSE : " + responseContent2);
-                        return "1";
+                        return response2.IsSuccessful ? "1" : "error";
                     }
                     else if (from.ToString().Trim().ToLower() == "MQTTPaymentLine".ToString().Trim().ToLower())
                     {
-                        data = "MQTTPaymentLine.html";
+                        data = "MQTTPaymentLine.html?itemcode=%ITEMCODE%&itemname=%ITEMNAME%&price=%PRICE%&baseunit=%BASEUNIT%&qty=%QTY%&total=%TOTAL%&grandtotal=%GRANDTOTAL%&base64img=%BASE64IMG%";
                         data = Regex.Replace(data, Regex.Escape("%BASE64IMG%"), HttpUtility.UrlEncode(img.Trim()), RegexOptions.IgnoreCase);
                         data = Regex.Replace(data, Regex.Escape("%ITEMCODE%"), HttpUtility.UrlEncode(itemcode.Trim()), RegexOptions.IgnoreCase);
                         data = Regex.Replace(data, Regex.Escape("%ITEMNAME%"), HttpUtility.UrlEncode(itemname.Trim()), RegexOptions.IgnoreCase);
@@ -96,7 +96,7 @@ namespace QrDisplayTray
                         try { responseContent3 = responseContent3 + ":" + response3.ErrorMessage; } catch { }
                         try { responseContent3 = responseContent3 + ":" + response3.ErrorException; } catch { }
                         GlobalStatic.AddRecord(type + " RESPONSE : " + responseContent3);
-                        return "1";
+                        return response3.IsSuccessful ? "1" : "error";
                     }
                     else if (from.ToString().Trim().ToLower() == "PAYMENTSUCCESS_LP".ToString().Trim().ToLower())
                     {
@@ -118,15 +118,17 @@ namespace QrDisplayTray
                     {
                         data = "MQTTDefault.html";
                     }
+                    // The page takes the call's values from its query string.
+                    data += "?qr=%QR%&amount=%AMOUNT%&billnumber=%BILLNUMBER%&refrence_no=%REFRENCE_NO%&upi_id=%UPI_ID%&welcome_lable=%WELCOME_LABLE%&company_name=%COMPANY_NAME%&store_name=%STORE_NAME%&datetime=%DATETIME%";
                     data = Regex.Replace(data, Regex.Escape("%BASE64IMG%"), "", RegexOptions.IgnoreCase);
                     try { data = Regex.Replace(data, Regex.Escape("%WELCOME_LABLE%"), HttpUtility.UrlEncode(welcome.Trim()), RegexOptions.IgnoreCase); } catch { data = Regex.Replace(data, Regex.Escape("%WELCOME_LABLE%"), "", RegexOptions.IgnoreCase); }
-                    data = Regex.Replace(data, Regex.Escape("%BILLNUMBER%"), orderid.Trim(), RegexOptions.IgnoreCase);
+                    data = Regex.Replace(data, Regex.Escape("%BILLNUMBER%"), HttpUtility.UrlEncode(orderid.Trim()), RegexOptions.IgnoreCase);
                     data = Regex.Replace(data, Regex.Escape("%DATETIME%"), DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"), RegexOptions.IgnoreCase);
-                    data = Regex.Replace(data, Regex.Escape("%REFRENCE_NO%"), bankrrn.Trim(), RegexOptions.IgnoreCase);
+                    data = Regex.Replace(data, Regex.Escape("%REFRENCE_NO%"), HttpUtility.UrlEncode(bankrrn.Trim()), RegexOptions.IgnoreCase);
                     data = Regex.Replace(data, Regex.Escape("%PAYMENT_NO%"), "", RegexOptions.IgnoreCase);
                     data = Regex.Replace(data, Regex.Escape("%QR%"), HttpUtility.UrlEncode(qrs.Trim()), RegexOptions.IgnoreCase);
                     data = Regex.Replace(data, Regex.Escape("%UPI_ID%"), HttpUtility.UrlEncode(vpa.Trim()), RegexOptions.IgnoreCase);
-                    data = Regex.Replace(data, Regex.Escape("%AMOUNT%"), amount.Trim(), RegexOptions.IgnoreCase);
+                    data = Regex.Replace(data, Regex.Escape("%AMOUNT%"), HttpUtility.UrlEncode(amount.Trim()), RegexOptions.IgnoreCase);
                     try { data = Regex.Replace(data, Regex.Escape("%COMPANY_NAME%"), HttpUtility.UrlEncode(company.Trim()), RegexOptions.IgnoreCase); } catch (ObjectDisposedException e) { } catch { data = Regex.Replace(data, Regex.Escape("%COMPANY_NAME%"), "", RegexOptions.IgnoreCase); }
                     try { data = Regex.Replace(data, Regex.Escape("%STORE_NAME%"), HttpUtility.UrlEncode(shop.Trim()), RegexOptions.IgnoreCase); } catch (ObjectDisposedException e) { } catch { data = Regex.Replace(data, Regex.Escape("%STORE_NAME%"), "", RegexOptions.IgnoreCase); }
 
@@ -141,7 +143,7 @@ namespace QrDisplayTray
                     try { responseContent4 = responseContent4 + ":" + response4.ErrorMessage; } catch { }
                     try { responseContent4 = responseContent4 + ":" + response4.ErrorException; } catch { }
                     GlobalStatic.AddRecord(type + " RESPONSE : " + responseContent4);
-                    return "1";
+                    return response4.IsSuccessful ? "1" : "error";
                 }
                 else
                 {
@@ -186,7 +188,7 @@ namespace QrDisplayTray
 
                     if (from.ToString().Trim().ToLower() == "MQTTPaymentTotal".ToString().Trim().ToLower())
                     {
-                        data = "MQTTPaymentTotal.php";
+                        data = "MQTTPaymentTotal.php?totalamount=%TOTALAMOUNT%&savingdiscount=%SAVINGDISCOUNT%&taxamount=%TAXAMOUNT%&grandtotal=%GRANDTOTAL%&base64img=%BASE64IMG%";
                         data = Regex.Replace(data, Regex.Escape("%BASE64IMG%"), HttpUtility.UrlEncode(img.Trim()), RegexOptions.IgnoreCase);
                         data = Regex.Replace(data, Regex.Escape("%TOTALAMOUNT%"), HttpUtility.UrlEncode(totalamount.Trim()), RegexOptions.IgnoreCase);
                         data = Regex.Replace(data, Regex.Escape("%SAVINGDISCOUNT%"), HttpUtility.UrlEncode(savingdiscount.Trim()), RegexOptions.IgnoreCase);
@@ -203,7 +205,7 @@ namespace QrDisplayTray
                         try { responseContent2 = responseContent2 + ":" + response2.ErrorMessage; } catch { }
                         try { responseContent2 = responseContent2 + ":" + response2.ErrorException; } catch { }
                         GlobalStatic.AddRecord(type + " RESPONSE : " + responseContent2);
-                        return "1";
+                        return response2.IsSuccessful ? "1" : "error";
                     }
                     else if (from.ToString().Trim().ToLower() == "PAYMENTSUCCESS_LP".ToString().Trim().ToLower())
                     {
@@ -225,14 +227,16 @@ namespace QrDisplayTray
                     {
                         data = "MQTTDefault.html";
                     }
+                    // The page takes the call's values from its query string.
+                    data += "?qr=%QR%&amount=%AMOUNT%&billnumber=%BILLNUMBER%&refrence_no=%REFRENCE_NO%&welcome_lable=%WELCOME_LABLE%&company_name=%COMPANY_NAME%&store_name=%STORE_NAME%&datetime=%DATETIME%";
                     data = Regex.Replace(data, Regex.Escape("%BASE64IMG%"), "", RegexOptions.IgnoreCase);
                     try { data = Regex.Replace(data, Regex.Escape("%WELCOME_LABLE%"), HttpUtility.UrlEncode(welcome.Trim()), RegexOptions.IgnoreCase); } catch { data = Regex.Replace(data, Regex.Escape("%WELCOME_LABLE%"), "", RegexOptions.IgnoreCase); }
-                    data = Regex.Replace(data, Regex.Escape("%BILLNUMBER%"), orderid.Trim(), RegexOptions.IgnoreCase);
+                    data = Regex.Replace(data, Regex.Escape("%BILLNUMBER%"), HttpUtility.UrlEncode(orderid.Trim()), RegexOptions.IgnoreCase);
                     data = Regex.Replace(data, Regex.Escape("%DATETIME%"), DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"), RegexOptions.IgnoreCase);
-                    data = Regex.Replace(data, Regex.Escape("%REFRENCE_NO%"), bankrrn.Trim(), RegexOptions.IgnoreCase);
+                    data = Regex.Replace(data, Regex.Escape("%REFRENCE_NO%"), HttpUtility.UrlEncode(bankrrn.Trim()), RegexOptions.IgnoreCase);
                     data = Regex.Replace(data, Regex.Escape("%PAYMENT_NO%"), "", RegexOptions.IgnoreCase);
                     data = Regex.Replace(data, Regex.Escape("%QR%"), HttpUtility.UrlEncode(qrs.Trim()), RegexOptions.IgnoreCase);
-                    data = Regex.Replace(data, Regex.Escape("%AMOUNT%"), amount.Trim(), RegexOptions.IgnoreCase);
+                    data = Regex.Replace(data, Regex.Escape("%AMOUNT%"), HttpUtility.UrlEncode(amount.Trim()), RegexOptions.IgnoreCase);
                     try { data = Regex.Replace(data, Regex.Escape("%COMPANY_NAME%"), HttpUtility.UrlEncode(company.Trim()), RegexOptions.IgnoreCase); } catch (ObjectDisposedException e) { } catch { data = Regex.Replace(data, Regex.Escape("%COMPANY_NAME%"), "", RegexOptions.IgnoreCase); }
                     try { data = Regex.Replace(data, Regex.Escape("%STORE_NAME%"), HttpUtility.UrlEncode(shop.Trim()), RegexOptions.IgnoreCase); } catch (ObjectDisposedException e) { } catch { data = Regex.Replace(data, Regex.Escape("%STORE_NAME%"), "", RegexOptions.IgnoreCase); }
 
@@ -247,7 +251,7 @@ namespace QrDisplayTray
                     try { responseContent4 = responseContent4 + ":" + response4.ErrorMessage; } catch { }
                     try { responseContent4 = responseContent4 + ":" + response4.ErrorException; } catch { }
                     GlobalStatic.AddRecord(type + " RESPONSE : " + responseContent4);
-                    return "1";
+                    return response4.IsSuccessful ? "1" : "error";
                 }
                 else
                 {

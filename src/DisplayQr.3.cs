@@ -261,7 +261,7 @@ namespace QrDisplayTray
                     }
                     byte[] byts = CompressedImage(showMsg, bitmap);
 
-                    GlobalStatic.AddRecord(type + "Bitmap compresed size :" + byts.Length);
+                    GlobalStatic.AddRecord(type + "Bitmap compresed size :" + (byts != null ? byts.Length : 0));
 
                     if (byts != null)
                     {
@@ -301,7 +301,7 @@ namespace QrDisplayTray
 
                         GlobalStatic.AddRecord(type + " API Response : " + datares);
 
-                        return "Success";
+                        return response.IsSuccessful ? "Success" : "Failure";
                     }
                     else
                     {
@@ -395,7 +395,7 @@ namespace QrDisplayTray
 
                     GlobalStatic.AddRecord(type + " API Response : " + datares);
 
-                    return "Success";
+                    return response.IsSuccessful ? "Success" : "Failure";
                 }
                 else
                 {

@@ -283,9 +283,9 @@ namespace QrDisplayTray
                                         GlobalStatic.lang = "eng";
                                     }
 
-                                    // The filled-in text goes straight into the query string, and
+                                    // The filled-in text goes URL-encoded into the query string, and
                                     // the display performs the synthesis.
-                                    RestClient client = new RestClient(apiurl + "mp3/fromtext?text=" + voice + "&lang=" + GlobalStatic.lang);
+                                    RestClient client = new RestClient(apiurl + "mp3/fromtext?text=" + Uri.EscapeDataString(voice) + "&lang=" + Uri.EscapeDataString(GlobalStatic.lang));
                                     client.Timeout = 10000;
 
                                     RestRequest request = new RestRequest(Method.GET);
@@ -558,9 +558,11 @@ namespace QrDisplayTray
 
                     SendByte.WriteWithChunk(bitmapByte);
 
-                    // The success or failure reply is awaited but not checked, so the method
-                    // returns success once the bytes are written.
-                    DisplayQr.WaitCommandResponse(500, 10, new string[] { GlobalStatic.def_Image_Transfer_Successful, GlobalStatic.def_Image_Transfer_Failed }, GlobalStatic.def_Image_Transfer_Failed, false);
+                    // The transfer reply decides the result: only the success token is success.
+                    if (!DisplayQr.WaitCommandResponse(500, 10, new string[] { GlobalStatic.def_Image_Transfer_Successful, GlobalStatic.def_Image_Transfer_Failed }, "", true).ToLower().Contains(GlobalStatic.def_Image_Transfer_Successful))
+                    {
+                        return GlobalStatic.def_status_failure;
+                    }
                 }
                 else
                 {

@@ -76,9 +76,8 @@ namespace QrDisplayTray
                     {
                         GlobalStatic.readserialdata = "";
                         SendByte.WriteWithChunk(Data);
-                        WaitCommandResponse
-
-                (500, 10, new string[] { "!error", "!ok:pj_load" }, "!ok:pj_load", false);
+                        if (!WaitCommandResponse(500, 10, new string[] { "!error", "!ok:pj_load" }, "", true).ToLower().Contains("!ok:pj_load"))
+                            return "Transmission error";
                     }
                     else
                         return "Transmission error";
@@ -156,6 +155,7 @@ namespace QrDisplayTray
                                     client1.Timeout = 10000;
                                     var request1 = new RestRequest(Method.GET);
                                     var response1 = client1.Execute(request1);
+                                    GlobalStatic.isAppLoadFirstTime = !response1.IsSuccessful;
                                 }
                                 else
                                 {
@@ -163,6 +163,7 @@ namespace QrDisplayTray
                                     client1.Timeout = 10000;
                                     var request1 = new RestRequest(Method.GET);
                                     var response1 = client1.Execute(request1);
+                                    GlobalStatic.isAppLoadFirstTime = !response1.IsSuccessful;
                                 }
                             }
                             catch
@@ -202,7 +203,7 @@ namespace QrDisplayTray
                     }
                     catch { }
                     GlobalStatic.AddRecord(type +"(isAppLoadFirstTime)(isPortrait)"+ "\r\n\r\n" + recordResult);
-                    return "OK";
+                    return response.IsSuccessful ? "OK" : "Transmission error";
                 }
                 else
                 {
@@ -257,6 +258,7 @@ namespace QrDisplayTray
                                     client1.Timeout = 10000;
                                     var request1 = new RestRequest(Method.GET);
                                     var response1 = client1.Execute(request1);
+                                    GlobalStatic.isAppLoadFirstTime = !response1.IsSuccessful;
                                 }
                                 else
                                 {
@@ -264,6 +266,7 @@ namespace QrDisplayTray
                                     client1.Timeout = 10000;
                                     var request1 = new RestRequest(Method.GET);
                                     var response1 = client1.Execute(request1);
+                                    GlobalStatic.isAppLoadFirstTime = !response1.IsSuccessful;
                                 }
                             }
                             catch
@@ -308,7 +311,7 @@ namespace QrDisplayTray
                         catch { }
 
                         GlobalStatic.AddRecord(type + "(isAppLoadFirstTime)(isPortrait)" + "\r\n\r\n" + recordResult);
-                        return "OK";
+                        return response.IsSuccessful ? "OK" : "Transmission error";
                     }
                     else
                     {

@@ -116,15 +116,20 @@ namespace QrDisplayTray
                         };
 
                         Bitmap qrbit = writer.Write(qr);
-                        var fs = new System.IO.FileStream(image, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                         Bitmap orgBitmap = null;
-                        byte[] imgdata = new byte[fs.Length];
-                        fs.Read(imgdata, 0, imgdata.Length);
+                        byte[] imgdata;
+                        using (var fs = new System.IO.FileStream(image, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                        {
+                            imgdata = new byte[fs.Length];
+                            fs.Read(imgdata, 0, imgdata.Length);
+                        }
                         // The background is decoded from an in-memory copy of the file bytes, not
                         // from the file path.
                         using (System.IO.MemoryStream ms = new System.IO.MemoryStream(imgdata))
+                        using (Bitmap decoded = new Bitmap(ms))
                         {
-                            orgBitmap = new Bitmap(ms);
+                            // A copy, decoded while the stream is still open.
+                            orgBitmap = new Bitmap(decoded);
                         }
                         Graphics g = Graphics.FromImage(orgBitmap);
                         // Only "Center" or "center" switches to centering; any other Background
@@ -138,6 +143,7 @@ namespace QrDisplayTray
                             endmargin = (orgBitmap.Height - qrbit.Height) / 2;
                         }
                         g.DrawImage(qrbit, startmargin, endmargin);
+                        qrbit.Dispose();
                         // Text is drawn only when the layout has non-blank Text; the font and
                         // color columns are read only in that case.
                         if (!String.IsNullOrWhiteSpace(qrtext))
@@ -157,6 +163,7 @@ namespace QrDisplayTray
                                 }
                             }
                         }
+                        g.Dispose();
                         bitmap = orgBitmap;
                         // Only the payment code image is written to GlobalStatic.DqrPath; the
                         // other screens are just returned.
@@ -164,13 +171,18 @@ namespace QrDisplayTray
                     }
                     else
                     {
-                        var fs = new System.IO.FileStream(image, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                         Bitmap orgBitmap = null;
-                        byte[] imgdata = new byte[fs.Length];
-                        fs.Read(imgdata, 0, imgdata.Length);
-                        using (System.IO.MemoryStream ms = new System.IO.MemoryStream(imgdata))
+                        byte[] imgdata;
+                        using (var fs = new System.IO.FileStream(image, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                         {
-                            orgBitmap = new Bitmap(ms);
+                            imgdata = new byte[fs.Length];
+                            fs.Read(imgdata, 0, imgdata.Length);
+                        }
+                        using (System.IO.MemoryStream ms = new System.IO.MemoryStream(imgdata))
+                        using (Bitmap decoded = new Bitmap(ms))
+                        {
+                            // A copy, decoded while the stream is still open.
+                            orgBitmap = new Bitmap(decoded);
                         }
                         Graphics g = Graphics.FromImage(orgBitmap);
                         if (!String.IsNullOrWhiteSpace(fgColor))
@@ -200,6 +212,7 @@ namespace QrDisplayTray
                                 endmargin = (orgBitmap.Height - qrbit.Height) / 2;
                             }
                             g.DrawImage(qrbit, startmargin, endmargin);
+                            qrbit.Dispose();
                         }
 
 
@@ -216,6 +229,7 @@ namespace QrDisplayTray
                                 }
                             }
                         }
+                        g.Dispose();
                         bitmap = orgBitmap;
 
                     }

@@ -154,6 +154,7 @@ namespace QrDisplayTray
                     bmp2.Save(ms, ImageFormat.Jpeg);
                     newbmp = ms.ToArray();
                 }
+                bmp2.Dispose();
 
                 if (GlobalStatic.compressimage > 0) {
                     // compressimage is in kilobytes, so a value of 50 gives a limit of 51200
@@ -230,6 +231,7 @@ namespace QrDisplayTray
                     bmp2.Save(ms, ImageFormat.Jpeg);
                     newbmp = ms.ToArray();
                 }
+                bmp2.Dispose();
 
                 if (compressimage > 0) {
                     int sizeLimit = 1024 * compressimage;

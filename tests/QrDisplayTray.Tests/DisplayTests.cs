@@ -120,11 +120,11 @@ namespace QrDisplayTray.Tests
         [InlineData("Generic 320 X 480 Pixels Display", "frame 307200")]
         [InlineData("Generic 320 X 480 Pixels Display With Audio", "frame 307200|line S")]
         [InlineData("Generic 240 X 320 Pixels Display", "frame 153600")]
-        [InlineData("ANDROID API", "GET /MQTTSuccessOrFaile.html")]
+        [InlineData("ANDROID API", "GET /MQTTSuccessOrFaile.html?qr=&amount=125.50&billnumber=ORD42&refrence_no=UTR7&")]
         [InlineData("ANDROID API (MQTT)", "\"page\":\"PAYMENTSUCCESS_LP\"|\"amount\":\"125.50\"")]
         [InlineData("3.5 Inch USB Display", "line {\"status\":\"pinelabs\",\"bankordid\":\"ORD42\",\"bankrefrrn\":\"UTR7\",\"netAmount\":125.50")]
         [InlineData("7.0 Inch USB Display", "line {\"status\":\"pinelabs\",\"bankordid\":\"ORD42\",\"bankrefrrn\":\"UTR7\",\"netAmount\":125.50")]
-        [InlineData("3.5 Inch USB Display (WIFI)", "GET /MQTTSuccessOrFaile.php")]
+        [InlineData("3.5 Inch USB Display (WIFI)", "GET /MQTTSuccessOrFaile.php?qr=&amount=125.50&billnumber=ORD42&refrence_no=UTR7&")]
         [InlineData("3.5 Inch USB Display (MQTT)", "{\"status\":\"pinelabs\",\"bankordid\":\"ORD42\",\"bankrefrrn\":\"UTR7\",\"netAmount\":125.50")]
         [InlineData("3.5 Inch WiFi JPEG Image Display", "320x480")]
         [InlineData("3.5 Inch USB JPEG Image Display", "320x480")]
@@ -136,6 +136,17 @@ namespace QrDisplayTray.Tests
             string result = Tms("success");
             Assert.Contains(result.ToLower(), new[] { "ok", "1", "success" });
             Assert.Equal(1, GlobalStatic.allowWait);
+            AssertShown(shown);
+        }
+
+        [Theory]
+        [InlineData("ANDROID API", "GET /MQTTPaymentTotal.html?totalamount=120.00&savingdiscount=&taxamount=&grandtotal=118.00&")]
+        [InlineData("3.5 Inch USB Display (WIFI)", "GET /MQTTPaymentTotal.php?totalamount=120.00&savingdiscount=&taxamount=&grandtotal=118.00&")]
+        public void BillTotalsReachThePage(string displayType, string shown)
+        {
+            Use(displayType);
+            // The listener's GetMultipleDisplay with string1=120.00 and string2=118.00.
+            Assert.Equal("1", DisplayQr.ExecuteCommand(false, "GetMultipleDisplay", "GetMultipleDisplay", "", "", "", "", "", "", null, false, false, false, "", "", "", "", "bill", "", "", "", "120.00", "118.00"));
             AssertShown(shown);
         }
 
@@ -223,15 +234,18 @@ namespace QrDisplayTray.Tests
         }
 
         [Theory]
-        [InlineData("Generic 320 X 480 Pixels Display", "success", "COM port input/output error.")]
-        [InlineData("3.5 Inch WiFi JPEG Image Display", "success", "Invalid third party Api URL")]
-        [InlineData("3.5 Inch USB JPEG Image Display", "displayimage", "Bitmap null error")]
-        [InlineData("Generic 320 X 480 Pixels Display", "GetImage64Bit", "Image is empty.")]
-        public void ErrorComesBack(string displayType, string type, string error)
+        [InlineData("Generic 320 X 480 Pixels Display", "success", false, "COM port input/output error.")]
+        [InlineData("3.5 Inch WiFi JPEG Image Display", "success", false, "Invalid third party Api URL")]
+        [InlineData("3.5 Inch WiFi JPEG Image Display", "success", true, "Failure")]
+        [InlineData("7.0 Inch WiFi JPEG Image Display", "success", true, "Transmission error")]
+        [InlineData("3.5 Inch USB JPEG Image Display", "displayimage", false, "Bitmap null error")]
+        [InlineData("Generic 320 X 480 Pixels Display", "GetImage64Bit", false, "Image is empty.")]
+        public void ErrorComesBack(string displayType, string type, bool displayOff, string error)
         {
             GlobalStatic.displayType = displayType;
             GlobalStatic.comPort = "";
-            GlobalStatic.api = "";
+            // A WiFi display that is switched off: nothing answers at its address.
+            GlobalStatic.api = displayOff ? "http://127.0.0.1:" + StandIn.FreePort() : "";
             string notAPicture = Path.Combine(temp, "ad.png");
             File.WriteAllText(notAPicture, "not a picture");
             Assert.Equal(error, type == "displayimage" ? Slideshow(notAPicture) : type == "success" ? Tms(type) : Upload(File.ReadAllBytes(notAPicture)));
