@@ -227,8 +227,8 @@ namespace QrDisplayTray
                                 {
                                     // Each optional setting is applied only when its box holds a
                                     // whole number of zero or more. Empty or invalid text leaves
-                                    // the SerialPort default in place. Values the port rejects are
-                                    // ignored.
+                                    // the SerialPort default in place, except for the read
+                                    // timeout below. Values the port rejects are ignored.
                                     if (Convert.ToInt32(writebuffersizetxt.Text.ToString()) >= 0)
                                     {
                                         comSerial.WriteBufferSize = Convert.ToInt32(writebuffersizetxt.Text.ToString());
@@ -261,13 +261,17 @@ namespace QrDisplayTray
                                 {
                                     // ReadTimeout bounds every ReadLine in the acknowledgement
                                     // loops below. Without it, each ReadLine could block until a
-                                    // line arrives.
+                                    // line arrives, so a box that will not convert gives the
+                                    // 5000 ms that Save stores for it.
                                     if (Convert.ToInt32(readtimetxt.Text.ToString()) >= 0)
                                     {
                                         comSerial.ReadTimeout = Convert.ToInt32(readtimetxt.Text.ToString());
                                     }
                                 }
-                                catch { }
+                                catch
+                                {
+                                    comSerial.ReadTimeout = 5000;
+                                }
 
 
                                 // Display types are matched by comparing the combo box text,

@@ -172,22 +172,22 @@ namespace QrDisplayTray
 
 
 
-                    if (onpendingadvertisementchk.Checked == true)
+                    if (onwelcomeadvertisementchk.Checked == true)
                     {
-                        int afpad;
-                        if (int.TryParse(afterpendingadtimetxt.Text.ToString(), out afpad) == false)
+                        int afwad;
+                        if (int.TryParse(afterwelcomeadtimetxt.Text.ToString(), out afwad) == false)
                         {
-                            System.Windows.Forms.MessageBox.Show("Please Put Numbers Only In Seconds After Pending Advertisement");
+                            System.Windows.Forms.MessageBox.Show("Please Put Numbers Only In Seconds After Welcome Advertisement");
                             tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
-                            afterpendingadtimetxt.Focus();
+                            afterwelcomeadtimetxt.Focus();
                             return;
                         }
 
-                        if (Convert.ToInt32(afterpendingadtimetxt.Text.ToString()) < 1)
+                        if (Convert.ToInt32(afterwelcomeadtimetxt.Text.ToString()) < 1)
                         {
-                            System.Windows.Forms.MessageBox.Show("Please Put More Than 0 In Seconds After Pending Advertisement");
+                            System.Windows.Forms.MessageBox.Show("Please Put More Than 0 In Seconds After Welcome Advertisement");
                             tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
-                            afterpendingadtimetxt.Focus();
+                            afterwelcomeadtimetxt.Focus();
                             return;
                         }
                     }
@@ -210,8 +210,7 @@ namespace QrDisplayTray
 
 
                     // The between-image interval only matters when at least one ad state is
-                    // enabled, so it is only checked in that case. It includes the welcome flag,
-                    // which has no delay check of its own above.
+                    // enabled, so it is only checked in that case. It includes the welcome flag.
                     if (onpendingadvertisementchk.Checked == true || onqradvertisementchk.Checked == true || onsuccessadvertisementchk.Checked == true || onwelcomeadvertisementchk.Checked == true || onfailadvertisementchk.Checked == true || oncanceladvertisementchk.Checked == true)
                     {
 

@@ -231,6 +231,7 @@ namespace QrDisplayTray
                     // Passing false means removing a value that is not there does not throw.
                     key.DeleteValue(Tools.ReadVector("Internet Vending"), false);
                 }
+                key.Close();
             }
             catch (Exception ex)
             {

@@ -646,8 +646,9 @@ namespace QrDisplayTray
                     tmsstopbtn.Enabled = true;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -751,7 +752,6 @@ namespace QrDisplayTray
 
                     if (int.TryParse(voicevolumetxt.Text.ToString(), out v))
                     {
-                        // The synthesizer is never disposed, so each test click leaves one behind.
                         SpeechSynthesizer synth = new SpeechSynthesizer();
 
                         synth.Rate = Convert.ToInt32(voiceratetxt.Text.ToString());
@@ -808,6 +808,7 @@ namespace QrDisplayTray
                         // Speak is synchronous, so the window does not respond until the sentence
                         // has finished.
                         synth.Speak("This is a test of the voice reading.".ToString());
+                        synth.Dispose();
                     }
                     else
                     {

@@ -10,8 +10,8 @@ namespace QrDisplayTray
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void dqrdgv_KeyDown(object sender, KeyEventArgs e)
         {
-            // If there is no next control, the Focus call throws and the empty catch ignores it,
-            // so Tab then does nothing.
+            // If there is no next control, nothing is focused and the grid is re-enabled, so Tab
+            // then does nothing.
             try
             {
                 if (e.KeyCode == Keys.Tab)
@@ -21,7 +21,7 @@ namespace QrDisplayTray
                     dqrdgv.Enabled = false;
                     // Focus moves to the control after the refresh button in tab order, so Tab
                     // leaves the grid instead of stepping between its cells.
-                    dqrdgv.GetNextControl(dqrrefreshbtn, true).Focus();
+                    dqrdgv.GetNextControl(dqrrefreshbtn, true)?.Focus();
                     dqrdgv.Enabled = true;
                     // Marking the key handled stops the grid's own Tab handling from running after
                     // focus has moved.

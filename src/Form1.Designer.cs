@@ -2256,13 +2256,14 @@ namespace QrDisplayTray
                             }
                         }
                         System.Drawing.Image img = System.Drawing.Image.FromStream(new MemoryStream(File.ReadAllBytes(_randomfile)));
+                        Bitmap bmp;
                         if (portraitchk.Checked)
                         {
-                            Bitmap bmp = new Bitmap(img, new Size(480, 800));
+                            bmp = new Bitmap(img, new Size(480, 800));
                         }
                         else
                         {
-                            Bitmap bmp = new Bitmap(img, new Size(800, 480));
+                            bmp = new Bitmap(img, new Size(800, 480));
                         }
 
                         string _url = apitxt.Text.ToString().Trim();
@@ -2305,7 +2306,9 @@ namespace QrDisplayTray
                         {
                             compressionlevel = -1;
                         }
-                        byte[] data = DisplayQr.CompressedImage(true, (Bitmap)img, compressionlevel);
+                        byte[] data = DisplayQr.CompressedImage(true, bmp, compressionlevel);
+                        img.Dispose();
+                        bmp.Dispose();
                         if (data != null)
                         {
                             var client = new RestSharp.RestClient(_url + @"api/ImageUpload/UploadFile");

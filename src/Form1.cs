@@ -40,6 +40,7 @@ namespace QrDisplayTray
 					voicegendercombo.Items.Add(current.Gender);
 					voiceagecombo.Items.Add(current.Age);
 				}
+				speechsynthesizer.Dispose();
 			}
 			catch
 			{

@@ -114,7 +114,25 @@ namespace QrDisplayTray.Tests
                 Get<TextBox>("welcometxt").Text = "Namaste";
                 Get<Button>("apitestbtn").PerformClick();
                 display.WaitFor("GET /api/v2/PoView/Update?peopleName=Namaste");
+                // The 7" WiFi display gets its test picture fitted to the landscape panel.
+                Directory.CreateDirectory(Path.Combine(Application.StartupPath, "JPEG_Landscape_Images"));
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JPEG_Landscape_Images", "B-DCB 9-Horizontal.jpg"), Path.Combine(Application.StartupPath, "JPEG_Landscape_Images", "B-DCB 9-Horizontal.jpg"), true);
+                Choose(GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display);
+                Get<CheckBox>("portraitchk").Checked = false;
+                Get<Button>("apitestbtn").PerformClick();
+                using (System.Drawing.Image sent = System.Drawing.Image.FromFile(display.Received("file ")))
+                {
+                    Assert.Equal(new System.Drawing.Size(800, 480), sent.Size);
+                }
             }
+        }
+
+        [Fact]
+        public void A_minus_typed_in_the_voice_rate_box_stays_for_a_negative_rate()
+        {
+            TextBox rate = Get<TextBox>("voiceratetxt");
+            rate.Text = "-";
+            Assert.Equal("-", rate.Text);
         }
 
         [Fact]
