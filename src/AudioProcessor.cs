@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using WMPLib;
 using DirectShowLib;
 using NAudio.Wave;
@@ -13,8 +14,7 @@ namespace QrDisplayTray
         {
             try
             {
-                // A missing file is not an error: nothing plays, yet the played-file log entry
-                // below is still written.
+                // A missing file is not an error: nothing plays and nothing is logged.
                 if (File.Exists(filePath))
                 {
                     // Use audio driver and player to play the audio file
@@ -26,6 +26,7 @@ namespace QrDisplayTray
                             if (GlobalStatic.player != null)
                             {
                                 GlobalStatic.player.controls.stop();
+                                Marshal.ReleaseComObject(GlobalStatic.player);
                             }
                         }
                         catch
@@ -74,6 +75,7 @@ namespace QrDisplayTray
                             if (GlobalStatic.mediaControl != null)
                             {
                                 GlobalStatic.mediaControl.Stop();
+                                Marshal.ReleaseComObject(GlobalStatic.graphBuilder);
                             }
                         }
                         catch
@@ -88,6 +90,14 @@ namespace QrDisplayTray
                         GlobalStatic.graphBuilder.RenderFile(filePath, null);
                         GlobalStatic.mediaControl.Run();
                     }
+                    else
+                    {
+                        return;
+                    }
+                }
+                else
+                {
+                    return;
                 }
 
                 // Log the played file

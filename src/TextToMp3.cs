@@ -126,19 +126,19 @@ namespace QrDisplayTray
                                     targetPath = targetPath
                                            + FileNamePart(type) + "_" + FileNamePart(orderid) + "_"
                                            + DateTime.Now.ToString("yyyyMMddHHmmssFFFF") +
-                                           ".mp3";
+                                           ".wav";
                                 }
                                 else if (type.ToLower().Trim() == "welcome")
                                 {
                                     targetPath = targetPath
-                                          + "voicewelcome_soundtest.mp3";
+                                          + "voicewelcome_soundtest.wav";
                                 }
                                 else
                                 {
                                     targetPath = targetPath
                                            + FileNamePart(type) + "_" +
                                            DateTime.Now.ToString("yyyyMMddHHmmssFFFF") +
-                                           ".mp3";
+                                           ".wav";
                                 }
                                 synth.SetOutputToWaveStream(ms);
                             }
@@ -247,8 +247,9 @@ namespace QrDisplayTray
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Writer.Write(Environment.NewLine + DateTime.Now + Environment.NewLine + "ConvertTextToMp3" + ex.Message.ToString() + Environment.NewLine + ex.GetType() + Environment.NewLine + ex.StackTrace.ToString());
                 }
                 return null;
             }
@@ -343,7 +344,11 @@ namespace QrDisplayTray
                                                    ".mp3";
                                         }
 
-                                        System.IO.File.WriteAllBytes(targetPath, bytes);
+                                        try
+                                        {
+                                            System.IO.File.WriteAllBytes(targetPath, bytes);
+                                        }
+                                        catch { }
                                     }
 
                                     return bytes;
@@ -354,6 +359,7 @@ namespace QrDisplayTray
                 }
                 catch (Exception ex)
                 {
+                    Writer.Write(Environment.NewLine + DateTime.Now + Environment.NewLine + "ConvertTextToMp3" + ex.Message.ToString() + Environment.NewLine + ex.GetType() + Environment.NewLine + ex.StackTrace.ToString());
                 }
             }
             return null;

@@ -124,13 +124,15 @@ namespace QrDisplayTray
                         {
                             voiceAgeValue = VoiceAge.Teen;
                         }
-                        SpeechSynthesizer voice = new SpeechSynthesizer();
-                        voice.Rate = GlobalStatic.voicerate;
-                        voice.Volume = GlobalStatic.voicevolume;
-                        voice.SelectVoiceByHints(voiceGenderValue, voiceAgeValue);
-                        if (!string.IsNullOrWhiteSpace(essay))
+                        using (SpeechSynthesizer voice = new SpeechSynthesizer())
                         {
-                            voice.SpeakAsync(essay.ToString());
+                            voice.Rate = GlobalStatic.voicerate;
+                            voice.Volume = GlobalStatic.voicevolume;
+                            voice.SelectVoiceByHints(voiceGenderValue, voiceAgeValue);
+                            if (!string.IsNullOrWhiteSpace(essay))
+                            {
+                                voice.Speak(essay.ToString());
+                            }
                         }
                     }
                 }).CancelAfter(18000*1000);
