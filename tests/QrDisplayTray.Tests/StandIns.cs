@@ -17,8 +17,30 @@ using Xunit;
 // GlobalStatic is the program's shared state: the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
 namespace QrDisplayTray.Tests
 {
+    internal static class TestHost
+    {
+        /// <summary>
+        /// The program's forms are created on xunit's threads, which run no message loop: a
+        /// WindowsFormsSynchronizationContext installed there would hold xunit's own
+        /// continuations forever.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Start()
+        {
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+        }
+    }
+
     /// <summary>
     /// Starts the stand-ins of stubs/ (and mosquitto) for a test and stops them again.
     /// </summary>
