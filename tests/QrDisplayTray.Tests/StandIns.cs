@@ -16,28 +16,27 @@ using Xunit;
 
 // GlobalStatic is the program's shared state: the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
-
-namespace System.Runtime.CompilerServices
-{
-    [AttributeUsage(AttributeTargets.Method)]
-    internal sealed class ModuleInitializerAttribute : Attribute
-    {
-    }
-}
+[assembly: QrDisplayTray.Tests.NoWindowsFormsContext]
 
 namespace QrDisplayTray.Tests
 {
-    internal static class TestHost
+    /// <summary>
+    /// The program's forms are created on xunit's threads, which run no message loop. A
+    /// WindowsFormsSynchronizationContext that a form's creation installs there would hold
+    /// forever what is posted to it: the end of the program's async voice prompt, and xunit's
+    /// own continuations, which wait for it. Before each test none is installed any more, and
+    /// one already on the thread (from a form created before the first test began) is removed.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Assembly)]
+    public sealed class NoWindowsFormsContextAttribute : Xunit.Sdk.BeforeAfterTestAttribute
     {
-        /// <summary>
-        /// The program's forms are created on xunit's threads, which run no message loop: a
-        /// WindowsFormsSynchronizationContext installed there would hold xunit's own
-        /// continuations forever.
-        /// </summary>
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void Start()
+        public override void Before(MethodInfo methodUnderTest)
         {
             WindowsFormsSynchronizationContext.AutoInstall = false;
+            if (SynchronizationContext.Current is WindowsFormsSynchronizationContext)
+            {
+                SynchronizationContext.SetSynchronizationContext(null);
+            }
         }
     }
 
