@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -5,8 +6,18 @@ using Xunit;
 
 namespace QrDisplayTray.Tests
 {
-    public class StartTests
+    public class StartTests : IDisposable
     {
+        // The start's trial check sets blockSoftware, which the listener reads, once this
+        // machine's trial is used up. The other classes drive their parts without the start, so
+        // the flag is put back as it was, like the settings each class puts back.
+        private readonly bool oldBlock = GlobalStatic.blockSoftware;
+
+        public void Dispose()
+        {
+            GlobalStatic.blockSoftware = oldBlock;
+        }
+
         /// <summary>
         /// Main's database calls, then the start context: the tray icon shows with the menu
         /// MyMenu.Set builds.
