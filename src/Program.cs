@@ -16,7 +16,7 @@ namespace QrDisplayTray
             {
                 // Runs before anything else so earlier copies are killed before this one opens the
                 // database or the serial port.
-                check();
+                KillOtherInstances();
                 try
                 {
                     // Registers the logon task disabled; an existing task is left as it is, and
@@ -419,7 +419,7 @@ namespace QrDisplayTray
         /// Kills every other process with this program's name, so this copy is the one that runs.
         /// Under the device-debug name they are killed only when more than one copy runs.
         /// </summary>
-        private static void check()
+        private static void KillOtherInstances()
         {
             try
             {
