@@ -476,7 +476,7 @@ namespace QrDisplayTray
         /// True while a read or write is in progress; read and write share it, so it does not show
         /// which one.
         /// </summary>
-        public static bool ll = false;
+        public static bool busy = false;
 
         public static void Write(byte[] byteArrya)
         {
@@ -484,7 +484,7 @@ namespace QrDisplayTray
             {
                 lock (_lock)
                 {
-                    ll = true;
+                    busy = true;
                     if (GlobalStatic.serialType != 1)
                     {
                         for (int i = 0; i < byteArrya.Length; i++)
@@ -507,7 +507,7 @@ namespace QrDisplayTray
             // Updated even when the write threw, so lastSend marks the last attempt, not the last
             // success.
             lastSend = DateTime.Now;
-            ll = false;
+            busy = false;
         }
 
         /// <summary>
@@ -520,7 +520,7 @@ namespace QrDisplayTray
             {
                 lock (_lock)
                 {
-                    ll = true;
+                    busy = true;
                     if (GlobalStatic.serialType != 1)
                     {
                         int offset = 0;
@@ -558,7 +558,7 @@ namespace QrDisplayTray
             catch (Exception)
             { }
             lastSend = DateTime.Now;
-            ll = false;
+            busy = false;
         }
 
 
@@ -568,7 +568,7 @@ namespace QrDisplayTray
             {
                 lock (_lock)
                 {
-                    ll = true;
+                    busy = true;
                     if (GlobalStatic.serialType != 1)
                     {
                         // WriteLine appends the port's NewLine sequence; use WriteWithoutNewLine
@@ -586,7 +586,7 @@ namespace QrDisplayTray
             catch (Exception)
             { }
             lastSend = DateTime.Now;
-            ll = false;
+            busy = false;
         }
 
         public static void WriteWithoutNewLine(string value)
@@ -595,7 +595,7 @@ namespace QrDisplayTray
             {
                 lock (_lock)
                 {
-                    ll = true;
+                    busy = true;
                     if (GlobalStatic.serialType != 1)
                     {
                         MySerial.comSerial.Write(value);
@@ -611,7 +611,7 @@ namespace QrDisplayTray
             catch (Exception)
             { }
             lastSend = DateTime.Now;
-            ll = false;
+            busy = false;
         }
 
 
@@ -625,7 +625,7 @@ namespace QrDisplayTray
             {
                 lock (readlock)
                 {
-                    ll = true;
+                    busy = true;
                     String line = "";
                     if (GlobalStatic.serialType != 1)
                     {
@@ -635,22 +635,22 @@ namespace QrDisplayTray
                     {
                         line = (MySerialCore.comSerial.ReadLine());
                     }
-                    ll = false;
+                    busy = false;
                     return line;
                 }   
             }catch(System.ObjectDisposedException)
             {
-                ll = false;
+                busy = false;
                 return "";
             }
             catch (System.Threading.ThreadAbortException)
             {
-                ll = false;
+                busy = false;
                 return "";
             }
             catch
             {
-                ll = false;
+                busy = false;
                 return "";
             }
         }
@@ -666,7 +666,7 @@ namespace QrDisplayTray
             {
                 lock (readlock)
                 {
-                    ll = true;
+                    busy = true;
                     String line = "";
                     if (GlobalStatic.serialType != 1)
                     {
@@ -676,23 +676,23 @@ namespace QrDisplayTray
                     {
                         line = (MySerialCore.comSerial.ReadExisting());
                     }
-                    ll = false;
+                    busy = false;
                     return line;
                 }
             }
             catch (System.ObjectDisposedException)
             {
-                ll = false;
+                busy = false;
                 return "";
             }
             catch (System.Threading.ThreadAbortException)
             {
-                ll = false;
+                busy = false;
                 return "";
             }
             catch
             {
-                ll = false;
+                busy = false;
                 return "";
             }
         }
