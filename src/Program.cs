@@ -478,7 +478,7 @@ namespace QrDisplayTray
         /// </summary>
         public static bool busy = false;
 
-        public static void Write(byte[] byteArrya)
+        public static void Write(byte[] byteArray)
         {
             try
             {
@@ -487,16 +487,16 @@ namespace QrDisplayTray
                     busy = true;
                     if (GlobalStatic.serialType != 1)
                     {
-                        for (int i = 0; i < byteArrya.Length; i++)
+                        for (int i = 0; i < byteArray.Length; i++)
                         {
                             // Written one byte at a time through the RJCP port, while the
                             // SerialPort backend takes the whole array in a single call.
-                            MySerial.comSerial.WriteByte(byteArrya[i]);
+                            MySerial.comSerial.WriteByte(byteArray[i]);
                         }
                     }
                     else
                     {
-                        MySerialCore.comSerial.Write(byteArrya, 0, byteArrya.Length);
+                        MySerialCore.comSerial.Write(byteArray, 0, byteArray.Length);
                     }
                 }
             }
@@ -514,7 +514,7 @@ namespace QrDisplayTray
         /// Splits data into chunk-sized writes with an optional pause between them. For 1000 bytes
         /// with chunk 256 the writes are 256, 256, 256 and 232 bytes.
         /// </summary>
-        public static void WriteWithChunk(byte[] byteArrya)
+        public static void WriteWithChunk(byte[] byteArray)
         {
             try
             {
@@ -524,12 +524,12 @@ namespace QrDisplayTray
                     if (GlobalStatic.serialType != 1)
                     {
                         int offset = 0;
-                        while (offset < byteArrya.Length)
+                        while (offset < byteArray.Length)
                         {
                             // chunk must be above zero; at zero the offset never advances and the
                             // loop never ends.
-                            int writeLength = Math.Min(GlobalStatic.chunk, byteArrya.Length - offset);
-                            MySerial.comSerial.Write(byteArrya, offset, writeLength);
+                            int writeLength = Math.Min(GlobalStatic.chunk, byteArray.Length - offset);
+                            MySerial.comSerial.Write(byteArray, offset, writeLength);
                             if (GlobalStatic.chunkdelay > 0)
                             {
                                 System.Threading.Thread.Sleep(GlobalStatic.chunkdelay);
@@ -540,10 +540,10 @@ namespace QrDisplayTray
                     else
                     {
                         int offset = 0;
-                        while (offset < byteArrya.Length)
+                        while (offset < byteArray.Length)
                         {
-                            int writeLength = Math.Min(GlobalStatic.chunk, byteArrya.Length - offset);
-                            MySerialCore.comSerial.Write(byteArrya, offset, writeLength);
+                            int writeLength = Math.Min(GlobalStatic.chunk, byteArray.Length - offset);
+                            MySerialCore.comSerial.Write(byteArray, offset, writeLength);
                             if (GlobalStatic.chunkdelay > 0)
                             {
                                 System.Threading.Thread.Sleep(GlobalStatic.chunkdelay);
