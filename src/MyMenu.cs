@@ -19,7 +19,7 @@ namespace QrDisplayTray
     public class MyMenu
     {
         /// <summary>
-        /// All menu items are static and shared, so Set, Set1 and the click handlers all change the
+        /// All menu items are static and shared, so Set, Refresh and the click handlers all change the
         /// same instances.
         /// </summary>
         public static ContextMenu contextMenu = new ContextMenu();
@@ -75,7 +75,7 @@ namespace QrDisplayTray
 
         /// <summary>
         /// The text is taken from GlobalStatic.port when the class is first initialized. Set and
-        /// Set1 update it again later.
+        /// Refresh update it again later.
         /// </summary>
         public static MenuItem listenerPortMenuItem = new MenuItem(GlobalStatic.port.ToString());
 
@@ -944,7 +944,7 @@ namespace QrDisplayTray
         /// record list is cleared and rebuilt.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void Set1()
+        public static void Refresh()
         {
             #region "Com Port"
             comPortNameMenuItem.Text = "Port: " + GlobalStatic.comPort;
@@ -1382,7 +1382,7 @@ namespace QrDisplayTray
                     // On a right click the menu text and check marks are refreshed from the
                     // current global state before the menu is used. The menu is attached
                     // elsewhere.
-                    Set1();
+                    Refresh();
                     NotifyIcon tmp = (NotifyIcon)sender;
                 }
 
