@@ -1383,7 +1383,6 @@ namespace QrDisplayTray
                     // current global state before the menu is used. The menu is attached
                     // elsewhere.
                     Refresh();
-                    NotifyIcon tmp = (NotifyIcon)sender;
                 }
 
             }
