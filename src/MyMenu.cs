@@ -488,7 +488,7 @@ namespace QrDisplayTray
                     }
                     catch { }
                 }
-                if (value.ToString().Trim().ToLower() == "on")
+                if (value.Trim().ToLower() == "on")
                 {
                     autoStartMenuItem.Checked = true;
                 }
@@ -773,23 +773,23 @@ namespace QrDisplayTray
             // disabled, so they act as labels.
             if (!String.IsNullOrWhiteSpace(GlobalStatic.tmsMerchantName))
             {
-                centralTMSMerchantName.Text = GlobalStatic.tmsMerchantName.ToString();
+                centralTMSMerchantName.Text = GlobalStatic.tmsMerchantName;
                 centralTMSMerchantName.Enabled = false;
             }
             else
             {
-                centralTMSMerchantName.Text = "N/A".ToString();
+                centralTMSMerchantName.Text = "N/A";
                 centralTMSMerchantName.Enabled = false;
             }
 
             if (!String.IsNullOrWhiteSpace(GlobalStatic.tmsPosName))
             {
-                centralTMSPosName.Text = GlobalStatic.tmsPosName.ToString();
+                centralTMSPosName.Text = GlobalStatic.tmsPosName;
                 centralTMSPosName.Enabled = false;
             }
             else
             {
-                centralTMSPosName.Text = "N/A".ToString();
+                centralTMSPosName.Text = "N/A";
                 centralTMSPosName.Enabled = false;
             }
 
@@ -814,9 +814,9 @@ namespace QrDisplayTray
                     {
                         if (entry != null)
                         {
-                            if (entry.ToString().Trim() != "")
+                            if (entry.Trim() != "")
                             {
-                                MenuItem item = new MenuItem(entry.ToString().Trim());
+                                MenuItem item = new MenuItem(entry.Trim());
 
                                 recordsHistoryMenuItem.MenuItems.Add(item);
                             }
@@ -1232,23 +1232,23 @@ namespace QrDisplayTray
             #region "Central TMS Status Menu"
             if (!String.IsNullOrWhiteSpace(GlobalStatic.tmsMerchantName))
             {
-                centralTMSMerchantName.Text = GlobalStatic.tmsMerchantName.ToString();
+                centralTMSMerchantName.Text = GlobalStatic.tmsMerchantName;
                 centralTMSMerchantName.Enabled = false;
             }
             else
             {
-                centralTMSMerchantName.Text = "N/A".ToString();
+                centralTMSMerchantName.Text = "N/A";
                 centralTMSMerchantName.Enabled = false;
             }
 
             if (!String.IsNullOrWhiteSpace(GlobalStatic.tmsPosName))
             {
-                centralTMSPosName.Text = GlobalStatic.tmsPosName.ToString();
+                centralTMSPosName.Text = GlobalStatic.tmsPosName;
                 centralTMSPosName.Enabled = false;
             }
             else
             {
-                centralTMSPosName.Text = "N/A".ToString();
+                centralTMSPosName.Text = "N/A";
                 centralTMSPosName.Enabled = false;
             }
 
@@ -1295,7 +1295,7 @@ namespace QrDisplayTray
                     }
                     catch { }
                 }
-                if (value.ToString().Trim().ToLower() == "on")
+                if (value.Trim().ToLower() == "on")
                 {
                     autoStartMenuItem.Checked = true;
                 }
@@ -1329,9 +1329,9 @@ namespace QrDisplayTray
                     {
                         if (entry != null)
                         {
-                            if (entry.ToString().Trim() != "")
+                            if (entry.Trim() != "")
                             {
-                                MenuItem item = new MenuItem(entry.ToString().Trim());
+                                MenuItem item = new MenuItem(entry.Trim());
 
                                 recordsHistoryMenuItem.MenuItems.Add(item);
                             }
