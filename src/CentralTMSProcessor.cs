@@ -527,7 +527,7 @@ namespace QrDisplayTray {
 					if (outgoingMsg.DqrInfo != null) {
 						if (outgoingMsg.DqrInfo.CategoryData != null) {
 							if (outgoingMsg.DqrInfo.CategoryData.Count > 0) {
-								Database.Select1("SELECT * FROM dqrtbl");
+								Database.ExecuteSql("SELECT * FROM dqrtbl");
 
 								string localDQRDir = Application.StartupPath + "\\dqrfolder";
 								GlobalStatic.CreateDirectory(localDQRDir);

@@ -202,7 +202,7 @@ namespace QrDisplayTray
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static void Select1(string s1)
+        public static void ExecuteSql(string s1)
         {
             SQLiteConnection sqliteConnection = new SQLiteConnection(connectionString);
             try
@@ -252,7 +252,7 @@ namespace QrDisplayTray
         /// because ToString is called on it inside the try and a null ends up in the -12 path.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static int Select1(string s1, string s2, string s3)
+        public static int ExecuteSql(string s1, string s2, string s3)
         {
             int num = 0;
             SQLiteConnection sqliteConnection = new SQLiteConnection(connectionString);
@@ -307,7 +307,7 @@ namespace QrDisplayTray
         }
 
         /// <summary>
-        /// Same as the three-argument Select1, except that s2 is bound exactly as given and a
+        /// Same as the three-argument ExecuteSql, except that s2 is bound exactly as given and a
         /// failure is not written to the log. It only closes the connection and returns -12, so
         /// seeding errors leave no trace.
         /// </summary>
@@ -336,7 +336,7 @@ namespace QrDisplayTray
                 catch
                 {
                 }
-                // -12 matches the failure code of the three-argument Select1, so callers can treat
+                // -12 matches the failure code of the three-argument ExecuteSql, so callers can treat
                 // both methods the same way.
                 return -12;
             }
@@ -915,7 +915,7 @@ namespace QrDisplayTray
                 using (SQLiteCommand sqliteCommand = new SQLiteCommand(s.ToString(), sqliteConnection))
                 {
                     sqliteCommand.Parameters.Add(Protection.StringTable.Get(3464), DbType.String).Value = s1.ToString();
-                    // The parameter from string 820 is also used by Select1 and Select11, so
+                    // The parameter from string 820 is also used by ExecuteSql and Select11, so
                     // statements passed to any of them must use that same placeholder name.
                     sqliteCommand.Parameters.Add(Protection.StringTable.Get(820), DbType.String).Value = s2.ToString();
                     sqliteConnection.Open();
@@ -1089,7 +1089,7 @@ namespace QrDisplayTray
                 catch
                 {
                 }
-                // -1 is this method's failure code, which differs from the -12 used by Select1 and
+                // -1 is this method's failure code, which differs from the -12 used by ExecuteSql and
                 // Select11.
                 return -1;
             }

@@ -377,10 +377,10 @@ namespace QrDisplayTray
 
 
 
-                    // A return of -12 from Database.Select1 stops the save with a message that
+                    // A return of -12 from Database.ExecuteSql stops the save with a message that
                     // names the control. The entry points the user to the tab that holds that
                     // control.
-                    if (Database.Select1("settings", "name", serialtypetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", serialtypetxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing serialtypetxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
@@ -389,91 +389,91 @@ namespace QrDisplayTray
                     }
 
 
-                    if (Database.Select1("settings", "name", onsuccessadvertisementchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", onsuccessadvertisementchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing onsuccessadvertisementchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         onsuccessadvertisementchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", onfailadvertisementchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", onfailadvertisementchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing onfailadvertisementchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         onfailadvertisementchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", onpendingadvertisementchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", onpendingadvertisementchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing onpendingadvertisementchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         onpendingadvertisementchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", onwelcomeadvertisementchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", onwelcomeadvertisementchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing onwelcomeadvertisementchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         onwelcomeadvertisementchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", onqradvertisementchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", onqradvertisementchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing onqradvertisementchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         onqradvertisementchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", afterqradtimetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", afterqradtimetxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing afterqradtimetxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         afterqradtimetxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", afterpendingadtimetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", afterpendingadtimetxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing afterpendingadtimetxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         afterpendingadtimetxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", aftercanceladtimetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", aftercanceladtimetxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing aftercanceladtimetxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         aftercanceladtimetxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", afterfailadtimetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", afterfailadtimetxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing afterfailadtimetxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         afterfailadtimetxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", afterwelcomeadtimetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", afterwelcomeadtimetxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing afterwelcomeadtimetxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         afterwelcomeadtimetxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", aftersuccessadtimetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", aftersuccessadtimetxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing aftersuccessadtimetxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         aftersuccessadtimetxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", betweenimagetimetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", betweenimagetimetxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing betweenimagetimetxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
                         betweenimagetimetxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", oncanceladvertisementchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", oncanceladvertisementchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing oncanceladvertisementchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
@@ -481,7 +481,7 @@ namespace QrDisplayTray
                         return;
                     }
 
-                    if (Database.Select1("settings", "name", amazoncallbacklogchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", amazoncallbacklogchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing amazoncallbacklogchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
@@ -490,7 +490,7 @@ namespace QrDisplayTray
                     }
 
 
-                    if (Database.Select1("settings", "name", audiodrivercombo.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", audiodrivercombo.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing audiodrivercombo.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Advertisement Settings"];
@@ -499,7 +499,7 @@ namespace QrDisplayTray
                     }
 
 
-                    if (Database.Select1("settings", "name", tmsservertxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", tmsservertxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing tmsservertxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["TMS Remote Settings"];
@@ -507,7 +507,7 @@ namespace QrDisplayTray
                         return;
                     }
 
-                    if (Database.Select1("settings", "name", tmsmerchantnametxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", tmsmerchantnametxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing tmsmerchantnametxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["TMS Remote Settings"];
@@ -516,7 +516,7 @@ namespace QrDisplayTray
                     }
 
 
-                    if (Database.Select1("settings", "name", tmsapikeytxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", tmsapikeytxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing tmsapikeytxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["TMS Remote Settings"];
@@ -525,7 +525,7 @@ namespace QrDisplayTray
                     }
 
 
-                    if (Database.Select1("settings", "name", tmsposnametxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", tmsposnametxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing tmsposnametxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["TMS Remote Settings"];
@@ -534,7 +534,7 @@ namespace QrDisplayTray
                     }
 
 
-                    if (Database.Select1("settings", "name", tmsautostartchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", tmsautostartchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing tmsautostartchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["TMS Remote Settings"];
@@ -544,112 +544,112 @@ namespace QrDisplayTray
 
 
                     //----------------- VOICE ---------------
-                    if (Database.Select1("settings", "name", voiceqrchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voiceqrchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voiceqrchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voiceqrchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicesuccesschk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicesuccesschk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voicesuccesschk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicesuccesschk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicefailchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicefailchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voicefailchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicefailchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicependingchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicependingchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voicependingchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicependingchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicewelcomechk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicewelcomechk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voicewelcomechk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicewelcomechk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicecancelchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicecancelchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voicecancelchk.Checked");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicecancelchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voiceqrgrammertxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voiceqrgrammertxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voiceqrgrammertxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voiceqrgrammertxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicesuccessgrammertxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicesuccessgrammertxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voicesuccessgrammertxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicesuccessgrammertxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicefailgrammertxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicefailgrammertxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voicefailgrammertxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicefailgrammertxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicependinggrammertxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicependinggrammertxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voicependinggrammertxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicependinggrammertxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicewelcomegrammertxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicewelcomegrammertxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voicewelcomegrammertxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicewelcomegrammertxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicecancelgrammertxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicecancelgrammertxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing voicecancelgrammertxt.Text");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicecancelgrammertxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voiceratetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voiceratetxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing Rate Speed");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voiceratetxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicevolumetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicevolumetxt.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing Volume");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicevolumetxt.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voicegendercombo.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voicegendercombo.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing Voice Gender");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
                         voicegendercombo.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", voiceagecombo.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", voiceagecombo.Text.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing Voice Age");
                         tabControl1.SelectedTab = tabControl1.TabPages["Voice Settings"];
@@ -660,42 +660,42 @@ namespace QrDisplayTray
 
 
                     //----------------- DQRQR ----------------
-                    if (Database.Select1("settings", "name", dqrqrchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", dqrqrchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing DQRQR");
                         tabControl1.SelectedTab = tabControl1.TabPages["DQRQR Settings"];
                         dqrqrchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", dqrsuccesschk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", dqrsuccesschk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing DQRSUCCESS");
                         tabControl1.SelectedTab = tabControl1.TabPages["DQRQR Settings"];
                         dqrsuccesschk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", dqrfailchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", dqrfailchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing DQRFAIL");
                         tabControl1.SelectedTab = tabControl1.TabPages["DQRQR Settings"];
                         dqrfailchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", dqrpendingchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", dqrpendingchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing DQRPENDING");
                         tabControl1.SelectedTab = tabControl1.TabPages["DQRQR Settings"];
                         dqrpendingchk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", dqrwelcomechk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", dqrwelcomechk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing DQRWELCOME");
                         tabControl1.SelectedTab = tabControl1.TabPages["DQRQR Settings"];
                         dqrwelcomechk.Focus();
                         return;
                     }
-                    if (Database.Select1("settings", "name", dqrcancelchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", dqrcancelchk.Checked.ToString()) == -12)
                     {
                         System.Windows.Forms.MessageBox.Show("Missing DQRCANCEL");
                         tabControl1.SelectedTab = tabControl1.TabPages["DQRQR Settings"];
@@ -1309,25 +1309,25 @@ namespace QrDisplayTray
 
                     // Unlike the earlier checks, a -12 result here does not return. The failure is
                     // recorded and the save carries on.
-                    if (Database.Select1("settings", "name", porttxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", porttxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Post Activation No");
                         b.Append(Environment.NewLine);
                     }
-                    if (Database.Select1("settings", "name", rtschk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", rtschk.Checked.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing RTS");
                         b.Append(Environment.NewLine);
                     }
-                    if (Database.Select1("settings", "name", dtrchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", dtrchk.Checked.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing DTR");
                         b.Append(Environment.NewLine);
                     }
-                    if (Database.Select1("settings", "name", portraitchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", portraitchk.Checked.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Portrait");
@@ -1335,45 +1335,45 @@ namespace QrDisplayTray
                     }
 
                     // This failure is reported with the same label as the portrait flag.
-                    if (Database.Select1("settings", "name", playaudiochk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", playaudiochk.Checked.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Portrait");
                         b.Append(Environment.NewLine);
                     }
-                    if (Database.Select1("settings", "name", writebuffersizetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", writebuffersizetxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing WriteBufferSize");
                         b.Append(Environment.NewLine);
                     }
-                    if (Database.Select1("settings", "name", writetimetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", writetimetxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing WriteTimeout");
                         b.Append(Environment.NewLine);
                     }
-                    if (Database.Select1("settings", "name", readbuffersizetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", readbuffersizetxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing ReadBufferSize");
                         b.Append(Environment.NewLine);
                     }
-                    if (Database.Select1("settings", "name", readtimetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", readtimetxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing ReadTimeout");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", autostartchk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", autostartchk.Checked.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Autostart");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", displaysetcmb.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", displaysetcmb.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Display Type");
@@ -1381,7 +1381,7 @@ namespace QrDisplayTray
                     }
 
 
-                    if (Database.Select1("settings", "name", comportcmb.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", comportcmb.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Com Port");
@@ -1389,63 +1389,63 @@ namespace QrDisplayTray
                     }
 
 
-                    if (Database.Select1("settings", "name", baudratetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", baudratetxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Baudrate");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", welcometxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", welcometxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Welcome");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", companytxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", companytxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Company");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", shoptxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", shoptxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Shop");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", hosttxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", hosttxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Mqtt Host");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", mqttporttxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", mqttporttxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Mqtt Port");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", usernametxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", usernametxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Mqtt Username");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", passwordtxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", passwordtxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Mqtt Password");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", topictxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", topictxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Mqtt Topic");
@@ -1467,7 +1467,7 @@ namespace QrDisplayTray
                     }
 
 
-                    if (Database.Select1("settings", "name", apitxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", apitxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Api");
@@ -1476,7 +1476,7 @@ namespace QrDisplayTray
 
 
 
-                    if (Database.Select1("settings", "name", chunktxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", chunktxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Chunk");
@@ -1485,7 +1485,7 @@ namespace QrDisplayTray
 
 
 
-                    if (Database.Select1("settings", "name", chunkdelaytxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", chunkdelaytxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Chunk Delay");
@@ -1495,25 +1495,25 @@ namespace QrDisplayTray
 
 
 
-                    if (Database.Select1("settings", "name", colorrtxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", colorrtxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Color R");
                         b.Append(Environment.NewLine);
                     }
-                    if (Database.Select1("settings", "name", colorgtxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", colorgtxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Color G");
                         b.Append(Environment.NewLine);
                     }
-                    if (Database.Select1("settings", "name", colorbtxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", colorbtxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Color B");
                         b.Append(Environment.NewLine);
                     }
-                    if (Database.Select1("settings", "name", compressimagetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", compressimagetxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Compress Image");
@@ -1523,21 +1523,21 @@ namespace QrDisplayTray
 
 
                     //--------------------- MP3 -----------------
-                    if (Database.Select1("settings", "name", mp3sizetxt.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", mp3sizetxt.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Mp3 Size");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", langcmb.Text.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", langcmb.Text.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Mp3 Language");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", texttomp3chk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", texttomp3chk.Checked.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Mp3 TTS");
@@ -1545,21 +1545,21 @@ namespace QrDisplayTray
                     }
 
 
-                    if (Database.Select1("settings", "name", texttomp3apichk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", texttomp3apichk.Checked.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Mp3 TTS Api");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", textasmp3chk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", textasmp3chk.Checked.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Use As Mp3");
                         b.Append(Environment.NewLine);
                     }
 
-                    if (Database.Select1("settings", "name", savemp3chk.Checked.ToString()) == -12)
+                    if (Database.ExecuteSql("settings", "name", savemp3chk.Checked.ToString()) == -12)
                     {
                         settingsSave = true;
                         b.Append("Missing Cache Mp3");

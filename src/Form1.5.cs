@@ -585,9 +585,9 @@ namespace QrDisplayTray
                     return;
                 }
 
-                // Database.Select1 returning -12 is treated as a failed save. Any other result is
+                // Database.ExecuteSql returning -12 is treated as a failed save. Any other result is
                 // taken as success.
-                if (Database.Select1("settings", "TMSServer", tmsservertxt.Text.ToString()) == -12)
+                if (Database.ExecuteSql("settings", "TMSServer", tmsservertxt.Text.ToString()) == -12)
                 {
                     MessageBox.Show("Error a do1!");
                     this.tabControl1.SelectedTab = tabControl1.TabPages[4];
@@ -595,7 +595,7 @@ namespace QrDisplayTray
                     return;
                 }
 
-                if (Database.Select1("settings", "TMSMerchantName", tmsmerchantnametxt.Text.ToString()) == -12)
+                if (Database.ExecuteSql("settings", "TMSMerchantName", tmsmerchantnametxt.Text.ToString()) == -12)
                 {
                     MessageBox.Show("Error a do2!");
                     this.tabControl1.SelectedTab = tabControl1.TabPages[4];
@@ -603,7 +603,7 @@ namespace QrDisplayTray
                     return;
                 }
 
-                if (Database.Select1("settings", "TMSApiKey", tmsapikeytxt.Text.ToString()) == -12)
+                if (Database.ExecuteSql("settings", "TMSApiKey", tmsapikeytxt.Text.ToString()) == -12)
                 {
                     MessageBox.Show("Error a do3!");
                     this.tabControl1.SelectedTab = tabControl1.TabPages[4];
@@ -611,7 +611,7 @@ namespace QrDisplayTray
                     return;
                 }
 
-                if (Database.Select1("settings", "TMSPosName", tmsposnametxt.Text.ToString()) == -12)
+                if (Database.ExecuteSql("settings", "TMSPosName", tmsposnametxt.Text.ToString()) == -12)
                 {
                     MessageBox.Show("Error a do4!");
                     this.tabControl1.SelectedTab = tabControl1.TabPages[4];
@@ -619,7 +619,7 @@ namespace QrDisplayTray
                     return;
                 }
 
-                if (Database.Select1("settings", "TMSAutoStart", tmsautostartchk.Checked.ToString()) == -12)
+                if (Database.ExecuteSql("settings", "TMSAutoStart", tmsautostartchk.Checked.ToString()) == -12)
                 {
                     MessageBox.Show("Error a do5!");
                     this.tabControl1.SelectedTab = tabControl1.TabPages[4];

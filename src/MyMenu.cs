@@ -110,7 +110,7 @@ namespace QrDisplayTray
         private static void AutoStartMenuItem_Click(object sender, EventArgs e)
         {
             // The click flips the current check state and the autoStart flag together, then writes
-            // "Off" or "On" through Database.Select1.
+            // "Off" or "On" through Database.ExecuteSql.
             try
             {
                 if (autoStartMenuItem.Checked)
@@ -121,7 +121,7 @@ namespace QrDisplayTray
                     // A return of 1 or more counts as a successful write. Any other value,
                     // including 0, shows the failure message, but the flag and check mark have
                     // already changed.
-                    if (Database.Select1("settings", "key", "Off") >= 1)
+                    if (Database.ExecuteSql("settings", "key", "Off") >= 1)
                     {
                         // The new auto start setting takes effect only after a restart.
                         MessageBox.Show("Close and reload the application to reset Auto Start");
@@ -136,7 +136,7 @@ namespace QrDisplayTray
                     GlobalStatic.autoStart = true;
                     autoStartMenuItem.Checked = true;
 
-                    if (Database.Select1("settings", "key", "On") >= 1)
+                    if (Database.ExecuteSql("settings", "key", "On") >= 1)
                     {
                         MessageBox.Show("Close and reload the application to reset Auto Start");
                     }
@@ -1762,7 +1762,7 @@ namespace QrDisplayTray
         {
             // Each voice, advertisement and loader handler flips its own global flag and check
             // mark together. It then writes the new value as "True" or "False" through
-            // Database.Select1. The result of that write is not checked, and any exception is
+            // Database.ExecuteSql. The result of that write is not checked, and any exception is
             // swallowed.
             try
             {
@@ -1778,7 +1778,7 @@ namespace QrDisplayTray
                 }
 
                 // bool.ToString() gives "True" or "False", with a capital first letter.
-                Database.Select1("settings", "key", GlobalStatic.voiceqr.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.voiceqr.ToString());
             }
             catch
             {
@@ -1800,7 +1800,7 @@ namespace QrDisplayTray
                     voiceSuccessMenuItem.Checked = true;
                     GlobalStatic.voicesuccess = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.voicesuccess.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.voicesuccess.ToString());
             }
             catch
             {
@@ -1822,7 +1822,7 @@ namespace QrDisplayTray
                     voicePendingMenuItem.Checked = true;
                     GlobalStatic.voicepending = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.voicepending.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.voicepending.ToString());
             }
             catch
             {
@@ -1844,7 +1844,7 @@ namespace QrDisplayTray
                     voiceWelcomeMenuItem.Checked = true;
                     GlobalStatic.voicewelcome = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.voicewelcome.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.voicewelcome.ToString());
             }
             catch
             {
@@ -1866,7 +1866,7 @@ namespace QrDisplayTray
                     voiceFailMenuItem.Checked = true;
                     GlobalStatic.voicefail = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.voicefail.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.voicefail.ToString());
             }
             catch
             {
@@ -1888,7 +1888,7 @@ namespace QrDisplayTray
                     voiceCancelMenuItem.Checked = true;
                     GlobalStatic.voicecancel = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.voicecancel.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.voicecancel.ToString());
             }
             catch
             {
@@ -1912,7 +1912,7 @@ namespace QrDisplayTray
                     advertisementQrMenuItem.Checked = true;
                     GlobalStatic.advertisementonqr = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.advertisementonqr.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.advertisementonqr.ToString());
             }
             catch
             {
@@ -1934,7 +1934,7 @@ namespace QrDisplayTray
                     advertisementPendingMenuItem.Checked = true;
                     GlobalStatic.advertisementonpending = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.advertisementonpending.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.advertisementonpending.ToString());
             }
             catch
             {
@@ -1956,7 +1956,7 @@ namespace QrDisplayTray
                     advertisementCancelMenuItem.Checked = true;
                     GlobalStatic.advertisementoncancel = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.advertisementoncancel.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.advertisementoncancel.ToString());
             }
             catch
             {
@@ -1978,7 +1978,7 @@ namespace QrDisplayTray
                     advertisementWelcomeMenuItem.Checked = true;
                     GlobalStatic.advertisementonwelcome = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.advertisementonwelcome.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.advertisementonwelcome.ToString());
             }
             catch
             {
@@ -2000,7 +2000,7 @@ namespace QrDisplayTray
                     advertisementFailMenuItem.Checked = true;
                     GlobalStatic.advertisementonfail = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.advertisementonfail.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.advertisementonfail.ToString());
             }
             catch
             {
@@ -2022,7 +2022,7 @@ namespace QrDisplayTray
                     advertisementSuccessMenuItem.Checked = true;
                     GlobalStatic.advertisementonsuccess = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.advertisementonsuccess.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.advertisementonsuccess.ToString());
             }
             catch
             {
@@ -2104,7 +2104,7 @@ namespace QrDisplayTray
                     dqrLoaderQrMenuItem.Checked = true;
                     GlobalStatic.dqrqr = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.dqrqr.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.dqrqr.ToString());
             }
             catch
             {
@@ -2126,7 +2126,7 @@ namespace QrDisplayTray
                     dqrLoaderSuccessMenuItem.Checked = true;
                     GlobalStatic.dqrsuccess = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.dqrsuccess.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.dqrsuccess.ToString());
             }
             catch
             {
@@ -2148,7 +2148,7 @@ namespace QrDisplayTray
                     dqrLoaderPendingMenuItem.Checked = true;
                     GlobalStatic.dqrpending = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.dqrpending.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.dqrpending.ToString());
             }
             catch
             {
@@ -2170,7 +2170,7 @@ namespace QrDisplayTray
                     dqrLoaderWelcomeMenuItem.Checked = true;
                     GlobalStatic.dqrwelcome = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.dqrwelcome.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.dqrwelcome.ToString());
             }
             catch
             {
@@ -2192,7 +2192,7 @@ namespace QrDisplayTray
                     dqrLoaderFailMenuItem.Checked = true;
                     GlobalStatic.dqrfail = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.dqrfail.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.dqrfail.ToString());
             }
             catch
             {
@@ -2214,7 +2214,7 @@ namespace QrDisplayTray
                     dqrLoaderCancelMenuItem.Checked = true;
                     GlobalStatic.dqrcancel = true;
                 }
-                Database.Select1("settings", "key", GlobalStatic.dqrcancel.ToString());
+                Database.ExecuteSql("settings", "key", GlobalStatic.dqrcancel.ToString());
             }
             catch
             {
