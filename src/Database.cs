@@ -261,7 +261,7 @@ namespace QrDisplayTray
                 using (SQLiteCommand sqliteCommand = new SQLiteCommand(s1.ToString(), sqliteConnection))
                 {
                     sqliteConnection.Open();
-                    // The first bound value is lower-cased here but not in Select11, so lookups
+                    // The first bound value is lower-cased here but not in ExecuteSqlQuietly, so lookups
                     // made through this overload only match stored keys that were saved in lower
                     // case.
                     sqliteCommand.Parameters.Add(Protection.StringTable.Get(820), DbType.String).Value = s2.ToString().ToLower();
@@ -312,7 +312,7 @@ namespace QrDisplayTray
         /// seeding errors leave no trace.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static int Select11(string s1, string s2, string s3)
+        public static int ExecuteSqlQuietly(string s1, string s2, string s3)
         {
             int num = 0;
             SQLiteConnection sqliteConnection = new SQLiteConnection(connectionString);
@@ -350,70 +350,70 @@ namespace QrDisplayTray
             {
                 // Every row uses the same statement, string 840. The second argument is the
                 // setting key and the third is its default value.
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(992), Protection.StringTable.Get(1030));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(992), Protection.StringTable.Get(1030));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1038), Protection.StringTable.Get(1100));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1038), Protection.StringTable.Get(1100));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1106), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1106), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1168), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1168), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1210), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1210), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1258), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1258), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1306), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1306), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1348), Protection.StringTable.Get(1378));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1348), Protection.StringTable.Get(1378));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1390), Protection.StringTable.Get(1438));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1390), Protection.StringTable.Get(1438));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1450), Protection.StringTable.Get(1480));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1450), Protection.StringTable.Get(1480));
             }
             catch
             {
@@ -422,483 +422,483 @@ namespace QrDisplayTray
             {
                 // Some defaults are the empty string rather than a value from the table. They are
                 // still inserted, so the key exists with an empty value.
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1492), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1492), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1510), Protection.StringTable.Get(1530));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1510), Protection.StringTable.Get(1530));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1546), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1546), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1564), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1564), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1582), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1582), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1594), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1594), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1614), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1614), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1634), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1634), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1662), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1662), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1690), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1690), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1712), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1712), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1722), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1722), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1760), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1760), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1806), Protection.StringTable.Get(1836));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1806), Protection.StringTable.Get(1836));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1842), Protection.StringTable.Get(1836));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1842), Protection.StringTable.Get(1836));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1882), Protection.StringTable.Get(1836));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1882), Protection.StringTable.Get(1836));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1920), Protection.StringTable.Get(1836));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1920), Protection.StringTable.Get(1836));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1954), Protection.StringTable.Get(1836));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1954), Protection.StringTable.Get(1836));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(1994), Protection.StringTable.Get(1836));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(1994), Protection.StringTable.Get(1836));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2034), Protection.StringTable.Get(1836));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2034), Protection.StringTable.Get(1836));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2070), Protection.StringTable.Get(2084));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2070), Protection.StringTable.Get(2084));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2096), Protection.StringTable.Get(1030));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2096), Protection.StringTable.Get(1030));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2120), Protection.StringTable.Get(2136));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2120), Protection.StringTable.Get(2136));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2142), Protection.StringTable.Get(2136));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2142), Protection.StringTable.Get(2136));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2158), Protection.StringTable.Get(2188));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2158), Protection.StringTable.Get(2188));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2196), Protection.StringTable.Get(1100));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2196), Protection.StringTable.Get(1100));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2220), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2220), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2240), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2240), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2262), Protection.StringTable.Get(2188));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2262), Protection.StringTable.Get(2188));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2296), Protection.StringTable.Get(2188));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2296), Protection.StringTable.Get(2188));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2328), Protection.StringTable.Get(2354));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2328), Protection.StringTable.Get(2354));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2366), Protection.StringTable.Get(2354));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2366), Protection.StringTable.Get(2354));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2394), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2394), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2404), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2404), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2414), Protection.StringTable.Get(2436));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2414), Protection.StringTable.Get(2436));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2516), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2516), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2550), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2550), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2572), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2572), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2596), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2596), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2624), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2624), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2662), Protection.StringTable.Get(94));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2662), Protection.StringTable.Get(94));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2688), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2688), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2706), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2706), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2734), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2734), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2756), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2756), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2784), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2784), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2812), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2812), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2838), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2838), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2870), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2870), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2912), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2912), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2948), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2948), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(2990), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(2990), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3032), "");
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3032), "");
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3072), Protection.StringTable.Get(2136));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3072), Protection.StringTable.Get(2136));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3094), Protection.StringTable.Get(3120));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3094), Protection.StringTable.Get(3120));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3128), Protection.StringTable.Get(3154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3128), Protection.StringTable.Get(3154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3166), Protection.StringTable.Get(3186));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3166), Protection.StringTable.Get(3186));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3200), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3200), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3214), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3214), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3238), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3238), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3260), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3260), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3284), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3284), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3302), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3302), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3326), Protection.StringTable.Get(2188));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3326), Protection.StringTable.Get(2188));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3344), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3344), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3366), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3366), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3394), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3394), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3412), Protection.StringTable.Get(1154));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3412), Protection.StringTable.Get(1154));
             }
             catch
             {
             }
             try
             {
-                Select11(Protection.StringTable.Get(840), Protection.StringTable.Get(3434), Protection.StringTable.Get(3446));
+                ExecuteSqlQuietly(Protection.StringTable.Get(840), Protection.StringTable.Get(3434), Protection.StringTable.Get(3446));
             }
             catch
             {
@@ -915,7 +915,7 @@ namespace QrDisplayTray
                 using (SQLiteCommand sqliteCommand = new SQLiteCommand(s.ToString(), sqliteConnection))
                 {
                     sqliteCommand.Parameters.Add(Protection.StringTable.Get(3464), DbType.String).Value = s1.ToString();
-                    // The parameter from string 820 is also used by ExecuteSql and Select11, so
+                    // The parameter from string 820 is also used by ExecuteSql and ExecuteSqlQuietly, so
                     // statements passed to any of them must use that same placeholder name.
                     sqliteCommand.Parameters.Add(Protection.StringTable.Get(820), DbType.String).Value = s2.ToString();
                     sqliteConnection.Open();
@@ -1090,7 +1090,7 @@ namespace QrDisplayTray
                 {
                 }
                 // -1 is this method's failure code, which differs from the -12 used by ExecuteSql and
-                // Select11.
+                // ExecuteSqlQuietly.
                 return -1;
             }
         }
