@@ -140,7 +140,7 @@ namespace QrDisplayTray
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static DataTable Select(string s)
+        public static DataTable Select(string sql)
         {
             SQLiteConnection sqliteConnection = new SQLiteConnection(connectionString);
             // The table is created before the try block so that a failure still returns an empty
@@ -148,7 +148,7 @@ namespace QrDisplayTray
             DataTable dataTable = new DataTable();
             try
             {
-                using (SQLiteCommand sqliteCommand = new SQLiteCommand(s.ToString(), sqliteConnection))
+                using (SQLiteCommand sqliteCommand = new SQLiteCommand(sql.ToString(), sqliteConnection))
                 {
                     sqliteConnection.Open();
                     // The adapter fills through the connection that is already open and leaves it
@@ -202,12 +202,12 @@ namespace QrDisplayTray
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static void ExecuteSql(string s1)
+        public static void ExecuteSql(string sql)
         {
             SQLiteConnection sqliteConnection = new SQLiteConnection(connectionString);
             try
             {
-                using (SQLiteCommand sqliteCommand = new SQLiteCommand(s1.ToString(), sqliteConnection))
+                using (SQLiteCommand sqliteCommand = new SQLiteCommand(sql.ToString(), sqliteConnection))
                 {
                     sqliteConnection.Open();
                     sqliteCommand.ExecuteNonQuery();
@@ -247,25 +247,25 @@ namespace QrDisplayTray
         }
 
         /// <summary>
-        /// Runs the statement in s1 with two string parameters bound from s2 and s3, and returns
+        /// Runs the statement in sql with two string parameters bound from key and value, and returns
         /// the number of affected rows, or -12 if anything throws. Each argument must be non-null,
         /// because ToString is called on it inside the try and a null ends up in the -12 path.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static int ExecuteSql(string s1, string s2, string s3)
+        public static int ExecuteSql(string sql, string key, string value)
         {
             int num = 0;
             SQLiteConnection sqliteConnection = new SQLiteConnection(connectionString);
             try
             {
-                using (SQLiteCommand sqliteCommand = new SQLiteCommand(s1.ToString(), sqliteConnection))
+                using (SQLiteCommand sqliteCommand = new SQLiteCommand(sql.ToString(), sqliteConnection))
                 {
                     sqliteConnection.Open();
                     // The first bound value is lower-cased here but not in ExecuteSqlQuietly, so lookups
                     // made through this overload only match stored keys that were saved in lower
                     // case.
-                    sqliteCommand.Parameters.Add(Protection.StringTable.Get(820), DbType.String).Value = s2.ToString().ToLower();
-                    sqliteCommand.Parameters.Add(Protection.StringTable.Get(830), DbType.String).Value = s3.ToString();
+                    sqliteCommand.Parameters.Add(Protection.StringTable.Get(820), DbType.String).Value = key.ToString().ToLower();
+                    sqliteCommand.Parameters.Add(Protection.StringTable.Get(830), DbType.String).Value = value.ToString();
                     // ExecuteNonQuery returns the number of rows changed, so 0 means the statement
                     // ran but matched nothing.
                     num = sqliteCommand.ExecuteNonQuery();
@@ -307,22 +307,22 @@ namespace QrDisplayTray
         }
 
         /// <summary>
-        /// Same as the three-argument ExecuteSql, except that s2 is bound exactly as given and a
+        /// Same as the three-argument ExecuteSql, except that key is bound exactly as given and a
         /// failure is not written to the log. It only closes the connection and returns -12, so
         /// seeding errors leave no trace.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static int ExecuteSqlQuietly(string s1, string s2, string s3)
+        public static int ExecuteSqlQuietly(string sql, string key, string value)
         {
             int num = 0;
             SQLiteConnection sqliteConnection = new SQLiteConnection(connectionString);
             try
             {
-                using (SQLiteCommand sqliteCommand = new SQLiteCommand(s1.ToString(), sqliteConnection))
+                using (SQLiteCommand sqliteCommand = new SQLiteCommand(sql.ToString(), sqliteConnection))
                 {
                     sqliteConnection.Open();
-                    sqliteCommand.Parameters.Add(Protection.StringTable.Get(820), DbType.String).Value = s2.ToString();
-                    sqliteCommand.Parameters.Add(Protection.StringTable.Get(830), DbType.String).Value = s3.ToString();
+                    sqliteCommand.Parameters.Add(Protection.StringTable.Get(820), DbType.String).Value = key.ToString();
+                    sqliteCommand.Parameters.Add(Protection.StringTable.Get(830), DbType.String).Value = value.ToString();
                     num = sqliteCommand.ExecuteNonQuery();
                     sqliteConnection.Close();
                 }
