@@ -24,7 +24,6 @@ using System.Text;
 using System.Threading;
 using System.Web;
 using System.Windows.Forms;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement.ProgressBar;
 
 namespace QrDisplayTray
 {
