@@ -57,7 +57,7 @@ namespace QrDisplayTray
 
             }
         }
-        private static readonly object _lock5 = new object();
+        private static readonly object _amazonLogLock = new object();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void AmazonLog(string WriteString, bool insertCsv, string type, string orderId, DateTime request, DateTime response, string status)
@@ -69,7 +69,7 @@ namespace QrDisplayTray
                 // written, not even the text log.
                 if (GlobalStatic.amazoncallbacklog == false)
                     return;
-                lock (_lock5)
+                lock (_amazonLogLock)
                 {
 
 
