@@ -108,14 +108,14 @@ namespace QrDisplayTray
                     {
                         // -1 is left in both duration columns if the subtraction throws.
                         double totalseconds = -1;
-                        double totalseconds2 = -1;
+                        double totalMilliseconds = -1;
                         try
                         {
                             // A response earlier than the request gives a negative duration. For
                             // example, 1.5 s after the request gives 1.5 and 1500.
                             var duration = response - request;
                             totalseconds = duration.TotalSeconds;
-                            totalseconds2 = duration.TotalMilliseconds;
+                            totalMilliseconds = duration.TotalMilliseconds;
                         }
                         catch
                         {
@@ -156,7 +156,7 @@ namespace QrDisplayTray
                         // culture, so 1.5 stays 1.5.
                         sb.AppendFormat("{0}", totalseconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Replace(",", "").Replace("\r", "").Replace(Environment.NewLine, "").Replace("\r", ""));
                         sb.Append(",");
-                        sb.AppendFormat("{0}", totalseconds2.ToString(System.Globalization.CultureInfo.InvariantCulture).Replace(",", "").Replace("\r", "").Replace(Environment.NewLine, "").Replace("\r", ""));
+                        sb.AppendFormat("{0}", totalMilliseconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Replace(",", "").Replace("\r", "").Replace(Environment.NewLine, "").Replace("\r", ""));
                         sb.Append(",");
                         // Type, orderId and status are written unescaped. A comma or newline in
                         // any of them shifts or breaks the row.
