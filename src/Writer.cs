@@ -45,11 +45,11 @@ namespace QrDisplayTray
                 // callers do not interleave in the shared daily file.
                 lock (_lock)
                 {
-                    string name = Path.GetTempPath();
+                    string tempFolder = Path.GetTempPath();
                     // One file per calendar day in the temp folder. The month name depends on the
                     // current culture, e.g. 05-March-2024.txt. Each entry begins with a newline,
                     // so the file starts with an empty line.
-                    File.AppendAllText(name + DateTime.Now.Date.ToString("dd-MMMM-yyyy") + ".txt", Environment.NewLine + WriteString);
+                    File.AppendAllText(tempFolder + DateTime.Now.Date.ToString("dd-MMMM-yyyy") + ".txt", Environment.NewLine + WriteString);
                 }
             }
             catch
