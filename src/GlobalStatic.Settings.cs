@@ -2117,9 +2117,9 @@ namespace QrDisplayTray
         /// disposed; the caller still owns the one passed in.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static byte[] ToBmp16(Bitmap filename)
+        public static byte[] ToBmp16(Bitmap bitmap)
         {
-            Bitmap image = new Bitmap(filename);
+            Bitmap image = new Bitmap(bitmap);
             //Reads the image into an array of bytes
             byte[] rgb565Data = new byte[image.Width * image.Height * 2];
             UInt16 word = 0;
