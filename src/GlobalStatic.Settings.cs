@@ -904,7 +904,7 @@ namespace QrDisplayTray
         {
             try
             {
-                string key = "";
+                string portValue = "";
 
 
 
@@ -952,9 +952,9 @@ namespace QrDisplayTray
 
                         else if (dataTable.Rows[i]["para"].ToString().Trim().ToLower() == "port".ToString().Trim().ToLower())
                         {
-                            // The port is held in key and applied only after the loop, so the
+                            // The port is held in portValue and applied only after the loop, so the
                             // listener starts at most once per call, whatever the row order.
-                            key = dataTable.Rows[i]["value"].ToString().Trim();
+                            portValue = dataTable.Rows[i]["value"].ToString().Trim();
 
 
 
@@ -2055,9 +2055,9 @@ namespace QrDisplayTray
                 // A non-numeric or missing port leaves port at 8053 and never starts the HTTP
                 // listener. A valid number starts it every time ReadParam runs, so calling
                 // ReadParam again calls Start again.
-                if (Int32.TryParse(key, out k))
+                if (Int32.TryParse(portValue, out k))
                 {
-                    port = Convert.ToInt32(key);
+                    port = Convert.ToInt32(portValue);
 
                     myHttpListener.Start(true);
 
