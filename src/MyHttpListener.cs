@@ -142,13 +142,13 @@ namespace QrDisplayTray
 
                                             quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
 
-                                            byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                            ctx.Response.ContentLength64 = emortyB64A.Length;
+                                            byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                            ctx.Response.ContentLength64 = replyBytes.Length;
                                             ctx.Response.ContentType = "application/json";
                                             ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                             ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                             ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                            ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                            ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                             System.Threading.Thread.Sleep(100);
                                             ctx.Response.OutputStream.Close();
                                             return;
@@ -1109,13 +1109,13 @@ namespace QrDisplayTray
                                                                 dicresulte1.Add("error_log", "File is null".ToString());
 
                                                                 quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                                byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                                ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                                byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                                ctx.Response.ContentLength64 = replyBytes.Length;
                                                                 ctx.Response.ContentType = "application/json";
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                                ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                                ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                                 System.Threading.Thread.Sleep(100);
                                                                 ctx.Response.OutputStream.Close();
                                                                 return;
@@ -1131,13 +1131,13 @@ namespace QrDisplayTray
                                                                 dicresulte1.Add("error_log", "File is null".ToString());
 
                                                                 quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                                byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                                ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                                byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                                ctx.Response.ContentLength64 = replyBytes.Length;
                                                                 ctx.Response.ContentType = "application/json";
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                                ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                                ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                                 System.Threading.Thread.Sleep(100);
                                                                 ctx.Response.OutputStream.Close();
                                                                 return;
@@ -1220,13 +1220,13 @@ namespace QrDisplayTray
                                                             dicresulte1.Add("error_log", "Unknown file format".ToString());
 
                                                             quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                            byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                            ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                            byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                            ctx.Response.ContentLength64 = replyBytes.Length;
                                                             ctx.Response.ContentType = "application/json";
                                                             ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                             ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                             ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                            ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                            ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                             System.Threading.Thread.Sleep(100);
                                                             ctx.Response.OutputStream.Close();
                                                             return;
@@ -1243,13 +1243,13 @@ namespace QrDisplayTray
                                                         dicresulte1.Add("error_log", "No file to process".ToString());
 
                                                         quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                        byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                        ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                        byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                        ctx.Response.ContentLength64 = replyBytes.Length;
                                                         ctx.Response.ContentType = "application/json";
                                                         ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                         ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                         ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                        ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                        ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                         System.Threading.Thread.Sleep(100);
                                                         ctx.Response.OutputStream.Close();
                                                         return;
@@ -1268,13 +1268,13 @@ namespace QrDisplayTray
                                                     dicresulte1.Add("error_log", "".ToString());
 
                                                     quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                    byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                    ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                    byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                    ctx.Response.ContentLength64 = replyBytes.Length;
                                                     ctx.Response.ContentType = "application/json";
                                                     ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                     ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                     ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                    ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                    ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                     System.Threading.Thread.Sleep(100);
                                                     ctx.Response.OutputStream.Close();
                                                     return;
@@ -1292,13 +1292,13 @@ namespace QrDisplayTray
                                                 dicresulte1.Add("error_log", exx1.ToString());
 
                                                 quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                ctx.Response.ContentLength64 = replyBytes.Length;
                                                 ctx.Response.ContentType = "application/json";
                                                 ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                 ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                 ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                 System.Threading.Thread.Sleep(100);
                                                 ctx.Response.OutputStream.Close();
                                                 return;
@@ -1369,13 +1369,13 @@ namespace QrDisplayTray
                                                                 dicresulte1.Add("error_log", "File is null".ToString());
 
                                                                 quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                                byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                                ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                                byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                                ctx.Response.ContentLength64 = replyBytes.Length;
                                                                 ctx.Response.ContentType = "application/json";
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                                ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                                ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                                 System.Threading.Thread.Sleep(100);
                                                                 ctx.Response.OutputStream.Close();
                                                                 return;
@@ -1391,13 +1391,13 @@ namespace QrDisplayTray
                                                                 dicresulte1.Add("error_log", "File is null".ToString());
 
                                                                 quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                                byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                                ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                                byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                                ctx.Response.ContentLength64 = replyBytes.Length;
                                                                 ctx.Response.ContentType = "application/json";
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                                ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                                ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                                 System.Threading.Thread.Sleep(100);
                                                                 ctx.Response.OutputStream.Close();
                                                                 return;
@@ -1506,13 +1506,13 @@ namespace QrDisplayTray
                                                             dicresulte1.Add("error_log", "Unknown file format".ToString());
 
                                                             quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                            byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                            ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                            byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                            ctx.Response.ContentLength64 = replyBytes.Length;
                                                             ctx.Response.ContentType = "application/json";
                                                             ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                             ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                             ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                            ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                            ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                             System.Threading.Thread.Sleep(100);
                                                             ctx.Response.OutputStream.Close();
                                                             return;
@@ -1529,13 +1529,13 @@ namespace QrDisplayTray
                                                         dicresulte1.Add("error_log", "No file to process".ToString());
 
                                                         quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                        byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                        ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                        byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                        ctx.Response.ContentLength64 = replyBytes.Length;
                                                         ctx.Response.ContentType = "application/json";
                                                         ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                         ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                         ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                        ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                        ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                         System.Threading.Thread.Sleep(100);
                                                         ctx.Response.OutputStream.Close();
                                                         return;
@@ -1554,13 +1554,13 @@ namespace QrDisplayTray
                                                     dicresulte1.Add("error_log", "".ToString());
 
                                                     quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                    byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                    ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                    byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                    ctx.Response.ContentLength64 = replyBytes.Length;
                                                     ctx.Response.ContentType = "application/json";
                                                     ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                     ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                     ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                    ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                    ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                     System.Threading.Thread.Sleep(100);
                                                     ctx.Response.OutputStream.Close();
                                                     return;
@@ -1577,13 +1577,13 @@ namespace QrDisplayTray
                                                 dicresulte1.Add("error_log", exx1.ToString());
 
                                                 quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                byte[] emortyB64A = System.Text.Encoding.UTF8.GetBytes(quote);
-                                                ctx.Response.ContentLength64 = emortyB64A.Length;
+                                                byte[] replyBytes = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                ctx.Response.ContentLength64 = replyBytes.Length;
                                                 ctx.Response.ContentType = "application/json";
                                                 ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                 ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                 ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                ctx.Response.OutputStream.Write(emortyB64A, 0, emortyB64A.Length);
+                                                ctx.Response.OutputStream.Write(replyBytes, 0, replyBytes.Length);
                                                 System.Threading.Thread.Sleep(100);
                                                 ctx.Response.OutputStream.Close();
                                                 return;
@@ -1600,13 +1600,13 @@ namespace QrDisplayTray
                                         dicresulte1.Add("error_log", "".ToString());
 
                                         quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                        byte[] emortyB64 = System.Text.Encoding.UTF8.GetBytes(quote);
-                                        ctx.Response.ContentLength64 = emortyB64.Length;
+                                        byte[] reply = System.Text.Encoding.UTF8.GetBytes(quote);
+                                        ctx.Response.ContentLength64 = reply.Length;
                                         ctx.Response.ContentType = "application/json";
                                         ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                         ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                         ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                        ctx.Response.OutputStream.Write(emortyB64, 0, emortyB64.Length);
+                                        ctx.Response.OutputStream.Write(reply, 0, reply.Length);
                                         System.Threading.Thread.Sleep(100);
                                         ctx.Response.OutputStream.Close();
                                         return;
@@ -1620,10 +1620,10 @@ namespace QrDisplayTray
                                 {
                                     if (ctx != null)
                                     {
-                                        byte[] emortyB64 = System.Text.Encoding.UTF8.GetBytes(exx.GetType() + ":" + exx.Message);
-                                        ctx.Response.ContentLength64 = emortyB64.Length;
+                                        byte[] reply = System.Text.Encoding.UTF8.GetBytes(exx.GetType() + ":" + exx.Message);
+                                        ctx.Response.ContentLength64 = reply.Length;
                                         ctx.Response.ContentType = "application/json";
-                                        ctx.Response.OutputStream.Write(emortyB64, 0, emortyB64.Length);
+                                        ctx.Response.OutputStream.Write(reply, 0, reply.Length);
                                         System.Threading.Thread.Sleep(100);
                                         ctx.Response.OutputStream.Close();
                                     }
