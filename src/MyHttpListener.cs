@@ -1144,26 +1144,26 @@ namespace QrDisplayTray
                                                             }
                                                             else
                                                             {
-                                                                string nametest = "";
+                                                                string optype = "";
                                                                 if (path1.ToLower().Trim() == "skipitem".ToLower().Trim())
                                                                 {
-                                                                    nametest = "SkipItem";
+                                                                    optype = "SkipItem";
                                                                 }
                                                                 else if (path1.ToLower().Trim() == "SkipToPreviousItem".ToLower().Trim())
                                                                 {
-                                                                    nametest = "SkipToPreviousItem";
+                                                                    optype = "SkipToPreviousItem";
                                                                 }
                                                                 else if (path1.ToLower().Trim() == "SkipToNextItem".ToLower().Trim())
                                                                 {
-                                                                    nametest = "SkipToNextItem";
+                                                                    optype = "SkipToNextItem";
                                                                 }
                                                                 else if (path1.ToLower().Trim() == "AdvanceItem".ToLower().Trim())
                                                                 {
-                                                                    nametest = "AdvanceItem";
+                                                                    optype = "AdvanceItem";
                                                                 }
 
                                                                 GlobalStatic.currentAdMode = "";
-                                                                string results = DisplayQr.ExecuteCommand(aMenu, "GetImage64BitSkipItem", nametest, filessss, "", "", "", "", "", fileall, isOrg, false, false, "", "", "", "", base64data, "");
+                                                                string results = DisplayQr.ExecuteCommand(aMenu, "GetImage64BitSkipItem", optype, filessss, "", "", "", "", "", fileall, isOrg, false, false, "", "", "", "", base64data, "");
                                                                 if (path1.ToLower().Trim() == "skipitem".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "SkipItem";
@@ -1406,37 +1406,37 @@ namespace QrDisplayTray
                                                             {
                                                                 byte[] buffer = GlobalStatic.FromBmp16(fileall, 320, 480);
                                                                 GlobalStatic.currentAdMode = "";
-                                                                string nametest = "";
+                                                                string optype = "";
                                                                 if (path1.ToLower().Trim() == "GetChromyImage64Bit16".ToLower().Trim())
                                                                 {
-                                                                    nametest = "GetChromyImage64Bit16";
+                                                                    optype = "GetChromyImage64Bit16";
                                                                 }
                                                                 else if (path1.ToLower().Trim() == "GetChromyImage64Bit12".ToLower().Trim())
                                                                 {
-                                                                    nametest = "GetChromyImage64Bit12";
+                                                                    optype = "GetChromyImage64Bit12";
                                                                 }
                                                                 else if (path1.ToLower().Trim() == "GetChromyImage64Bit14".ToLower().Trim())
                                                                 {
-                                                                    nametest = "GetChromyImage64Bit14";
+                                                                    optype = "GetChromyImage64Bit14";
                                                                 }
                                                                 else if (path1.ToLower().Trim() == "GetByteArrayImage64Bit".ToLower().Trim())
                                                                 {
-                                                                    nametest = "GetByteArrayImage64Bit";
+                                                                    optype = "GetByteArrayImage64Bit";
                                                                 }
                                                                 else if (path1.ToLower().Trim() == "GetByteArrayChromyImage64Bit".ToLower().Trim())
                                                                 {
-                                                                    nametest = "GetByteArrayChromyImage64Bit";
+                                                                    optype = "GetByteArrayChromyImage64Bit";
                                                                 }
                                                                 else if (path1.ToLower().Trim() == "GetQrStringRandomRotate".ToLower().Trim())
                                                                 {
-                                                                    nametest = "GetQrStringRandomRotate";
+                                                                    optype = "GetQrStringRandomRotate";
                                                                 }
                                                                 else if (path1.ToLower().Trim() == "similarproductdescparnioda32".ToLower().Trim())
                                                                 {
-                                                                    nametest = "similarproductdescparnioda32";
+                                                                    optype = "similarproductdescparnioda32";
                                                                 }
 
-                                                                string results = DisplayQr.ExecuteCommand(aMenu, "GetImage64Bit", nametest, filessss, "", "", "", "", "", buffer, isOrg, false, false, "", "", "", "", base64data, "");
+                                                                string results = DisplayQr.ExecuteCommand(aMenu, "GetImage64Bit", optype, filessss, "", "", "", "", "", buffer, isOrg, false, false, "", "", "", "", base64data, "");
 
                                                                 if (path1.ToLower().Trim() == "GetChromyImage64Bit12".ToLower().Trim())
                                                                 {
