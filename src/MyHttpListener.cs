@@ -1097,8 +1097,8 @@ namespace QrDisplayTray
                                                             {
                                                                 base64data = "";
                                                             }
-                                                            byte[] fileall = multi.Files["Data"].Data;
-                                                            if (fileall == null)
+                                                            byte[] fileData = multi.Files["Data"].Data;
+                                                            if (fileData == null)
                                                             {
                                                                 dicresulte1.Clear();
                                                                 dicresulte1.Add("value", "");
@@ -1120,7 +1120,7 @@ namespace QrDisplayTray
                                                                 ctx.Response.OutputStream.Close();
                                                                 return;
                                                             }
-                                                            else if (fileall.Length == 0)
+                                                            else if (fileData.Length == 0)
                                                             {
                                                                 dicresulte1.Clear();
                                                                 dicresulte1.Add("value", "");
@@ -1163,7 +1163,7 @@ namespace QrDisplayTray
                                                                 }
 
                                                                 GlobalStatic.currentAdMode = "";
-                                                                string results = DisplayQr.ExecuteCommand(aMenu, "GetImage64BitSkipItem", optype, filessss, "", "", "", "", "", fileall, isOrg, false, false, "", "", "", "", base64data, "");
+                                                                string results = DisplayQr.ExecuteCommand(aMenu, "GetImage64BitSkipItem", optype, filessss, "", "", "", "", "", fileData, isOrg, false, false, "", "", "", "", base64data, "");
                                                                 if (path1.ToLower().Trim() == "skipitem".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "SkipItem";
@@ -1357,8 +1357,8 @@ namespace QrDisplayTray
                                                             {
                                                                 base64data = "";
                                                             }
-                                                            byte[] fileall = multi.Files["Data"].Data;
-                                                            if (fileall == null)
+                                                            byte[] fileData = multi.Files["Data"].Data;
+                                                            if (fileData == null)
                                                             {
                                                                 dicresulte1.Clear();
                                                                 dicresulte1.Add("value", "");
@@ -1380,7 +1380,7 @@ namespace QrDisplayTray
                                                                 ctx.Response.OutputStream.Close();
                                                                 return;
                                                             }
-                                                            else if (fileall.Length == 0)
+                                                            else if (fileData.Length == 0)
                                                             {
                                                                 dicresulte1.Clear();
                                                                 dicresulte1.Add("value", "");
@@ -1404,7 +1404,7 @@ namespace QrDisplayTray
                                                             }
                                                             else
                                                             {
-                                                                byte[] buffer = GlobalStatic.FromBmp16(fileall, 320, 480);
+                                                                byte[] buffer = GlobalStatic.FromBmp16(fileData, 320, 480);
                                                                 GlobalStatic.currentAdMode = "";
                                                                 string optype = "";
                                                                 if (path1.ToLower().Trim() == "GetChromyImage64Bit16".ToLower().Trim())
