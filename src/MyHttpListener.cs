@@ -112,9 +112,9 @@ namespace QrDisplayTray
                                         System.Globalization.CultureInfo cultureget = new System.Globalization.CultureInfo(culturestr);
                                         string wildcardPath = ctx.Request.Url.ToString();
                                         wildcardPath = wildcardPath.Replace("http://+", "").Replace("http://*", "");
-                                        string path1 = "";
+                                        string path = "";
 
-                                        path1 = new Uri(wildcardPath).AbsolutePath.Trim('/');
+                                        path = new Uri(wildcardPath).AbsolutePath.Trim('/');
                                         // A multipart upload to the Skip/Advance routes goes to their upload branch, past their plain branches.
                                         bool upload = ctx.Request.HttpMethod == "POST" && ctx.Request.ContentType != null && ctx.Request.ContentType.Contains("multipart/form-data");
 
@@ -219,7 +219,7 @@ namespace QrDisplayTray
                                         }
 
 
-                                        if (path1.ToLower().Trim() == getqrstring_en.ToLower().Trim())
+                                        if (path.ToLower().Trim() == getqrstring_en.ToLower().Trim())
                                         {
                                             dicresulte1.Clear();
                                             dicresulte1.Add("value", "");
@@ -243,7 +243,7 @@ namespace QrDisplayTray
                                             return;
                                         }
 
-                                        if (path1.ToLower().Trim() == "ClearQr".ToLower().Trim())
+                                        if (path.ToLower().Trim() == "ClearQr".ToLower().Trim())
                                         {
                                             HttpListenerRequest request = ctx.Request;
                                             if (request.HttpMethod == "POST")
@@ -325,7 +325,7 @@ namespace QrDisplayTray
                                             return;
                                         }
 
-                                        else if (path1.ToLower().Trim() == "GetClearQrString".ToLower().Trim())
+                                        else if (path.ToLower().Trim() == "GetClearQrString".ToLower().Trim())
                                         {
                                             string top = "";
                                             string bottom = "";
@@ -385,7 +385,7 @@ namespace QrDisplayTray
                                         }
 
 
-                                        else if (path1.ToLower().Trim() == "GetMultipleDisplay".ToLower().Trim())
+                                        else if (path.ToLower().Trim() == "GetMultipleDisplay".ToLower().Trim())
                                         {
                                             string string0 = "";
                                             string string1 = "";
@@ -537,7 +537,7 @@ namespace QrDisplayTray
 
 
 
-                                        else if (path1.ToLower().Trim() == getqrstring_zh_hant.ToLower().Trim())
+                                        else if (path.ToLower().Trim() == getqrstring_zh_hant.ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             try
@@ -614,7 +614,7 @@ namespace QrDisplayTray
                                             ctx.Response.OutputStream.Close(); //Don't forget to close!!
                                             return;
                                         }
-                                        else if (path1.ToLower().Trim() == getqrstring_zh_hans.ToLower().Trim())
+                                        else if (path.ToLower().Trim() == getqrstring_zh_hans.ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             try
@@ -691,7 +691,7 @@ namespace QrDisplayTray
                                             ctx.Response.OutputStream.Close(); //Don't forget to close!!
                                             return;
                                         }
-                                        else if (path1.ToLower().Trim() == getqrstring_ja.ToLower().Trim())
+                                        else if (path.ToLower().Trim() == getqrstring_ja.ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             try
@@ -767,7 +767,7 @@ namespace QrDisplayTray
                                             ctx.Response.OutputStream.Close(); //Don't forget to close!!
                                             return;
                                         }
-                                        else if (path1.ToLower().Trim() == "GetQrString_th".ToLower().Trim())
+                                        else if (path.ToLower().Trim() == "GetQrString_th".ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             try
@@ -845,7 +845,7 @@ namespace QrDisplayTray
                                         }
 
 
-                                        else if (!upload && path1.ToLower().Trim() == "SkipItem".ToLower().Trim())
+                                        else if (!upload && path.ToLower().Trim() == "SkipItem".ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             try
@@ -881,7 +881,7 @@ namespace QrDisplayTray
                                             ctx.Response.OutputStream.Close(); //Don't forget to close!!
                                             return;
                                         }
-                                        else if (!upload && path1.ToLower().Trim() == "AdvanceItem".ToLower().Trim())
+                                        else if (!upload && path.ToLower().Trim() == "AdvanceItem".ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             try
@@ -917,7 +917,7 @@ namespace QrDisplayTray
                                             ctx.Response.OutputStream.Close(); //Don't forget to close!!
                                             return;
                                         }
-                                        else if (!upload && path1.ToLower().Trim() == "SkipToPreviousItem".ToLower().Trim())
+                                        else if (!upload && path.ToLower().Trim() == "SkipToPreviousItem".ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             try
@@ -953,7 +953,7 @@ namespace QrDisplayTray
                                             ctx.Response.OutputStream.Close(); //Don't forget to close!!
                                             return;
                                         }
-                                        else if (!upload && path1.ToLower().Trim() == "SkipToNextItem".ToLower().Trim())
+                                        else if (!upload && path.ToLower().Trim() == "SkipToNextItem".ToLower().Trim())
                                         {
                                             bool aMenu = false;
                                             int skipstep = 1;
@@ -1045,7 +1045,7 @@ namespace QrDisplayTray
                                             return;
                                         }
 
-                                        else if (path1.ToLower().Trim() == "skipitem".ToLower().Trim() || path1.ToLower().Trim() == "SkipToPreviousItem".ToLower().Trim() || path1.ToLower().Trim() == "SkipToNextItem".ToLower().Trim() || path1.ToLower().Trim() == "AdvanceItem".ToLower().Trim())
+                                        else if (path.ToLower().Trim() == "skipitem".ToLower().Trim() || path.ToLower().Trim() == "SkipToPreviousItem".ToLower().Trim() || path.ToLower().Trim() == "SkipToNextItem".ToLower().Trim() || path.ToLower().Trim() == "AdvanceItem".ToLower().Trim())
                                         {
                                             try
                                             {
@@ -1145,38 +1145,38 @@ namespace QrDisplayTray
                                                             else
                                                             {
                                                                 string optype = "";
-                                                                if (path1.ToLower().Trim() == "skipitem".ToLower().Trim())
+                                                                if (path.ToLower().Trim() == "skipitem".ToLower().Trim())
                                                                 {
                                                                     optype = "SkipItem";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "SkipToPreviousItem".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "SkipToPreviousItem".ToLower().Trim())
                                                                 {
                                                                     optype = "SkipToPreviousItem";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "SkipToNextItem".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "SkipToNextItem".ToLower().Trim())
                                                                 {
                                                                     optype = "SkipToNextItem";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "AdvanceItem".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "AdvanceItem".ToLower().Trim())
                                                                 {
                                                                     optype = "AdvanceItem";
                                                                 }
 
                                                                 GlobalStatic.currentAdMode = "";
                                                                 string results = DisplayQr.ExecuteCommand(aMenu, "GetImage64BitSkipItem", optype, filessss, "", "", "", "", "", fileData, isOrg, false, false, "", "", "", "", base64data, "");
-                                                                if (path1.ToLower().Trim() == "skipitem".ToLower().Trim())
+                                                                if (path.ToLower().Trim() == "skipitem".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "SkipItem";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "SkipToPreviousItem".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "SkipToPreviousItem".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "SkipToPreviousItem";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "SkipToNextItem".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "SkipToNextItem".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "SkipToNextItem";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "AdvanceItem".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "AdvanceItem".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "AdvanceItem";
                                                                 }
@@ -1306,7 +1306,7 @@ namespace QrDisplayTray
                                         }
 
 
-                                        else if (path1.ToLower().Trim() == "GetByteArrayImage64Bit".ToLower().Trim() || path1.ToLower().Trim() == "GetByteArrayChromyImage64Bit".ToLower().Trim() || path1.ToLower().Trim() == "GetChromyImage64Bit16".ToLower().Trim() || path1.ToLower().Trim() == "GetChromyImage64Bit12".ToLower().Trim() || path1.ToLower().Trim() == "GetChromyImage64Bit14".ToLower().Trim() || path1.ToLower().Trim() == "GetQrStringRandomRotate".ToLower().Trim() || path1.ToLower().Trim() == "similarproductdescparnioda32".ToLower().Trim())
+                                        else if (path.ToLower().Trim() == "GetByteArrayImage64Bit".ToLower().Trim() || path.ToLower().Trim() == "GetByteArrayChromyImage64Bit".ToLower().Trim() || path.ToLower().Trim() == "GetChromyImage64Bit16".ToLower().Trim() || path.ToLower().Trim() == "GetChromyImage64Bit12".ToLower().Trim() || path.ToLower().Trim() == "GetChromyImage64Bit14".ToLower().Trim() || path.ToLower().Trim() == "GetQrStringRandomRotate".ToLower().Trim() || path.ToLower().Trim() == "similarproductdescparnioda32".ToLower().Trim())
                                         {
                                             try
                                             {
@@ -1407,62 +1407,62 @@ namespace QrDisplayTray
                                                                 byte[] buffer = GlobalStatic.FromBmp16(fileData, 320, 480);
                                                                 GlobalStatic.currentAdMode = "";
                                                                 string optype = "";
-                                                                if (path1.ToLower().Trim() == "GetChromyImage64Bit16".ToLower().Trim())
+                                                                if (path.ToLower().Trim() == "GetChromyImage64Bit16".ToLower().Trim())
                                                                 {
                                                                     optype = "GetChromyImage64Bit16";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "GetChromyImage64Bit12".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "GetChromyImage64Bit12".ToLower().Trim())
                                                                 {
                                                                     optype = "GetChromyImage64Bit12";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "GetChromyImage64Bit14".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "GetChromyImage64Bit14".ToLower().Trim())
                                                                 {
                                                                     optype = "GetChromyImage64Bit14";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "GetByteArrayImage64Bit".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "GetByteArrayImage64Bit".ToLower().Trim())
                                                                 {
                                                                     optype = "GetByteArrayImage64Bit";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "GetByteArrayChromyImage64Bit".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "GetByteArrayChromyImage64Bit".ToLower().Trim())
                                                                 {
                                                                     optype = "GetByteArrayChromyImage64Bit";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "GetQrStringRandomRotate".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "GetQrStringRandomRotate".ToLower().Trim())
                                                                 {
                                                                     optype = "GetQrStringRandomRotate";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "similarproductdescparnioda32".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "similarproductdescparnioda32".ToLower().Trim())
                                                                 {
                                                                     optype = "similarproductdescparnioda32";
                                                                 }
 
                                                                 string results = DisplayQr.ExecuteCommand(aMenu, "GetImage64Bit", optype, filessss, "", "", "", "", "", buffer, isOrg, false, false, "", "", "", "", base64data, "");
 
-                                                                if (path1.ToLower().Trim() == "GetChromyImage64Bit12".ToLower().Trim())
+                                                                if (path.ToLower().Trim() == "GetChromyImage64Bit12".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "GetChromyImage64Bit12";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "GetChromyImage64Bit14".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "GetChromyImage64Bit14".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "GetChromyImage64Bit14";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "GetChromyImage64Bit16".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "GetChromyImage64Bit16".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "GetChromyImage64Bit16";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "GetByteArrayImage64Bit".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "GetByteArrayImage64Bit".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "GetByteArrayImage64Bit";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "GetByteArrayChromyImage64Bit".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "GetByteArrayChromyImage64Bit".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "GetByteArrayChromyImage64Bit";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "GetQrStringRandomRotate".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "GetQrStringRandomRotate".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "GetQrStringRandomRotate";
                                                                 }
-                                                                else if (path1.ToLower().Trim() == "similarproductdescparnioda32".ToLower().Trim())
+                                                                else if (path.ToLower().Trim() == "similarproductdescparnioda32".ToLower().Trim())
                                                                 {
                                                                     GlobalStatic.currentAdMode = "similarproductdescparnioda32";
                                                                 }
