@@ -857,7 +857,7 @@ namespace QrDisplayTray
                                                 aMenu = false;
                                             }
                                             GlobalStatic.currentAdMode = "";
-                                            string results1 = DisplayQr.ExecuteCommand(aMenu, "SkipItem", "SkipItem", "", "", "", "", "", "", null,  false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
+                                            string results = DisplayQr.ExecuteCommand(aMenu, "SkipItem", "SkipItem", "", "", "", "", "", "", null,  false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
                                             GlobalStatic.currentAdMode = "";
 
                                             dicresulte1.Clear();
@@ -866,7 +866,7 @@ namespace QrDisplayTray
                                             dicresulte1.Add("number", "11.12");
                                             dicresulte1.Add("last_update", "".ToString());
                                             dicresulte1.Add("next_event_time", "".ToString());
-                                            dicresulte1.Add("error_log", results1);
+                                            dicresulte1.Add("error_log", results);
 
                                             quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
                                             byte[] b = System.Text.Encoding.UTF8.GetBytes(quote);
@@ -893,7 +893,7 @@ namespace QrDisplayTray
                                                 aMenu = false;
                                             }
                                             GlobalStatic.currentAdMode = "";
-                                            string results1 = DisplayQr.ExecuteCommand(aMenu, "AdvanceItem", "AdvanceItem", "", "", "", "", "", "", null, false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
+                                            string results = DisplayQr.ExecuteCommand(aMenu, "AdvanceItem", "AdvanceItem", "", "", "", "", "", "", null, false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
                                             GlobalStatic.currentAdMode = "";
 
                                             dicresulte1.Clear();
@@ -902,7 +902,7 @@ namespace QrDisplayTray
                                             dicresulte1.Add("number", "11.12");
                                             dicresulte1.Add("last_update", "".ToString());
                                             dicresulte1.Add("next_event_time", "".ToString());
-                                            dicresulte1.Add("error_log", results1);
+                                            dicresulte1.Add("error_log", results);
 
                                             quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
                                             byte[] b = System.Text.Encoding.UTF8.GetBytes(quote);
@@ -929,7 +929,7 @@ namespace QrDisplayTray
                                                 aMenu = false;
                                             }
                                             GlobalStatic.currentAdMode = "";
-                                            string results1 = DisplayQr.ExecuteCommand(aMenu, "SkipToPreviousItem", "SkipToPreviousItem", "", "", "", "", "", "", null, false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
+                                            string results = DisplayQr.ExecuteCommand(aMenu, "SkipToPreviousItem", "SkipToPreviousItem", "", "", "", "", "", "", null, false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
                                             GlobalStatic.currentAdMode = "";
 
                                             dicresulte1.Clear();
@@ -938,7 +938,7 @@ namespace QrDisplayTray
                                             dicresulte1.Add("number", "11.12");
                                             dicresulte1.Add("last_update", "".ToString());
                                             dicresulte1.Add("next_event_time", "".ToString());
-                                            dicresulte1.Add("error_log", results1);
+                                            dicresulte1.Add("error_log", results);
 
                                             quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
                                             byte[] b = System.Text.Encoding.UTF8.GetBytes(quote);
@@ -1020,7 +1020,7 @@ namespace QrDisplayTray
                                                 return;
                                             }
                                             GlobalStatic.currentAdMode = "";
-                                            string results1 = DisplayQr.ExecuteCommand(aMenu, "SkipToNextItem", "SkipToNextItem", "", "", skipstep.ToString(), "", "", "", null,false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
+                                            string results = DisplayQr.ExecuteCommand(aMenu, "SkipToNextItem", "SkipToNextItem", "", "", skipstep.ToString(), "", "", "", null,false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
                                             GlobalStatic.currentAdMode = "";
 
                                             dicresulte1.Clear();
@@ -1029,7 +1029,7 @@ namespace QrDisplayTray
                                             dicresulte1.Add("number", "11.12");
                                             dicresulte1.Add("last_update", "".ToString());
                                             dicresulte1.Add("next_event_time", "".ToString());
-                                            dicresulte1.Add("error_log", results1);
+                                            dicresulte1.Add("error_log", results);
 
                                             quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
                                             byte[] b1 = System.Text.Encoding.UTF8.GetBytes(quote);
