@@ -1195,14 +1195,14 @@ namespace QrDisplayTray
                                                                 dicresulte1.Add("error_log", results);
 
                                                                 quote = JsonConvert.SerializeObject(dicresulte1, Newtonsoft.Json.Formatting.Indented);
-                                                                byte[] bbb = System.Text.Encoding.UTF8.GetBytes(quote);
+                                                                byte[] b = System.Text.Encoding.UTF8.GetBytes(quote);
 
-                                                                ctx.Response.ContentLength64 = bbb.Length;
+                                                                ctx.Response.ContentLength64 = b.Length;
                                                                 ctx.Response.ContentType = "application/json";
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Origin", "*");
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Headers", "Content-Type, Accept, X-Requested-With");
                                                                 ctx.Response.Headers.Add("Access-Control-Allow-Methods", "GET, POST, HEAD, OPTIONS, DELETE, PATCH");
-                                                                ctx.Response.OutputStream.Write(bbb, 0, bbb.Length);
+                                                                ctx.Response.OutputStream.Write(b, 0, b.Length);
                                                                 System.Threading.Thread.Sleep(100);
                                                                 ctx.Response.OutputStream.Close();
                                                                 return;
