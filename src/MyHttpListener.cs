@@ -248,12 +248,12 @@ namespace QrDisplayTray
                                             HttpListenerRequest request = ctx.Request;
                                             if (request.HttpMethod == "POST")
                                             {
-                                                string Output = "";
+                                                string body = "";
                                                 using (System.IO.StreamReader reader = new StreamReader(request.InputStream, request.ContentEncoding))
                                                 {
-                                                    Output = reader.ReadToEnd();
+                                                    body = reader.ReadToEnd();
                                                 }
-                                                if (string.IsNullOrWhiteSpace(Output))
+                                                if (string.IsNullOrWhiteSpace(body))
                                                 {
                                                     dicresulte1.Clear();
                                                     dicresulte1.Add("value", "");
@@ -277,7 +277,7 @@ namespace QrDisplayTray
                                                     return;
                                                 }                                            
                                                 GlobalStatic.currentAdMode = "";
-                                                string results = DisplayQr.ExecuteCommand(false, "GetQrImage", "GetQrImage", "", "", "", "", "", "", null, false, false, false, "", "", "", "", "", Output);
+                                                string results = DisplayQr.ExecuteCommand(false, "GetQrImage", "GetQrImage", "", "", "", "", "", "", null, false, false, false, "", "", "", "", "", body);
                                                 GlobalStatic.currentAdMode = "";
 
 
