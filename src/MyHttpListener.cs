@@ -108,8 +108,6 @@ namespace QrDisplayTray
                                     }
                                     if (ctx != null)
                                     {
-                                        string culturestr = "en-US";
-                                        System.Globalization.CultureInfo cultureget = new System.Globalization.CultureInfo(culturestr);
                                         string wildcardPath = ctx.Request.Url.ToString();
                                         wildcardPath = wildcardPath.Replace("http://+", "").Replace("http://*", "");
                                         string path = "";
@@ -119,9 +117,6 @@ namespace QrDisplayTray
                                         bool upload = ctx.Request.HttpMethod == "POST" && ctx.Request.ContentType != null && ctx.Request.ContentType.Contains("multipart/form-data");
 
 
-                                        Random rand = new Random();
-                                        int randomNumber = rand.Next(1000, 10000);
-                                        int randomNumber2 = rand.Next(2000, 20000);
                                         string getqrstring_en = "GetQrString".ToLower();
                                         string getqrstring_zh_hant = "GetQrString_zh_Hant".ToLower();
                                         string getqrstring_zh_hans = "GetQrStringZh_Hans".ToLower();
