@@ -539,8 +539,8 @@ namespace QrDisplayTray {
 
 								string catDirImage = localDQRDir + "\\Image";
 								GlobalStatic.CreateDirectory(catDirImage);
-								string catDirAmout = localDQRDir + "\\Amount";
-								GlobalStatic.CreateDirectory(catDirAmout);
+								string catDirAmount = localDQRDir + "\\Amount";
+								GlobalStatic.CreateDirectory(catDirAmount);
 								string catDirExample = localDQRDir + "\\Example";
 								GlobalStatic.CreateDirectory(catDirExample);
 								string catDirFont = localDQRDir + "\\FontFamily";
@@ -559,7 +559,7 @@ namespace QrDisplayTray {
 									InsertLog(Environment.NewLine);
 									return;
 								}
-								if (!Directory.Exists(catDirAmout)) {
+								if (!Directory.Exists(catDirAmount)) {
 									InsertLog(DateTime.Now + ": (Amount) Directory does not exists." + Environment.NewLine);
 									InsertLog(Environment.NewLine);
 									return;
@@ -699,7 +699,7 @@ namespace QrDisplayTray {
 											if (catmain.ToString().ToLower().Trim() == "image") {
 												downloadedPath = catDirImage + "\\" + GetFileNameFromUrl(fileURL);
 											} else if (catmain.ToString().ToLower().Trim() == "success") {
-												downloadedPath = catDirAmout + "\\" + GetFileNameFromUrl(fileURL);
+												downloadedPath = catDirAmount + "\\" + GetFileNameFromUrl(fileURL);
 											} else if (catmain.ToString().ToLower().Trim() == "failed") {
 												downloadedPath = catDirExample + "\\" + GetFileNameFromUrl(fileURL);
 											} else if (catmain.ToString().ToLower().Trim() == "fontfamily") {
