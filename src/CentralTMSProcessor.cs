@@ -199,16 +199,16 @@ namespace QrDisplayTray {
 					}
 				} else if (outgoingMsg.Action.ToString().Trim().ToLower() == "amazon_callback_message") {
 					DateTime t1 = DateTime.Now;
-					StringBuilder callBackReceived1 = new StringBuilder();
-					callBackReceived1.Append(Environment.NewLine);
-					callBackReceived1.Append(Environment.NewLine);
-					callBackReceived1.AppendLine("CentralTMS Start Time  - " + DateTime.Now.ToString());
-					callBackReceived1.AppendLine("CentralTMS IncomingMsg - _START_ - ");
-					callBackReceived1.AppendLine(e.Message);
+					StringBuilder callBackReceived = new StringBuilder();
+					callBackReceived.Append(Environment.NewLine);
+					callBackReceived.Append(Environment.NewLine);
+					callBackReceived.AppendLine("CentralTMS Start Time  - " + DateTime.Now.ToString());
+					callBackReceived.AppendLine("CentralTMS IncomingMsg - _START_ - ");
+					callBackReceived.AppendLine(e.Message);
 
 					AmazonCallbackMessageModel amazonCallbackMsg = JsonConvert.DeserializeObject<AmazonCallbackMessageModel>(outgoingMsg.Msg);
 					
-					Writer.AmazonLog(callBackReceived1.ToString(), true, "CentralTMS IncomingMsg - _END_", amazonCallbackMsg.sellerOrderId.ToLower().Trim(), t1, DateTime.Now, amazonCallbackMsg.status?.status);
+					Writer.AmazonLog(callBackReceived.ToString(), true, "CentralTMS IncomingMsg - _END_", amazonCallbackMsg.sellerOrderId.ToLower().Trim(), t1, DateTime.Now, amazonCallbackMsg.status?.status);
 
 
 					string amt = "";
