@@ -23,33 +23,33 @@ namespace QrDisplayTray
         {
             try
             {
-                Bitmap bitmap = null; System.Data.DataTable regiterd = new System.Data.DataTable();
+                Bitmap bitmap = null; System.Data.DataTable layouts = new System.Data.DataTable();
                 // The type is trimmed and lower-cased before matching, and each screen is used
                 // only when its GlobalStatic flag is also set; any other type or a disabled screen
                 // returns null without touching the database.
                 if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQr && GlobalStatic.dqrqr == true)
                 {
-                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Display=1");
+                    layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Display=1");
                 }
                 else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrSuccess && GlobalStatic.dqrsuccess == true)
                 {
-                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Success=1");
+                    layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Success=1");
                 }
                 else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrPending && GlobalStatic.dqrpending == true)
                 {
-                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Pending=1");
+                    layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Pending=1");
                 }
                 else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrWelcome && GlobalStatic.dqrwelcome == true)
                 {
-                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Welcome=1");
+                    layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Welcome=1");
                 }
                 else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrFail && GlobalStatic.dqrfail == true)
                 {
-                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Fail=1");
+                    layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Fail=1");
                 }
                 else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrCancel && GlobalStatic.dqrcancel == true)
                 {
-                    regiterd = Database.Select("SELECT * FROM DisplayQrtray WHERE Cancel=1");
+                    layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Cancel=1");
                 }
                 else
                 {
@@ -61,11 +61,11 @@ namespace QrDisplayTray
                 string bg = "", fgColor = ""; int startmargin = 0, endmargin = 0, startamount = 0, endamount = 0;
                 string qrtext = "", fontfam = ""; string fontcolor = "";
                 float fontsize = 0;
-                string image = ""; bool aaa = false;
-                // No matching row leaves aaa false, so the method returns null.
-                if (regiterd != null && regiterd.Rows.Count > 0)
+                string image = ""; bool layoutFound = false;
+                // No matching row leaves layoutFound false, so the method returns null.
+                if (layouts != null && layouts.Rows.Count > 0)
                 {
-                    if (regiterd.Rows.Count == 1)
+                    if (layouts.Rows.Count == 1)
                     {
                         indx = 0;
                     }
@@ -73,28 +73,28 @@ namespace QrDisplayTray
                     {
                         // Several layouts may be flagged for the same screen; one is picked at
                         // random on each call, so repeated calls can show different layouts.
-                        indx = new Random().Next(0, regiterd.Rows.Count);
+                        indx = new Random().Next(0, layouts.Rows.Count);
                     }
                     // Convert.ToInt32 throws on an empty or non-numeric column, and the catch
                     // below turns that into a null result.
-                    Width = Convert.ToInt32(regiterd.Rows[indx]["Width"].ToString());
-                    Height = Convert.ToInt32(regiterd.Rows[indx]["Height"].ToString());
-                    bg = regiterd.Rows[indx]["Background"].ToString();
-                    fgColor = regiterd.Rows[indx]["FGColor"].ToString();
-                    startmargin = Convert.ToInt32(regiterd.Rows[indx]["StartMargin"].ToString());
-                    endmargin = Convert.ToInt32(regiterd.Rows[indx]["EndMargin"].ToString());
-                    startamount = Convert.ToInt32(regiterd.Rows[indx]["StartAmount"].ToString());
-                    endamount = Convert.ToInt32(regiterd.Rows[indx]["EndAmount"].ToString());
-                    qrtext = regiterd.Rows[indx]["Text"].ToString();
-                    fontfam = regiterd.Rows[indx]["FontFamily"].ToString();
-                    fontcolor = regiterd.Rows[indx]["FontColor"].ToString();
+                    Width = Convert.ToInt32(layouts.Rows[indx]["Width"].ToString());
+                    Height = Convert.ToInt32(layouts.Rows[indx]["Height"].ToString());
+                    bg = layouts.Rows[indx]["Background"].ToString();
+                    fgColor = layouts.Rows[indx]["FGColor"].ToString();
+                    startmargin = Convert.ToInt32(layouts.Rows[indx]["StartMargin"].ToString());
+                    endmargin = Convert.ToInt32(layouts.Rows[indx]["EndMargin"].ToString());
+                    startamount = Convert.ToInt32(layouts.Rows[indx]["StartAmount"].ToString());
+                    endamount = Convert.ToInt32(layouts.Rows[indx]["EndAmount"].ToString());
+                    qrtext = layouts.Rows[indx]["Text"].ToString();
+                    fontfam = layouts.Rows[indx]["FontFamily"].ToString();
+                    fontcolor = layouts.Rows[indx]["FontColor"].ToString();
                     // FontSize is parsed with the current culture's decimal separator.
-                    fontsize = (float)Convert.ToDouble(regiterd.Rows[indx]["FontSize"].ToString());
-                    image = regiterd.Rows[indx]["backgroundimg"].ToString();
-                    aaa = true;
+                    fontsize = (float)Convert.ToDouble(layouts.Rows[indx]["FontSize"].ToString());
+                    image = layouts.Rows[indx]["backgroundimg"].ToString();
+                    layoutFound = true;
                 }
 
-                if (aaa == true)
+                if (layoutFound == true)
                 {
                     if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQr)
                     {
