@@ -239,7 +239,7 @@ namespace QrDisplayTray
                         // Count is read again on each step, so a list that shrinks or grows during
                         // a pass is followed. An index that goes out of range throws into the
                         // per-image catch below, and the loop keeps going.
-                        for (int xvv = 0; xvv < GlobalStatic.advertisementArray.Count; xvv++)
+                        for (int i = 0; i < GlobalStatic.advertisementArray.Count; i++)
                         {
                             try
                             {
@@ -307,11 +307,11 @@ namespace QrDisplayTray
                                 {
                                     break;
                                 }
-                                else if (File.Exists(GlobalStatic.advertisementArray[xvv]))
+                                else if (File.Exists(GlobalStatic.advertisementArray[i]))
                                 {
                                     // Each image is passed as a file path to the shared display
                                     // command, and all other arguments are left empty or false.
-                                    ExecuteCommand(false, "displayimage", "", "", "", "", "", "", GlobalStatic.advertisementArray[xvv].ToString(), null, false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
+                                    ExecuteCommand(false, "displayimage", "", "", "", "", "", "", GlobalStatic.advertisementArray[i].ToString(), null, false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
                                 }
                             }
                             catch
