@@ -40,10 +40,10 @@ namespace QrDisplayTray
                         MessageBox.Show("Bitmap is empty");
                     return "Bitmap is empty";
                 }
-                string Resault = Open(showMsg);
-                if (Resault.ToString().Trim() != MessageReturnLanguage.ok)
+                string openResult = Open(showMsg);
+                if (openResult.ToString().Trim() != MessageReturnLanguage.ok)
                 {
-                    return Resault;
+                    return openResult;
                 }
 
                 var Data = CompressedImage(showMsg, bitmap);
@@ -344,10 +344,10 @@ namespace QrDisplayTray
                 if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim() ||
                     GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
                 {
-                    string Resault = Open(showMsg);
-                    if (Resault.ToString().Trim() != MessageReturnLanguage.ok)
+                    string openResult = Open(showMsg);
+                    if (openResult.ToString().Trim() != MessageReturnLanguage.ok)
                     {
-                        return Resault;
+                        return openResult;
                     }
                     GlobalStatic.readserialdata = "";
                     SendByte.WriteWithoutNewLine("!CNC:GET_VOLUME");
@@ -443,10 +443,10 @@ namespace QrDisplayTray
                 if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim() ||
                     GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
                 {
-                    string Resault = Open(showMsg);
-                    if (Resault.ToString().Trim() != MessageReturnLanguage.ok)
+                    string openResult = Open(showMsg);
+                    if (openResult.ToString().Trim() != MessageReturnLanguage.ok)
                     {
-                        return Resault;
+                        return openResult;
                     }
                     GlobalStatic.readserialdata = "";
                     SendByte.WriteWithoutNewLine("!CNC:SET_VOLUME:" + volume);

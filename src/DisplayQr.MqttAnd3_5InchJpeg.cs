@@ -454,8 +454,8 @@ namespace QrDisplayTray
                     return "Bitmap null error";
                 }
 
-                string openresut = Open(showMsg);
-                if (openresut.ToString().Trim() == MessageReturnLanguage.ok)
+                string openResult = Open(showMsg);
+                if (openResult.ToString().Trim() == MessageReturnLanguage.ok)
                 {
                     byte[] byts = CompressedImage(showMsg, bitmap);
 
@@ -489,7 +489,7 @@ namespace QrDisplayTray
                         return "Third party image file binary convertion error.";
                     }
                 }
-                return openresut;
+                return openResult;
             }
             catch (Exception ex)
             {
@@ -514,8 +514,8 @@ namespace QrDisplayTray
                     }
                     return "Bitmap null error";
                 }
-                string openresut = Open(showMsg);
-                if (openresut.ToString().Trim() == MessageReturnLanguage.ok)
+                string openResult = Open(showMsg);
+                if (openResult.ToString().Trim() == MessageReturnLanguage.ok)
                 {
                     GlobalStatic.readserialdata = "";
                     string filenamestr = "###0" + DateTime.Now.Ticks.ToString() + "0000" + bitmapByte.Length.ToString() + "%%%";
@@ -536,7 +536,7 @@ namespace QrDisplayTray
                     }
                     return "Success";
                 }
-                return openresut;
+                return openResult;
             }
             catch (Exception ex)
             {
