@@ -467,12 +467,12 @@ namespace QrDisplayTray
                         GlobalStatic.AddRecord(type + " FILENAME PACKET :" + filenamestr);
                         GlobalStatic.AddRecord(type + "PANEL :COMPRESSED IMAGE SIZE :" + byts.Length);
 
-                        string readcom3 = WaitCommandResponse(500, 10, new string[] { "F", "OK" }, "OK", false);
-                        if (readcom3.ToLower().ToString().Trim() == "ok")
+                        string reply = WaitCommandResponse(500, 10, new string[] { "F", "OK" }, "OK", false);
+                        if (reply.ToLower().ToString().Trim() == "ok")
                         {
                             GlobalStatic.readserialdata = "";
                             SendByte.WriteWithChunk(byts);
-                            string readcom2 = WaitCommandResponse(500, 10, new string[] { "STATUS:OK", "STATUS:BUSY" }, "STATUS:BUSY", false);
+                            WaitCommandResponse(500, 10, new string[] { "STATUS:OK", "STATUS:BUSY" }, "STATUS:BUSY", false);
                         }
                         else
                         {
@@ -523,12 +523,12 @@ namespace QrDisplayTray
                     GlobalStatic.AddRecord(type + " FILENAME PACKET :" + filenamestr);
                     GlobalStatic.AddRecord(type + "PANEL :COMPRESSED IMAGE SIZE :" + bitmapByte.Length);
 
-                    string readcom3 = WaitCommandResponse(500, 10, new string[] { "F", "OK" }, "OK", false);
-                    if (readcom3.ToLower().ToString().Trim() == "ok")
+                    string reply = WaitCommandResponse(500, 10, new string[] { "F", "OK" }, "OK", false);
+                    if (reply.ToLower().ToString().Trim() == "ok")
                     {
                         GlobalStatic.readserialdata = "";
                         SendByte.WriteWithChunk(bitmapByte);
-                        string readcom2 = WaitCommandResponse(500, 10, new string[] { "STATUS:OK", "STATUS:BUSY" }, "STATUS:BUSY", false);
+                        WaitCommandResponse(500, 10, new string[] { "STATUS:OK", "STATUS:BUSY" }, "STATUS:BUSY", false);
                     }
                     else
                     {
