@@ -149,10 +149,10 @@ namespace QrDisplayTray
                     gr.DrawImage(bitmap, 0, 0);
                 }
 
-                byte[] newbmp = null;
+                byte[] jpeg = null;
                 using (MemoryStream ms = new MemoryStream()) {
                     bmp2.Save(ms, ImageFormat.Jpeg);
-                    newbmp = ms.ToArray();
+                    jpeg = ms.ToArray();
                 }
                 bmp2.Dispose();
 
@@ -163,7 +163,7 @@ namespace QrDisplayTray
                     int sizeLimit = 1024 * GlobalStatic.compressimage;
                     int quality = 100;
 
-                    if (newbmp.Length > sizeLimit) {
+                    if (jpeg.Length > sizeLimit) {
                         // Quality steps through 100, 95 and so on down to 5, which is at most 20
                         // encodes. The first result at or under the limit wins. If none fits, the
                         // quality-5 result is returned even though it is still over the limit.
@@ -177,12 +177,12 @@ namespace QrDisplayTray
                                 // Inside the loop the original bitmap is encoded, not the redrawn
                                 // copy.
                                 bitmap.Save(memStream, decoder, parameters);
-                                newbmp = memStream.ToArray();
+                                jpeg = memStream.ToArray();
                             }
 
                             quality -= 5;
 
-                            if (newbmp.Length <= sizeLimit) {
+                            if (jpeg.Length <= sizeLimit) {
                                 break;
                             }
                         }
@@ -190,7 +190,7 @@ namespace QrDisplayTray
                     }
                 }
 
-                return newbmp;
+                return jpeg;
             }
             catch (ArgumentException ex) {
                 if (showMsg) {
@@ -226,10 +226,10 @@ namespace QrDisplayTray
                     gr.DrawImage(bitmap, 0, 0);
                 }
 
-                byte[] newbmp = null;
+                byte[] jpeg = null;
                 using (MemoryStream ms = new MemoryStream()) {
                     bmp2.Save(ms, ImageFormat.Jpeg);
-                    newbmp = ms.ToArray();
+                    jpeg = ms.ToArray();
                 }
                 bmp2.Dispose();
 
@@ -237,19 +237,19 @@ namespace QrDisplayTray
                     int sizeLimit = 1024 * compressimage;
                     int quality = 100;
 
-                    if (newbmp.Length > sizeLimit) {
+                    if (jpeg.Length > sizeLimit) {
                         do {
                             using (MemoryStream memStream = new MemoryStream()) {
                                 ImageCodecInfo decoder = ImageCodecInfo.GetImageDecoders().FirstOrDefault(codec => codec.FormatID == ImageFormat.Jpeg.Guid);
                                 EncoderParameters parameters = new EncoderParameters(1);
                                 parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, quality);
                                 bitmap.Save(memStream, decoder, parameters);
-                                newbmp = memStream.ToArray();
+                                jpeg = memStream.ToArray();
                             }
 
                             quality -= 5;
 
-                            if (newbmp.Length <= sizeLimit) {
+                            if (jpeg.Length <= sizeLimit) {
                                 break;
                             }
                         }
@@ -257,7 +257,7 @@ namespace QrDisplayTray
                     }
                 }
 
-                return newbmp;
+                return jpeg;
             }
             catch (ArgumentException ex) {
                 if (showMsg) {
