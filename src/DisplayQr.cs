@@ -323,11 +323,11 @@ namespace QrDisplayTray
 
                     try
                     {
-                        string rr = GlobalStatic.readserialdata;
+                        string received = GlobalStatic.readserialdata;
 
-                        if (!string.IsNullOrWhiteSpace(rr) && ContainsValue != null && ContainsValue.Length > 0)
+                        if (!string.IsNullOrWhiteSpace(received) && ContainsValue != null && ContainsValue.Length > 0)
                         {
-                            if (CheckStringContains(rr, ContainsValue))
+                            if (CheckStringContains(received, ContainsValue))
                             {
                                 // On a match the caller gets either its own returnResponse or the
                                 // raw text received.
@@ -337,7 +337,7 @@ namespace QrDisplayTray
                                 }
                                 else
                                 {
-                                    returnValue = rr;
+                                    returnValue = received;
                                 }
                                 break;
                             }
