@@ -543,11 +543,11 @@ namespace QrDisplayTray
                 
                 // The header is the JPEG begin token, then ticks as a unique name, then the exact
                 // byte count, then CRLF. The device reads that many bytes after replying ready.
-                string command2 = GlobalStatic.def_lcd_image_jpg_begin + " " + System.DateTime.Now.Ticks.ToString() + " " + bitmapByte.Length.ToString() + "\r\n";
+                string header = GlobalStatic.def_lcd_image_jpg_begin + " " + System.DateTime.Now.Ticks.ToString() + " " + bitmapByte.Length.ToString() + "\r\n";
 
-                SendByte.WriteWithoutNewLine(command2);
+                SendByte.WriteWithoutNewLine(header);
 
-                GlobalStatic.AddRecord(type + " - " + command2);
+                GlobalStatic.AddRecord(type + " - " + header);
                 GlobalStatic.AddRecord(type + " - " + bitmapByte.Length);
 
                 // Waits up to 500 polls of 10 ms. The no-open-file reply counts as ready too; a
