@@ -369,10 +369,10 @@ namespace QrDisplayTray
         public static string Generic_320_X_480_Pixels_Display(string type, bool showMsg, Bitmap bitmap, byte[] bitmapByte, string source)
         {
             try {
-                if (source.ToLower().ToString().Trim() == MessageReturnLanguage.only_send_image_on_serial) {
+                if (source.ToLower().Trim() == MessageReturnLanguage.only_send_image_on_serial) {
                     // Sending "fast" byte data
                     return Generic_320_X_480_Pixels_Display(type, showMsg, bitmapByte);
-               } else if (source.ToLower().ToString().Trim() == MessageReturnLanguage.send_command_on_serial) {
+               } else if (source.ToLower().Trim() == MessageReturnLanguage.send_command_on_serial) {
                    // Sending Bitmap Image (need to transform into byte) - Legacy
                    return Generic_320_X_480_Pixels_Display(type, showMsg, bitmap);
                } else {
@@ -402,7 +402,7 @@ namespace QrDisplayTray
                 // Opening is attempted before every send. Any non-ok result, such as port not
                 // found, is passed back unchanged, and nothing is written.
                 string command_serial_open = Open(showMsg);
-                if (command_serial_open.ToString().Trim() != MessageReturnLanguage.ok) {
+                if (command_serial_open.Trim() != MessageReturnLanguage.ok) {
                     return command_serial_open;
                 }
 
@@ -435,7 +435,7 @@ namespace QrDisplayTray
                 }
 
                 string command_serial_open = Open(showMsg);
-                if (command_serial_open.ToString().Trim() != MessageReturnLanguage.ok) {
+                if (command_serial_open.Trim() != MessageReturnLanguage.ok) {
                     return command_serial_open;
                 }
 
@@ -455,10 +455,10 @@ namespace QrDisplayTray
 		[MethodImpl(MethodImplOptions.NoInlining)]        
         public static string Generic_320_X_480_Pixels_Display_With_Audio(string type, bool showMsg, Bitmap bitmap, byte[] bitmapByte, bool playAudio, string audioType, string source) {
             try {
-                if (source.ToLower().ToString().Trim() == MessageReturnLanguage.only_send_image_on_serial) {
+                if (source.ToLower().Trim() == MessageReturnLanguage.only_send_image_on_serial) {
                     // Sending "fast" byte data
                     return Generic_320_X_480_Pixels_Display_With_Audio(type, showMsg, bitmapByte, playAudio, audioType);
-               } else if (source.ToLower().ToString().Trim() == MessageReturnLanguage.send_command_on_serial) {
+               } else if (source.ToLower().Trim() == MessageReturnLanguage.send_command_on_serial) {
                    // Sending Bitmap Image (need to transform into byte) - Legacy
                    return Generic_320_X_480_Pixels_Display_With_Audio(type, showMsg, bitmap, playAudio, audioType);
                } else {
@@ -485,7 +485,7 @@ namespace QrDisplayTray
                 }
 
                 string command_serial_open = Open(showMsg);
-                if (command_serial_open.ToString().Trim() != MessageReturnLanguage.ok) {
+                if (command_serial_open.Trim() != MessageReturnLanguage.ok) {
                     return command_serial_open;
                 }
 
@@ -526,7 +526,7 @@ namespace QrDisplayTray
                 }
 
                 string command_serial_open = Open(showMsg);
-                if (command_serial_open.ToString().Trim() != MessageReturnLanguage.ok) {
+                if (command_serial_open.Trim() != MessageReturnLanguage.ok) {
                     return command_serial_open;
                 }
 
@@ -554,10 +554,10 @@ namespace QrDisplayTray
         public static string Generic_240_X_320_Pixels_Display(string type, bool showMsg, Bitmap bitmap, byte[] bitmapByte, string source)
         {
             try {
-                if (source.ToLower().ToString().Trim() == MessageReturnLanguage.only_send_image_on_serial) {
+                if (source.ToLower().Trim() == MessageReturnLanguage.only_send_image_on_serial) {
                     // Sending "fast" byte data
                     return Generic_240_X_320_Pixels_Display(type, showMsg, bitmapByte);
-                } else if (source.ToLower().ToString().Trim() == MessageReturnLanguage.send_command_on_serial) {
+                } else if (source.ToLower().Trim() == MessageReturnLanguage.send_command_on_serial) {
                     // Sending Bitmap Image (need to transform into byte) - Legacy
                     return Generic_240_X_320_Pixels_Display(type, showMsg, bitmap);
                } else {
@@ -584,7 +584,7 @@ namespace QrDisplayTray
                 }
 
                 string command_serial_open = Open(showMsg);
-                if (command_serial_open.ToString().Trim() != MessageReturnLanguage.ok) {
+                if (command_serial_open.Trim() != MessageReturnLanguage.ok) {
                     return command_serial_open;
                 }
 
@@ -615,7 +615,7 @@ namespace QrDisplayTray
                 }
 
                 string command_serial_open = Open(showMsg);
-                if (command_serial_open.ToString().Trim() != MessageReturnLanguage.ok) {
+                if (command_serial_open.Trim() != MessageReturnLanguage.ok) {
                     return command_serial_open;
                 }
 
