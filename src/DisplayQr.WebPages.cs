@@ -28,16 +28,16 @@ namespace QrDisplayTray
                     api += "/";
                 }
 
-                if (api.ToString().Trim().TrimEnd('/').ToLower() != "")
+                if (api.Trim().TrimEnd('/').ToLower() != "")
                 {
-                    if (api.ToString().ToLower().Contains("https"))
+                    if (api.ToLower().Contains("https"))
                     {
                         System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
                     }
 
                     string data = "";
 
-                    if (from.ToString().Trim().ToLower() == "MQTTPaymentTotal_Clear".ToString().Trim().ToLower())
+                    if (from.Trim().ToLower() == "MQTTPaymentTotal_Clear".Trim().ToLower())
                     {
                         GlobalStatic.AddRecord(type + " GET : " + api);
                         RestClient rstClient1 = new RestClient(api + "MachineShow.php");
@@ -53,7 +53,7 @@ namespace QrDisplayTray
                         GlobalStatic.AddRecord(type + " RESPONSE : " + responseContent1);
                         return response1.IsSuccessful ? "1" : "error";
                     }
-                    else if (from.ToString().Trim().ToLower() == "MQTTPaymentTotal".ToString().Trim().ToLower())
+                    else if (from.Trim().ToLower() == "MQTTPaymentTotal".Trim().ToLower())
                     {
                         data = "MQTTPaymentTotal.html?totalamount=%TOTALAMOUNT%&savingdiscount=%SAVINGDISCOUNT%&taxamount=%TAXAMOUNT%&grandtotal=%GRANDTOTAL%&base64img=%BASE64IMG%";
                         data = Regex.Replace(data, Regex.Escape("%BASE64IMG%"), HttpUtility.UrlEncode(img.Trim()), RegexOptions.IgnoreCase);
@@ -74,7 +74,7 @@ namespace QrDisplayTray
                         GlobalStatic.AddRecord(type + " RESPONSE : " + responseContent2);
                         return response2.IsSuccessful ? "1" : "error";
                     }
-                    else if (from.ToString().Trim().ToLower() == "MQTTPaymentLine".ToString().Trim().ToLower())
+                    else if (from.Trim().ToLower() == "MQTTPaymentLine".Trim().ToLower())
                     {
                         data = "MQTTPaymentLine.html?itemcode=%ITEMCODE%&itemname=%ITEMNAME%&price=%PRICE%&baseunit=%BASEUNIT%&qty=%QTY%&total=%TOTAL%&grandtotal=%GRANDTOTAL%&base64img=%BASE64IMG%";
                         data = Regex.Replace(data, Regex.Escape("%BASE64IMG%"), HttpUtility.UrlEncode(img.Trim()), RegexOptions.IgnoreCase);
@@ -98,23 +98,23 @@ namespace QrDisplayTray
                         GlobalStatic.AddRecord(type + " RESPONSE : " + responseContent3);
                         return response3.IsSuccessful ? "1" : "error";
                     }
-                    else if (from.ToString().Trim().ToLower() == "PAYMENTSUCCESS_LP".ToString().Trim().ToLower())
+                    else if (from.Trim().ToLower() == "PAYMENTSUCCESS_LP".Trim().ToLower())
                     {
                         data = "MQTTSuccessOrFaile.html";
                     }
-                    else if (from.ToString().Trim().ToLower() == "1".ToString().Trim().ToLower())
+                    else if (from.Trim().ToLower() == "1".Trim().ToLower())
                     {
                         data = "MQTTPending.html";
                     }
-                    else if (from.ToString().Trim().ToLower() == "Welcome".ToString().Trim().ToLower())
+                    else if (from.Trim().ToLower() == "Welcome".Trim().ToLower())
                     {
                         data = "Welcome.html";
                     }
-                    else if (from.ToString().Trim().ToLower() == "QuickResponseCode".ToString().Trim().ToLower())
+                    else if (from.Trim().ToLower() == "QuickResponseCode".Trim().ToLower())
                     {
                         data = "QuickResponseCode.html";
                     }
-                    else if (from.ToString().Trim().ToLower() == "aio_base_home")
+                    else if (from.Trim().ToLower() == "aio_base_home")
                     {
                         data = "MQTTDefault.html";
                     }
@@ -177,16 +177,16 @@ namespace QrDisplayTray
                     api += "/";
                 }
 
-                if (api.ToString().Trim().TrimEnd('/').ToLower() != "")
+                if (api.Trim().TrimEnd('/').ToLower() != "")
                 {
-                    if (api.ToString().ToLower().Contains("https"))
+                    if (api.ToLower().Contains("https"))
                     {
                         System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
                     }
 
                     string data = "";
 
-                    if (from.ToString().Trim().ToLower() == "MQTTPaymentTotal".ToString().Trim().ToLower())
+                    if (from.Trim().ToLower() == "MQTTPaymentTotal".Trim().ToLower())
                     {
                         data = "MQTTPaymentTotal.php?totalamount=%TOTALAMOUNT%&savingdiscount=%SAVINGDISCOUNT%&taxamount=%TAXAMOUNT%&grandtotal=%GRANDTOTAL%&base64img=%BASE64IMG%";
                         data = Regex.Replace(data, Regex.Escape("%BASE64IMG%"), HttpUtility.UrlEncode(img.Trim()), RegexOptions.IgnoreCase);
@@ -207,23 +207,23 @@ namespace QrDisplayTray
                         GlobalStatic.AddRecord(type + " RESPONSE : " + responseContent2);
                         return response2.IsSuccessful ? "1" : "error";
                     }
-                    else if (from.ToString().Trim().ToLower() == "PAYMENTSUCCESS_LP".ToString().Trim().ToLower())
+                    else if (from.Trim().ToLower() == "PAYMENTSUCCESS_LP".Trim().ToLower())
                     {
                         data = "MQTTSuccessOrFaile.php";
                     }
-                    else if (from.ToString().Trim().ToLower() == "1".ToString().Trim().ToLower())
+                    else if (from.Trim().ToLower() == "1".Trim().ToLower())
                     {
                         data = "MQTTPending.php";
                     }
-                    else if (from.ToString().Trim().ToLower() == "Welcome".ToString().Trim().ToLower())
+                    else if (from.Trim().ToLower() == "Welcome".Trim().ToLower())
                     {
                         data = "Welcome.php";
                     }
-                    else if (from.ToString().Trim().ToLower() == "QuickResponseCode".ToString().Trim().ToLower())
+                    else if (from.Trim().ToLower() == "QuickResponseCode".Trim().ToLower())
                     {
                         data = "QuickResponseCode.php";
                     }
-                    else if (from.ToString().Trim().ToLower() == "aio_base_home")
+                    else if (from.Trim().ToLower() == "aio_base_home")
                     {
                         data = "MQTTDefault.html";
                     }
