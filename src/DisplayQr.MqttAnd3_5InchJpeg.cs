@@ -88,27 +88,27 @@ namespace QrDisplayTray
 
             string mqttsubmitmsg = "";
 
-            if (from.ToString().Trim().ToLower() == "Touch UPI Scanner".ToString().Trim().ToLower())
+            if (from.Trim().ToLower() == "Touch UPI Scanner".Trim().ToLower())
             {
                 mqttsubmitmsg = "{\"status\":\"upiscanner\",\"qrstr\":\"" + qrs + "\",\"amount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
             }
-            else if (from.ToString().Trim().ToLower() == "Success".ToString().Trim().ToLower())
+            else if (from.Trim().ToLower() == "Success".Trim().ToLower())
             {
                 mqttsubmitmsg = "{\"status\":\"pinelabs\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
             }
-            else if (from.ToString().Trim().ToLower() == "Ezetap".ToString().Trim().ToLower())
+            else if (from.Trim().ToLower() == "Ezetap".Trim().ToLower())
             {
                 mqttsubmitmsg = "{\"status\":\"ezetap\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
             }
-            else if (from.ToString().Trim().ToLower() == "Moongold".ToString().Trim().ToLower())
+            else if (from.Trim().ToLower() == "Moongold".Trim().ToLower())
             {
                 mqttsubmitmsg = "{\"status\":\"moongold\",\"bankordid\":\"" + orderid + "\",\"bankrefrrn\":\"" + bankrrn + "\",\"netAmount\":" + amount + ",\"timestamp\":" + epochTime + ",\"grAmount\":" + amount + ",\"txnid\":\"" + company + "" + shop + "" + welcome + "\"}";
             }
-            else if (from.ToString().Trim().ToLower() == "Order welcome".ToString().Trim().ToLower())
+            else if (from.Trim().ToLower() == "Order welcome".Trim().ToLower())
             {
                 mqttsubmitmsg = "{\"status\":\"welcome\",\"txnid\":\"" + welcome + "\",\"restaurantid\":\"" + company + "\",\"branchid\":\"" + shop + "\"}";
             }
-            else if (from.ToString().Trim().ToLower() == "Bill SubmitBill".ToString().Trim().ToLower())
+            else if (from.Trim().ToLower() == "Bill SubmitBill".Trim().ToLower())
             {
                 mqttsubmitmsg = "{\"status\":\"billdesk\"" +
                                                                     ",\"totalamount\":\"" + totalamount + "\"" +
@@ -216,7 +216,7 @@ namespace QrDisplayTray
         {
             try
             {
-                if (source.ToLower().ToString().Trim() == "third party")
+                if (source.ToLower().Trim() == "third party")
                 {
                     return _3_5_Inch_WiFi_JPEG_Image_Display(optype, type, showMsg, bitmapByte);
                 }
@@ -253,9 +253,9 @@ namespace QrDisplayTray
                 {
                     urlstr = urlstr + "/";
                 }
-                if (urlstr.ToString().Trim().TrimEnd('/').ToLower() != "")
+                if (urlstr.Trim().TrimEnd('/').ToLower() != "")
                 {
-                    if (urlstr.ToString().ToLower().Contains("https"))
+                    if (urlstr.ToLower().Contains("https"))
                     {
                         ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                     }
@@ -350,9 +350,9 @@ namespace QrDisplayTray
                 {
                     urlstr = urlstr + "/";
                 }
-                if (urlstr.ToString().Trim().TrimEnd('/').ToLower() != "")
+                if (urlstr.Trim().TrimEnd('/').ToLower() != "")
                 {
-                    if (urlstr.ToString().ToLower().Contains("https"))
+                    if (urlstr.ToLower().Contains("https"))
                     {
                         ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                     }
@@ -421,7 +421,7 @@ namespace QrDisplayTray
         {
             try
             {
-                if (source.ToLower().ToString().Trim() == "third party")
+                if (source.ToLower().Trim() == "third party")
                 {
                     return _3_5_Inch_USB_JPEG_Image_Display(optype, type, showMsg, bitmapByte);
                 }
@@ -455,7 +455,7 @@ namespace QrDisplayTray
                 }
 
                 string openResult = Open(showMsg);
-                if (openResult.ToString().Trim() == MessageReturnLanguage.ok)
+                if (openResult.Trim() == MessageReturnLanguage.ok)
                 {
                     byte[] byts = CompressedImage(showMsg, bitmap);
 
@@ -468,7 +468,7 @@ namespace QrDisplayTray
                         GlobalStatic.AddRecord(type + "PANEL :COMPRESSED IMAGE SIZE :" + byts.Length);
 
                         string reply = WaitCommandResponse(500, 10, new string[] { "F", "OK" }, "OK", false);
-                        if (reply.ToLower().ToString().Trim() == "ok")
+                        if (reply.ToLower().Trim() == "ok")
                         {
                             GlobalStatic.readserialdata = "";
                             SendByte.WriteWithChunk(byts);
@@ -515,7 +515,7 @@ namespace QrDisplayTray
                     return "Bitmap null error";
                 }
                 string openResult = Open(showMsg);
-                if (openResult.ToString().Trim() == MessageReturnLanguage.ok)
+                if (openResult.Trim() == MessageReturnLanguage.ok)
                 {
                     GlobalStatic.readserialdata = "";
                     string filenamestr = "###0" + DateTime.Now.Ticks.ToString() + "0000" + bitmapByte.Length.ToString() + "%%%";
@@ -524,7 +524,7 @@ namespace QrDisplayTray
                     GlobalStatic.AddRecord(type + "PANEL :COMPRESSED IMAGE SIZE :" + bitmapByte.Length);
 
                     string reply = WaitCommandResponse(500, 10, new string[] { "F", "OK" }, "OK", false);
-                    if (reply.ToLower().ToString().Trim() == "ok")
+                    if (reply.ToLower().Trim() == "ok")
                     {
                         GlobalStatic.readserialdata = "";
                         SendByte.WriteWithChunk(bitmapByte);
@@ -553,7 +553,7 @@ namespace QrDisplayTray
         {
             try
             {
-                if (source.ToLower().ToString().Trim() == "third party")
+                if (source.ToLower().Trim() == "third party")
                 {
                     return _7_0_Inch_USB_JPEG_Image_Display(optype, type, showMsg, bitmapByte, setMode, isPortrait);
                 }
