@@ -41,7 +41,7 @@ namespace QrDisplayTray
                     return "Bitmap is empty";
                 }
                 string openResult = Open(showMsg);
-                if (openResult.ToString().Trim() != MessageReturnLanguage.ok)
+                if (openResult.Trim() != MessageReturnLanguage.ok)
                 {
                     return openResult;
                 }
@@ -72,7 +72,7 @@ namespace QrDisplayTray
                     SendByte.WriteWithoutNewLine(cmd);
                     GlobalStatic.AddRecord(type + "(isAppLoadFirstTime)(isPortrait)" + cmd);
                     GlobalStatic.AddRecord(type + "(isAppLoadFirstTime)(isPortrait)" + "(Data.Length)" + Data.Length);
-                    if (WaitCommandResponse(500, 10, new string[] { "!error", "!ok:data" }, "!ok:data", false).ToLower().ToString().Trim() == "!ok:data")
+                    if (WaitCommandResponse(500, 10, new string[] { "!error", "!ok:data" }, "!ok:data", false).ToLower().Trim() == "!ok:data")
                     {
                         GlobalStatic.readserialdata = "";
                         SendByte.WriteWithChunk(Data);
@@ -101,7 +101,7 @@ namespace QrDisplayTray
         public static string _7_0_Inch_WiFi_JPEG_Image_Display(string optype, string type, bool showMsg, Bitmap bitmap,byte[] bitmapByte, string source, bool setMode = false)//setMode=true if first load mode needed.
         {
             try {
-                if (source.ToLower().ToString().Trim() == "bytearray")
+                if (source.ToLower().Trim() == "bytearray")
                 {
                     return _7_0_Inch_WiFi_JPEG_Image_Display(optype, type, showMsg, bitmapByte,setMode);
                 }
@@ -136,9 +136,9 @@ namespace QrDisplayTray
                     api = api + "/";
                 }
 
-                if (api.ToString().Trim().ToLower() != "")
+                if (api.Trim().ToLower() != "")
                 {
-                    if (api.ToString().ToLower().Contains("https:"))
+                    if (api.ToLower().Contains("https:"))
                     {
                         System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                     }
@@ -238,9 +238,9 @@ namespace QrDisplayTray
                     api = api + "/";
                 }
 
-                if (api.ToString().Trim().ToLower() != "")
+                if (api.Trim().ToLower() != "")
                 {
-                    if (api.ToString().ToLower().Contains("https:"))
+                    if (api.ToLower().Contains("https:"))
                     {
                         System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                     }
@@ -341,11 +341,11 @@ namespace QrDisplayTray
         {
             try
             {
-                if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim() ||
-                    GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
+                if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower().Trim() ||
+                    GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower().Trim())
                 {
                     string openResult = Open(showMsg);
-                    if (openResult.ToString().Trim() != MessageReturnLanguage.ok)
+                    if (openResult.Trim() != MessageReturnLanguage.ok)
                     {
                         return openResult;
                     }
@@ -353,10 +353,10 @@ namespace QrDisplayTray
                     SendByte.WriteWithoutNewLine("!CNC:GET_VOLUME");
                     string readdata=WaitCommandResponse(500, 10, new string[] { "!ok:getvol:" }, "", true);
                     var pattern = @"!ok:getvol:([0-9 ]|[0-9])*";
-                    Match match = Regex.Match(readdata.ToString().ToLower().Trim(), pattern);
+                    Match match = Regex.Match(readdata.ToLower().Trim(), pattern);
                     if (match.Success)
                     {
-                        String Val = match.Value.ToString().ToLower().Trim().Replace("!ok:getvol:", "").Trim();
+                        String Val = match.Value.ToLower().Trim().Replace("!ok:getvol:", "").Trim();
                         int checkInt = 0;
                         if (int.TryParse(Val, out checkInt))
                         {
@@ -373,18 +373,18 @@ namespace QrDisplayTray
                     }
                     
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim() ||
-                         GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToLower().Trim() ||
+                         GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToLower().Trim())
                 {
                     var api = GlobalStatic.api;
                     if (api.Trim() != "" && !api.EndsWith("/"))
                     {
                         api = api + "/";
                     }
-                    if (api.ToString().Trim().ToLower() != "")
+                    if (api.Trim().ToLower() != "")
                     {
                         
-                        if (api.ToString().ToLower().Contains("https:"))
+                        if (api.ToLower().Contains("https:"))
                         {
                             System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                         }
@@ -440,11 +440,11 @@ namespace QrDisplayTray
         {
             try
             {
-                if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim() ||
-                    GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
+                if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower().Trim() ||
+                    GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower().Trim())
                 {
                     string openResult = Open(showMsg);
-                    if (openResult.ToString().Trim() != MessageReturnLanguage.ok)
+                    if (openResult.Trim() != MessageReturnLanguage.ok)
                     {
                         return openResult;
                     }
@@ -452,10 +452,10 @@ namespace QrDisplayTray
                     SendByte.WriteWithoutNewLine("!CNC:SET_VOLUME:" + volume);
                     string readdata = WaitCommandResponse(500, 10, new string[] { "!ok:setvol:" }, "", true);
                     var pattern = @"!ok:setvol:([0-9 ]|[0-9])*";
-                    Match match = Regex.Match(readdata.ToString().ToLower().Trim(), pattern);
+                    Match match = Regex.Match(readdata.ToLower().Trim(), pattern);
                     if (match.Success)
                     {
-                        String Val = match.Value.ToString().ToLower().Trim().Replace("!ok:setvol:", "").Trim();
+                        String Val = match.Value.ToLower().Trim().Replace("!ok:setvol:", "").Trim();
                         int checkInt = 0;
                         if (int.TryParse(Val, out checkInt))
                         {
@@ -472,18 +472,18 @@ namespace QrDisplayTray
                     }
 
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim() ||
-                         GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToLower().Trim() ||
+                         GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToLower().Trim())
                 {
                     var api = GlobalStatic.api;
                     if (api.Trim() != "" && !api.EndsWith("/"))
                     {
                         api = api + "/";
                     }
-                    if (api.ToString().Trim().ToLower() != "")
+                    if (api.Trim().ToLower() != "")
                     {
 
-                        if (api.ToString().ToLower().Contains("https:"))
+                        if (api.ToLower().Contains("https:"))
                         {
                             System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                         }
@@ -509,7 +509,7 @@ namespace QrDisplayTray
                         }
                         catch { }
 
-                        var Val= recordResult.ToString().ToLower().Trim().Replace("current vol=", "").Trim();
+                        var Val= recordResult.ToLower().Trim().Replace("current vol=", "").Trim();
 
                         int checkInt = 0;
                         if (int.TryParse(Val, out checkInt))
