@@ -27,27 +27,27 @@ namespace QrDisplayTray
                 // The type is trimmed and lower-cased before matching, and each screen is used
                 // only when its GlobalStatic flag is also set; any other type or a disabled screen
                 // returns null without touching the database.
-                if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQr && GlobalStatic.dqrqr == true)
+                if (type.Trim().ToLower() == GlobalStatic.DisplayQr && GlobalStatic.dqrqr == true)
                 {
                     layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Display=1");
                 }
-                else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrSuccess && GlobalStatic.dqrsuccess == true)
+                else if (type.Trim().ToLower() == GlobalStatic.DisplayQrSuccess && GlobalStatic.dqrsuccess == true)
                 {
                     layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Success=1");
                 }
-                else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrPending && GlobalStatic.dqrpending == true)
+                else if (type.Trim().ToLower() == GlobalStatic.DisplayQrPending && GlobalStatic.dqrpending == true)
                 {
                     layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Pending=1");
                 }
-                else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrWelcome && GlobalStatic.dqrwelcome == true)
+                else if (type.Trim().ToLower() == GlobalStatic.DisplayQrWelcome && GlobalStatic.dqrwelcome == true)
                 {
                     layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Welcome=1");
                 }
-                else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrFail && GlobalStatic.dqrfail == true)
+                else if (type.Trim().ToLower() == GlobalStatic.DisplayQrFail && GlobalStatic.dqrfail == true)
                 {
                     layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Fail=1");
                 }
-                else if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQrCancel && GlobalStatic.dqrcancel == true)
+                else if (type.Trim().ToLower() == GlobalStatic.DisplayQrCancel && GlobalStatic.dqrcancel == true)
                 {
                     layouts = Database.Select("SELECT * FROM DisplayQrtray WHERE Cancel=1");
                 }
@@ -96,7 +96,7 @@ namespace QrDisplayTray
 
                 if (layoutFound == true)
                 {
-                    if (type.ToString().Trim().ToLower() == GlobalStatic.DisplayQr)
+                    if (type.Trim().ToLower() == GlobalStatic.DisplayQr)
                     {
                         // A zero margin keeps the QR exactly the configured Width x Height, so
                         // placement is not shifted by a quiet zone. Level H trades capacity for
