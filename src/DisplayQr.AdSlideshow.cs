@@ -84,19 +84,19 @@ namespace QrDisplayTray
                         }
                         else if
                             (
-                                (GlobalStatic.displayType.ToString().ToLower().Trim() != GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim())
+                                (GlobalStatic.displayType.ToLower().Trim() != GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToLower().Trim())
                                 &&
-                                (GlobalStatic.displayType.ToString().ToLower().Trim() != GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
+                                (GlobalStatic.displayType.ToLower().Trim() != GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower().Trim())
                                 &&
-                                (GlobalStatic.displayType.ToString().ToLower().Trim() != GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
+                                (GlobalStatic.displayType.ToLower().Trim() != GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower().Trim())
                                 &&
-                                (GlobalStatic.displayType.ToString().ToLower().Trim() != GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim())
+                                (GlobalStatic.displayType.ToLower().Trim() != GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToLower().Trim())
                                 &&
-                                (GlobalStatic.displayType.ToString().ToLower().Trim() != GlobalStatic.displayType_Generic_240_X_320_Pixels_Display.ToString().ToLower().Trim())
+                                (GlobalStatic.displayType.ToLower().Trim() != GlobalStatic.displayType_Generic_240_X_320_Pixels_Display.ToLower().Trim())
                                 &&
-                                (GlobalStatic.displayType.ToString().ToLower().Trim() != GlobalStatic.displayType_Generic_320_X_480_Pixels_Display.ToString().ToLower().Trim())
+                                (GlobalStatic.displayType.ToLower().Trim() != GlobalStatic.displayType_Generic_320_X_480_Pixels_Display.ToLower().Trim())
                                 &&
-                                (GlobalStatic.displayType.ToString().ToLower().Trim() != GlobalStatic.displayType_Generic_320_X_480_Pixels_Display_With_Audio.ToString().ToLower().Trim())
+                                (GlobalStatic.displayType.ToLower().Trim() != GlobalStatic.displayType_Generic_320_X_480_Pixels_Display_With_Audio.ToLower().Trim())
                             )
                         {
                             Thread.Sleep(1500);
@@ -122,7 +122,7 @@ namespace QrDisplayTray
                             // polls about twice a second, using only the 500 ms at the top.
                             continue;
                         }
-                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "qr")
+                        else if (GlobalStatic.currentAdMode.Trim().ToLower() == "qr")
                         {
                             if (GlobalStatic.advertisementonqr == false)
                             {
@@ -144,7 +144,7 @@ namespace QrDisplayTray
                                 Thread.Sleep(GlobalStatic.adtimeqr * 1000);
                             }
                         }
-                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "failed")
+                        else if (GlobalStatic.currentAdMode.Trim().ToLower() == "failed")
                         {
                             if (GlobalStatic.advertisementonfail == false)
                             {
@@ -159,7 +159,7 @@ namespace QrDisplayTray
                                 Thread.Sleep(GlobalStatic.adtimefail * 1000);
                             }
                         }
-                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "pending")
+                        else if (GlobalStatic.currentAdMode.Trim().ToLower() == "pending")
                         {
                             if (GlobalStatic.advertisementonpending == false)
                             {
@@ -174,7 +174,7 @@ namespace QrDisplayTray
                                 Thread.Sleep(GlobalStatic.adtimepending * 1000);
                             }
                         }
-                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "success")
+                        else if (GlobalStatic.currentAdMode.Trim().ToLower() == "success")
                         {
                             if (GlobalStatic.advertisementonsuccess == false)
                             {
@@ -189,7 +189,7 @@ namespace QrDisplayTray
                                 Thread.Sleep(GlobalStatic.adtimesuccess * 1000);
                             }
                         }
-                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "welcome")
+                        else if (GlobalStatic.currentAdMode.Trim().ToLower() == "welcome")
                         {
                             if (GlobalStatic.advertisementonwelcome == false)
                             {
@@ -204,7 +204,7 @@ namespace QrDisplayTray
                                 Thread.Sleep(GlobalStatic.adtimewelcome * 1000);
                             }
                         }
-                        else if (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "cancel")
+                        else if (GlobalStatic.currentAdMode.Trim().ToLower() == "cancel")
                         {
                             if (GlobalStatic.advertisementoncancel == false)
                             {
@@ -248,7 +248,7 @@ namespace QrDisplayTray
                                 // state, or to an empty mode, stops the slideshow on the next
                                 // image instead of after the whole list.
                                 if (
-                                     (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "success")
+                                     (GlobalStatic.currentAdMode.Trim().ToLower() == "success")
                                      &&
                                      (GlobalStatic.advertisementonsuccess == false)
                                    )
@@ -256,7 +256,7 @@ namespace QrDisplayTray
                                     break;
                                 }
                                 else if (
-                                            (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "failed")
+                                            (GlobalStatic.currentAdMode.Trim().ToLower() == "failed")
                                             &&
                                             (GlobalStatic.advertisementonfail == false)
                                         )
@@ -264,7 +264,7 @@ namespace QrDisplayTray
                                     break;
                                 }
                                 else if (
-                                            (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "qr")
+                                            (GlobalStatic.currentAdMode.Trim().ToLower() == "qr")
                                             &&
                                             (GlobalStatic.advertisementonqr == false)
                                         )
@@ -272,7 +272,7 @@ namespace QrDisplayTray
                                     break;
                                 }
                                 else if (
-                                            (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "pending")
+                                            (GlobalStatic.currentAdMode.Trim().ToLower() == "pending")
                                             &&
                                             (GlobalStatic.advertisementonpending == false)
                                         )
@@ -280,7 +280,7 @@ namespace QrDisplayTray
                                     break;
                                 }
                                 else if (
-                                            (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "welcome")
+                                            (GlobalStatic.currentAdMode.Trim().ToLower() == "welcome")
                                             &&
                                             (GlobalStatic.advertisementonwelcome == false)
                                         )
@@ -288,7 +288,7 @@ namespace QrDisplayTray
                                     break;
                                 }
                                 else if (
-                                            (GlobalStatic.currentAdMode.ToString().Trim().ToLower() == "cancel")
+                                            (GlobalStatic.currentAdMode.Trim().ToLower() == "cancel")
                                             &&
                                             (GlobalStatic.advertisementoncancel == false)
                                         )
@@ -311,7 +311,7 @@ namespace QrDisplayTray
                                 {
                                     // Each image is passed as a file path to the shared display
                                     // command, and all other arguments are left empty or false.
-                                    ExecuteCommand(false, "displayimage", "", "", "", "", "", "", GlobalStatic.advertisementArray[i].ToString(), null, false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
+                                    ExecuteCommand(false, "displayimage", "", "", "", "", "", "", GlobalStatic.advertisementArray[i], null, false, false, false, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "");
                                 }
                             }
                             catch
