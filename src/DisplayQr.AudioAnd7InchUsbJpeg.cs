@@ -233,7 +233,7 @@ namespace QrDisplayTray
 
                                     RestRequest request = new RestRequest(Method.GET);
 
-                                    IRestResponse response = client.Execute(request);
+                                    client.Execute(request);
                                 }
                             }
                             else if (GlobalStatic.textasmp3 == true)
@@ -290,7 +290,7 @@ namespace QrDisplayTray
 
                                     RestRequest request = new RestRequest(Method.GET);
 
-                                    IRestResponse response = client.Execute(request);
+                                    client.Execute(request);
                                 }
                             }
                             else
@@ -352,7 +352,7 @@ namespace QrDisplayTray
                                         request.AlwaysMultipartFormData = true;
                                         request.AddFile("lcd/display/mp3", mp3Buffer, DateTime.Now.Ticks + ".mp3", "mp3");
 
-                                        IRestResponse response = client.Execute(request);
+                                        client.Execute(request);
                                     }
                                 }
                             }
