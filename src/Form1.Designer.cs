@@ -53,7 +53,7 @@ namespace QrDisplayTray
         private System.Windows.Forms.Label label11;
         private System.Windows.Forms.Label serialstatuslbl;
         private System.Windows.Forms.Label chunklbl;
-        private System.Windows.Forms.Label chunkdelayibi;
+        private System.Windows.Forms.Label chunkdelaylbl;
         private System.Windows.Forms.Label mslbl;
         private System.Windows.Forms.Button comporttestbtn;
         private System.Windows.Forms.GroupBox apigrp;
@@ -226,7 +226,7 @@ namespace QrDisplayTray
             this.serialstatuslbl = new System.Windows.Forms.Label();
             this.chunklbl = new System.Windows.Forms.Label();
             this.chunktxt = new System.Windows.Forms.TextBox();
-            this.chunkdelayibi = new System.Windows.Forms.Label();
+            this.chunkdelaylbl = new System.Windows.Forms.Label();
             this.chunkdelaytxt = new System.Windows.Forms.TextBox();
             this.mslbl = new System.Windows.Forms.Label();
             this.comporttestbtn = new System.Windows.Forms.Button();
@@ -737,7 +737,7 @@ namespace QrDisplayTray
             this.comgrp.Controls.Add(this.serialstatuslbl);
             this.comgrp.Controls.Add(this.chunklbl);
             this.comgrp.Controls.Add(this.chunktxt);
-            this.comgrp.Controls.Add(this.chunkdelayibi);
+            this.comgrp.Controls.Add(this.chunkdelaylbl);
             this.comgrp.Controls.Add(this.chunkdelaytxt);
             this.comgrp.Controls.Add(this.mslbl);
             this.comgrp.Controls.Add(this.comporttestbtn);
@@ -866,12 +866,12 @@ namespace QrDisplayTray
             this.chunktxt.TabIndex = 54;
             this.chunktxt.Text = "2000";
             this.chunktxt.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.chunktxt_KeyPress);
-            // chunkdelayibi
-            this.chunkdelayibi.AutoSize = true;
-            this.chunkdelayibi.Location = new System.Drawing.Point(230, 166);
-            this.chunkdelayibi.Name = "chunkdelayibi";
-            this.chunkdelayibi.TabIndex = 55;
-            this.chunkdelayibi.Text = "Chunk delay";
+            // chunkdelaylbl
+            this.chunkdelaylbl.AutoSize = true;
+            this.chunkdelaylbl.Location = new System.Drawing.Point(230, 166);
+            this.chunkdelaylbl.Name = "chunkdelaylbl";
+            this.chunkdelaylbl.TabIndex = 55;
+            this.chunkdelaylbl.Text = "Chunk delay";
             // chunkdelaytxt
             this.chunkdelaytxt.Location = new System.Drawing.Point(330, 163);
             this.chunkdelaytxt.Name = "chunkdelaytxt";
@@ -1752,7 +1752,7 @@ namespace QrDisplayTray
                 comgrp.Size = new Size(668, 264);
                 comporttestbtn.Location = new Point(92, 163);
 
-                chunkdelayibi.Visible = false;
+                chunkdelaylbl.Visible = false;
                 portraitchk.Visible = false;
                 playaudiochk.Visible = false;
                 volumecontrolbtn.Visible = false;
@@ -1784,7 +1784,7 @@ namespace QrDisplayTray
                 comgrp.Size = new Size(668, 264);
                 comporttestbtn.Location = new Point(92, 163);
 
-                chunkdelayibi.Visible = false;
+                chunkdelaylbl.Visible = false;
                 portraitchk.Visible = false;
                 chunklbl.Visible = false;
                 chunktxt.Visible = false;
@@ -1816,7 +1816,7 @@ namespace QrDisplayTray
                 comgrp.Size = new Size(668, 264);
                 comporttestbtn.Location = new Point(92, 191);
 
-                chunkdelayibi.Visible = true;
+                chunkdelaylbl.Visible = true;
                 portraitchk.Visible = false;
                 chunklbl.Visible = true;
                 chunktxt.Visible = true;
@@ -1881,7 +1881,7 @@ namespace QrDisplayTray
                 comgrp.Size = new Size(668, 264);
                 comporttestbtn.Location = new Point(92, 191);
 
-                chunkdelayibi.Visible = true;
+                chunkdelaylbl.Visible = true;
                 portraitchk.Visible = true;
                 volumecontrolbtn.Visible = true;
                 playaudiochk.Visible = true;
