@@ -159,7 +159,7 @@ namespace QrDisplayTray
         private System.Windows.Forms.ComboBox langcmb;
         private System.Windows.Forms.LinkLabel registerlinklbl;
         private System.Windows.Forms.Label versionlbl;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button savebtn;
         private System.Windows.Forms.Button closebtn;
         private System.Windows.Forms.Button button2;
         private System.Windows.Forms.Timer serialchecktimer;
@@ -338,7 +338,7 @@ namespace QrDisplayTray
             this.langcmb = new System.Windows.Forms.ComboBox();
             this.registerlinklbl = new System.Windows.Forms.LinkLabel();
             this.versionlbl = new System.Windows.Forms.Label();
-            this.button1 = new System.Windows.Forms.Button();
+            this.savebtn = new System.Windows.Forms.Button();
             this.closebtn = new System.Windows.Forms.Button();
             this.button2 = new System.Windows.Forms.Button();
             this.serialchecktimer = new System.Windows.Forms.Timer(this.components);
@@ -1581,13 +1581,13 @@ namespace QrDisplayTray
             this.versionlbl.Name = "versionlbl";
             this.versionlbl.TabIndex = 162;
             this.versionlbl.Text = "";
-            // button1
-            this.button1.Location = new System.Drawing.Point(522, 614);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(90, 28);
-            this.button1.TabIndex = 163;
-            this.button1.Text = "Save";
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            // savebtn
+            this.savebtn.Location = new System.Drawing.Point(522, 614);
+            this.savebtn.Name = "savebtn";
+            this.savebtn.Size = new System.Drawing.Size(90, 28);
+            this.savebtn.TabIndex = 163;
+            this.savebtn.Text = "Save";
+            this.savebtn.Click += new System.EventHandler(this.savebtn_Click);
             // closebtn
             this.closebtn.Location = new System.Drawing.Point(617, 614);
             this.closebtn.Name = "closebtn";
@@ -1630,7 +1630,7 @@ namespace QrDisplayTray
             this.Controls.Add(this.tabControl1);
             this.Controls.Add(this.registerlinklbl);
             this.Controls.Add(this.versionlbl);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.savebtn);
             this.Controls.Add(this.closebtn);
             this.Controls.Add(this.button2);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;

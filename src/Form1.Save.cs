@@ -23,7 +23,7 @@ namespace QrDisplayTray
 
         #region "SETTINGS BUTTONS"
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void button1_Click(object sender, EventArgs e)
+        private void savebtn_Click(object sender, EventArgs e)
         {
             try
             {
