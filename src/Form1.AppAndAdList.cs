@@ -39,7 +39,7 @@ namespace QrDisplayTray
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void button2_Click(object sender, EventArgs e)
+        private void exitbtn_Click(object sender, EventArgs e)
         {
             try
             {

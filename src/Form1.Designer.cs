@@ -161,7 +161,7 @@ namespace QrDisplayTray
         private System.Windows.Forms.Label versionlbl;
         private System.Windows.Forms.Button savebtn;
         private System.Windows.Forms.Button closebtn;
-        private System.Windows.Forms.Button button2;
+        private System.Windows.Forms.Button exitbtn;
         private System.Windows.Forms.Timer serialchecktimer;
         private System.Windows.Forms.Timer tmsstatustimer;
         private System.Windows.Forms.Timer tmslogtimer;
@@ -340,7 +340,7 @@ namespace QrDisplayTray
             this.versionlbl = new System.Windows.Forms.Label();
             this.savebtn = new System.Windows.Forms.Button();
             this.closebtn = new System.Windows.Forms.Button();
-            this.button2 = new System.Windows.Forms.Button();
+            this.exitbtn = new System.Windows.Forms.Button();
             this.serialchecktimer = new System.Windows.Forms.Timer(this.components);
             this.tmsstatustimer = new System.Windows.Forms.Timer(this.components);
             this.tmslogtimer = new System.Windows.Forms.Timer(this.components);
@@ -1595,13 +1595,13 @@ namespace QrDisplayTray
             this.closebtn.TabIndex = 164;
             this.closebtn.Text = "Close";
             this.closebtn.Click += new System.EventHandler(this.closebtn_Click);
-            // button2
-            this.button2.Location = new System.Drawing.Point(712, 614);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(100, 28);
-            this.button2.TabIndex = 165;
-            this.button2.Text = "Exit app";
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            // exitbtn
+            this.exitbtn.Location = new System.Drawing.Point(712, 614);
+            this.exitbtn.Name = "exitbtn";
+            this.exitbtn.Size = new System.Drawing.Size(100, 28);
+            this.exitbtn.TabIndex = 165;
+            this.exitbtn.Text = "Exit app";
+            this.exitbtn.Click += new System.EventHandler(this.exitbtn_Click);
             // serialchecktimer
             this.serialchecktimer.Interval = 1000;
             this.serialchecktimer.Tick += new System.EventHandler(this.serialchecktimer_Tick);
@@ -1632,7 +1632,7 @@ namespace QrDisplayTray
             this.Controls.Add(this.versionlbl);
             this.Controls.Add(this.savebtn);
             this.Controls.Add(this.closebtn);
-            this.Controls.Add(this.button2);
+            this.Controls.Add(this.exitbtn);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
             this.Name = "Form1";
