@@ -567,7 +567,7 @@ namespace QrDisplayTray
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void tabPage2_Click(object sender, EventArgs e)
+        private void applicationtabpage_Click(object sender, EventArgs e)
         {
         }
     }    

@@ -15,7 +15,7 @@ namespace QrDisplayTray
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.TabPage settingtabpage;
         private System.Windows.Forms.TabPage generaltabpage;
-        private System.Windows.Forms.TabPage tabPage2;
+        private System.Windows.Forms.TabPage applicationtabpage;
         private System.Windows.Forms.TabPage advertisementtabpage;
         private System.Windows.Forms.TabPage tmstabpage;
         private System.Windows.Forms.TabPage voicetabpage;
@@ -174,7 +174,7 @@ namespace QrDisplayTray
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.settingtabpage = new System.Windows.Forms.TabPage();
             this.generaltabpage = new System.Windows.Forms.TabPage();
-            this.tabPage2 = new System.Windows.Forms.TabPage();
+            this.applicationtabpage = new System.Windows.Forms.TabPage();
             this.advertisementtabpage = new System.Windows.Forms.TabPage();
             this.tmstabpage = new System.Windows.Forms.TabPage();
             this.voicetabpage = new System.Windows.Forms.TabPage();
@@ -349,7 +349,7 @@ namespace QrDisplayTray
             this.tabControl1.SuspendLayout();
             this.settingtabpage.SuspendLayout();
             this.generaltabpage.SuspendLayout();
-            this.tabPage2.SuspendLayout();
+            this.applicationtabpage.SuspendLayout();
             this.advertisementtabpage.SuspendLayout();
             this.tmstabpage.SuspendLayout();
             this.voicetabpage.SuspendLayout();
@@ -366,7 +366,7 @@ namespace QrDisplayTray
             // tabControl1
             this.tabControl1.Controls.Add(this.settingtabpage);
             this.tabControl1.Controls.Add(this.generaltabpage);
-            this.tabControl1.Controls.Add(this.tabPage2);
+            this.tabControl1.Controls.Add(this.applicationtabpage);
             this.tabControl1.Controls.Add(this.advertisementtabpage);
             this.tabControl1.Controls.Add(this.tmstabpage);
             this.tabControl1.Controls.Add(this.voicetabpage);
@@ -400,19 +400,19 @@ namespace QrDisplayTray
             this.generaltabpage.TabIndex = 2;
             this.generaltabpage.Text = "Display";
             this.generaltabpage.UseVisualStyleBackColor = true;
-            // tabPage2
-            this.tabPage2.Controls.Add(this.autostartappchk);
-            this.tabPage2.Controls.Add(this.autostartchk);
-            this.tabPage2.Controls.Add(this.label19);
-            this.tabPage2.Controls.Add(this.startbtn);
-            this.tabPage2.Controls.Add(this.stopbtn);
-            this.tabPage2.Location = new System.Drawing.Point(4, 22);
-            this.tabPage2.Name = "tabPage2";
-            this.tabPage2.Size = new System.Drawing.Size(796, 574);
-            this.tabPage2.TabIndex = 3;
-            this.tabPage2.Text = "Application";
-            this.tabPage2.UseVisualStyleBackColor = true;
-            this.tabPage2.Click += new System.EventHandler(this.tabPage2_Click);
+            // applicationtabpage
+            this.applicationtabpage.Controls.Add(this.autostartappchk);
+            this.applicationtabpage.Controls.Add(this.autostartchk);
+            this.applicationtabpage.Controls.Add(this.label19);
+            this.applicationtabpage.Controls.Add(this.startbtn);
+            this.applicationtabpage.Controls.Add(this.stopbtn);
+            this.applicationtabpage.Location = new System.Drawing.Point(4, 22);
+            this.applicationtabpage.Name = "tabPage2";
+            this.applicationtabpage.Size = new System.Drawing.Size(796, 574);
+            this.applicationtabpage.TabIndex = 3;
+            this.applicationtabpage.Text = "Application";
+            this.applicationtabpage.UseVisualStyleBackColor = true;
+            this.applicationtabpage.Click += new System.EventHandler(this.applicationtabpage_Click);
             // advertisementtabpage
             this.advertisementtabpage.Controls.Add(this.onqradvertisementchk);
             this.advertisementtabpage.Controls.Add(this.afterqradtimetxt);
@@ -1646,8 +1646,8 @@ namespace QrDisplayTray
             this.settingtabpage.PerformLayout();
             this.generaltabpage.ResumeLayout(false);
             this.generaltabpage.PerformLayout();
-            this.tabPage2.ResumeLayout(false);
-            this.tabPage2.PerformLayout();
+            this.applicationtabpage.ResumeLayout(false);
+            this.applicationtabpage.PerformLayout();
             this.advertisementtabpage.ResumeLayout(false);
             this.advertisementtabpage.PerformLayout();
             this.tmstabpage.ResumeLayout(false);
