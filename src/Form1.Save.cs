@@ -1302,7 +1302,7 @@ namespace QrDisplayTray
 
 
 
-                    bool settingsSave = false;
+                    bool saveFailed = false;
                     // Collects one line per failed write, so all failures are shown in a single
                     // message instead of stopping at the first.
                     StringBuilder b = new StringBuilder();
@@ -1311,25 +1311,25 @@ namespace QrDisplayTray
                     // recorded and the save carries on.
                     if (Database.ExecuteSql("settings", "name", porttxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Post Activation No");
                         b.Append(Environment.NewLine);
                     }
                     if (Database.ExecuteSql("settings", "name", rtschk.Checked.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing RTS");
                         b.Append(Environment.NewLine);
                     }
                     if (Database.ExecuteSql("settings", "name", dtrchk.Checked.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing DTR");
                         b.Append(Environment.NewLine);
                     }
                     if (Database.ExecuteSql("settings", "name", portraitchk.Checked.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Portrait");
                         b.Append(Environment.NewLine);
                     }
@@ -1337,45 +1337,45 @@ namespace QrDisplayTray
                     // This failure is reported with the same label as the portrait flag.
                     if (Database.ExecuteSql("settings", "name", playaudiochk.Checked.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Portrait");
                         b.Append(Environment.NewLine);
                     }
                     if (Database.ExecuteSql("settings", "name", writebuffersizetxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing WriteBufferSize");
                         b.Append(Environment.NewLine);
                     }
                     if (Database.ExecuteSql("settings", "name", writetimetxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing WriteTimeout");
                         b.Append(Environment.NewLine);
                     }
                     if (Database.ExecuteSql("settings", "name", readbuffersizetxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing ReadBufferSize");
                         b.Append(Environment.NewLine);
                     }
                     if (Database.ExecuteSql("settings", "name", readtimetxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing ReadTimeout");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", autostartchk.Checked.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Autostart");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", displaysetcmb.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Display Type");
                         b.Append(Environment.NewLine);
                     }
@@ -1383,7 +1383,7 @@ namespace QrDisplayTray
 
                     if (Database.ExecuteSql("settings", "name", comportcmb.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Com Port");
                         b.Append(Environment.NewLine);
                     }
@@ -1391,63 +1391,63 @@ namespace QrDisplayTray
 
                     if (Database.ExecuteSql("settings", "name", baudratetxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Baudrate");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", welcometxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Welcome");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", companytxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Company");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", shoptxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Shop");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", hosttxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Mqtt Host");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", mqttporttxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Mqtt Port");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", usernametxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Mqtt Username");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", passwordtxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Mqtt Password");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", topictxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Mqtt Topic");
                         b.Append(Environment.NewLine);
                     }
@@ -1469,7 +1469,7 @@ namespace QrDisplayTray
 
                     if (Database.ExecuteSql("settings", "name", apitxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Api");
                         b.Append(Environment.NewLine);
                     }
@@ -1478,7 +1478,7 @@ namespace QrDisplayTray
 
                     if (Database.ExecuteSql("settings", "name", chunktxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Chunk");
                         b.Append(Environment.NewLine);
                     }
@@ -1487,7 +1487,7 @@ namespace QrDisplayTray
 
                     if (Database.ExecuteSql("settings", "name", chunkdelaytxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Chunk Delay");
                         b.Append(Environment.NewLine);
                     }
@@ -1497,25 +1497,25 @@ namespace QrDisplayTray
 
                     if (Database.ExecuteSql("settings", "name", colorrtxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Color R");
                         b.Append(Environment.NewLine);
                     }
                     if (Database.ExecuteSql("settings", "name", colorgtxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Color G");
                         b.Append(Environment.NewLine);
                     }
                     if (Database.ExecuteSql("settings", "name", colorbtxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Color B");
                         b.Append(Environment.NewLine);
                     }
                     if (Database.ExecuteSql("settings", "name", compressimagetxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Compress Image");
                         b.Append(Environment.NewLine);
                     }
@@ -1525,21 +1525,21 @@ namespace QrDisplayTray
                     //--------------------- MP3 -----------------
                     if (Database.ExecuteSql("settings", "name", mp3sizetxt.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Mp3 Size");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", langcmb.Text.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Mp3 Language");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", texttomp3chk.Checked.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Mp3 TTS");
                         b.Append(Environment.NewLine);
                     }
@@ -1547,21 +1547,21 @@ namespace QrDisplayTray
 
                     if (Database.ExecuteSql("settings", "name", texttomp3apichk.Checked.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Mp3 TTS Api");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", textasmp3chk.Checked.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Use As Mp3");
                         b.Append(Environment.NewLine);
                     }
 
                     if (Database.ExecuteSql("settings", "name", savemp3chk.Checked.ToString()) == -12)
                     {
-                        settingsSave = true;
+                        saveFailed = true;
                         b.Append("Missing Cache Mp3");
                         b.Append(Environment.NewLine);
                     }
@@ -1570,7 +1570,7 @@ namespace QrDisplayTray
 
                     // The display type is set in memory whether or not every write succeeded; only
                     // the message differs.
-                    if (!settingsSave)
+                    if (!saveFailed)
                     {
                         GlobalStatic.displayType = displaysetcmb.Text.ToString();
                         System.Windows.Forms.MessageBox.Show("Db Saved Successfully ok");
