@@ -280,7 +280,7 @@ namespace QrDisplayTray
                                 // JPEG with handshake.
                                 if (displaysetcmb.Text.ToString().Trim().ToLower() == GlobalStatic.displayType_Generic_320_X_480_Pixels_Display.ToString().Trim().ToLower())
                                 {
-                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(320, 480));
+                                    Bitmap t_bitmap = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(320, 480));
                                     // Opening is skipped if the port is already open. An open
                                     // failure is ignored here and surfaces as an exception on the
                                     // first write.
@@ -298,7 +298,7 @@ namespace QrDisplayTray
                                     }
                                     // The raw pixel data is written in one call, with no header
                                     // and no handshake.
-                                    byte[] t_Bytes = GlobalStatic.ToBmp16(t_f);
+                                    byte[] t_Bytes = GlobalStatic.ToBmp16(t_bitmap);
                                     comSerial.Write(t_Bytes, 0, t_Bytes.Length);
 
                                     // The port is closed, disposed and cleared after every test,
@@ -322,7 +322,7 @@ namespace QrDisplayTray
                                 }
                                 else if (displaysetcmb.Text.ToString().Trim().ToLower() == GlobalStatic.displayType_Generic_320_X_480_Pixels_Display_With_Audio.ToString().Trim().ToLower())
                                 {
-                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(320, 480));
+                                    Bitmap t_bitmap = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(320, 480));
                                     if ((!comSerial.IsOpen))
                                     {
                                         try
@@ -332,7 +332,7 @@ namespace QrDisplayTray
                                         }
                                         catch { }
                                     }
-                                    byte[] t_Bytes = GlobalStatic.ToBmp16(t_f);
+                                    byte[] t_Bytes = GlobalStatic.ToBmp16(t_bitmap);
                                     comSerial.Write(t_Bytes, 0, t_Bytes.Length);
                                     // The half second gap separates the image data from the
                                     // following text command, so the device does not read the
@@ -427,7 +427,7 @@ namespace QrDisplayTray
                                 {
                                     // The 240x320 display takes RGB565 pixel data, not the ToBmp16
                                     // format used for the 320x480 types.
-                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(240, 320));
+                                    Bitmap t_bitmap = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(240, 320));
                                     if ((!comSerial.IsOpen))
                                     {
                                         try
@@ -437,7 +437,7 @@ namespace QrDisplayTray
                                         }
                                         catch { }
                                     }
-                                    byte[] t_Bytes = GlobalStatic.RGB565(t_f);
+                                    byte[] t_Bytes = GlobalStatic.RGB565(t_bitmap);
                                     comSerial.Write(t_Bytes, 0, t_Bytes.Length);
 
                                     try
@@ -460,7 +460,7 @@ namespace QrDisplayTray
                                 {
                                     // The 3.5 inch JPEG display uses the same 320x480 logo, sent
                                     // as a JPEG file rather than raw pixels.
-                                    Bitmap t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(320, 480));
+                                    Bitmap t_bitmap = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(GlobalStatic.resource_folder + @"\ZALTELIO-LOGO.bmp"))), new Size(320, 480));
                                     if ((!comSerial.IsOpen))
                                     {
                                         try
@@ -486,7 +486,7 @@ namespace QrDisplayTray
                                             {
                                                 // The image is encoded with the default JPEG
                                                 // quality. No size limit is applied on this path.
-                                                t_f.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                                t_bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                                                 t_Bytes = ms.ToArray();
                                             }
 
@@ -658,18 +658,18 @@ namespace QrDisplayTray
                                 }
                                 else if (displaysetcmb.Text.ToString().Trim().ToLower() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().Trim().ToLower())
                                 {
-                                    Bitmap t_f = null;
+                                    Bitmap t_bitmap = null;
                                     // The portrait and landscape source images are read from the
                                     // program folder, not from the resource folder used for the
                                     // other display types. Portrait is 480x800 and landscape is
                                     // 800x480.
                                     if (portraitchk.Checked)
                                     {
-                                        t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\ZALTELIO-LOGO-PORT-7-Inch.bmp"))), new Size(480, 800));
+                                        t_bitmap = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\ZALTELIO-LOGO-PORT-7-Inch.bmp"))), new Size(480, 800));
                                     }
                                     else
                                     {
-                                        t_f = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\ZALTELIO-LOGO-LAND-7-Inch.bmp"))), new Size(800, 480));
+                                        t_bitmap = new Bitmap((Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\ZALTELIO-LOGO-LAND-7-Inch.bmp"))), new Size(800, 480));
                                     }
 
                                     if ((!comSerial.IsOpen))
@@ -709,7 +709,7 @@ namespace QrDisplayTray
                                             byte[] t_Bytes;
                                             using (MemoryStream ms = new MemoryStream())
                                             {
-                                                t_f.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                                t_bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                                                 t_Bytes = ms.ToArray();
                                             }
 
@@ -753,7 +753,7 @@ namespace QrDisplayTray
                                                             ImageCodecInfo jpgEncoder = ImageCodecInfo.GetImageDecoders().FirstOrDefault(c => c.FormatID == ImageFormat.Jpeg.Guid);
                                                             EncoderParameters myEncoderParameters = new EncoderParameters(1);
                                                             myEncoderParameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, compressionQualityTmp);
-                                                            t_f.Save(ms, jpgEncoder, myEncoderParameters);
+                                                            t_bitmap.Save(ms, jpgEncoder, myEncoderParameters);
                                                             t_BytesCompressed = ms.ToArray();
                                                         }
                                                         // Quality is lowered before the size check, so after
