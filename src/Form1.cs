@@ -472,9 +472,7 @@ namespace QrDisplayTray
 								// Numeric settings are parsed and written back. For example, "
 								// 015" shows as "15", while "15.5" or an empty value falls back to
 								// 15.
-								TextBox textBox = afterqradtimetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox.Text = num4.ToString();
+								afterqradtimetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -485,9 +483,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox2 = afterpendingadtimetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox2.Text = num4.ToString();
+								afterpendingadtimetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -498,9 +494,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox3 = aftercanceladtimetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox3.Text = num4.ToString();
+								aftercanceladtimetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -511,9 +505,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox4 = afterfailadtimetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox4.Text = num4.ToString();
+								afterfailadtimetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -524,9 +516,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox5 = afterwelcomeadtimetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox5.Text = num4.ToString();
+								afterwelcomeadtimetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -537,9 +527,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox6 = aftersuccessadtimetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox6.Text = num4.ToString();
+								aftersuccessadtimetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -550,9 +538,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox7 = betweenimagetimetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox7.Text = num4.ToString();
+								betweenimagetimetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -563,9 +549,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox8 = chunktxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox8.Text = num4.ToString();
+								chunktxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -578,9 +562,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox9 = chunkdelaytxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox9.Text = num4.ToString();
+								chunkdelaytxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -591,9 +573,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox10 = colorrtxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox10.Text = num4.ToString();
+								colorrtxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -606,9 +586,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox11 = colorgtxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox11.Text = num4.ToString();
+								colorgtxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -619,9 +597,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox12 = colorbtxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox12.Text = num4.ToString();
+								colorbtxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -632,9 +608,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox13 = compressimagetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox13.Text = num4.ToString();
+								compressimagetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -645,9 +619,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox14 = serialtypetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox14.Text = num4.ToString();
+								serialtypetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -659,9 +631,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox15 = writebuffersizetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox15.Text = num4.ToString();
+								writebuffersizetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -672,9 +642,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox16 = readbuffersizetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox16.Text = num4.ToString();
+								readbuffersizetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -685,9 +653,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox17 = readtimetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox17.Text = num4.ToString();
+								readtimetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -698,9 +664,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox18 = writetimetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox18.Text = num4.ToString();
+								writetimetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -896,9 +860,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox19 = voiceratetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox19.Text = num4.ToString();
+								voiceratetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -909,9 +871,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox20 = voicevolumetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox20.Text = num4.ToString();
+								voicevolumetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
@@ -1039,9 +999,7 @@ namespace QrDisplayTray
 						{
 							try
 							{
-								TextBox textBox21 = mp3sizetxt;
-								int num4 = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim());
-								textBox21.Text = num4.ToString();
+								mp3sizetxt.Text = Convert.ToInt32(dataTable.Rows[l]["varvalue"].ToString().Trim()).ToString();
 							}
 							catch
 							{
