@@ -365,7 +365,7 @@ namespace QrDisplayTray
                 #region "SET DATABASE"
                 try
                 {
-                    // This compares the stored serial type with the entered one before line 783
+                    // This compares the stored serial type with the entered one before "SET VARIABLE"
                     // overwrites GlobalStatic.serialType. Keep it ahead of that assignment, or a
                     // change will never be reported. The message only warns; saving continues.
                     if (GlobalStatic.serialType != Convert.ToInt32(serialtypetxt.Text.ToString()))
