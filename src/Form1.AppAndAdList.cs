@@ -439,7 +439,7 @@ namespace QrDisplayTray
         {
             try
             {
-                List<int> selectedIndices = new List<int>();
+                List<int> missingIndices = new List<int>();
                 for (int k = 0; k < advertisementlist.Items.Count; k++)
                 {
                     try
@@ -449,18 +449,18 @@ namespace QrDisplayTray
                         // those entries are removed.
                         if (File.Exists(advertisementlist.Items[k].ToString()) == false)
                         {
-                            selectedIndices.Add(k);
+                            missingIndices.Add(k);
                         }
                     }
                     catch { }
                 }
-                if (selectedIndices.Count > 0)
+                if (missingIndices.Count > 0)
                 {
                     // Indices were gathered in ascending order, so removing from the end keeps the
                     // rest valid.
-                    for (int i = selectedIndices.Count - 1; i >= 0; i--)
+                    for (int i = missingIndices.Count - 1; i >= 0; i--)
                     {
-                        advertisementlist.Items.RemoveAt(selectedIndices[i]);
+                        advertisementlist.Items.RemoveAt(missingIndices[i]);
                     }
                 }
             }
