@@ -130,19 +130,18 @@ namespace QrDisplayTray
 			{
 				// Port names are kept in the order the system returns them, unsorted. When no
 				// ports exist the array is empty and the combo ends up with no items.
-				string[] array = new string[SerialPort.GetPortNames().Length];
-				int num = 0;
+				string[] ports = new string[SerialPort.GetPortNames().Length];
+				int index = 0;
 				string[] portNames = SerialPort.GetPortNames();
 				for (int j = 0; j < portNames.Length; j++)
 				{
-					string text = portNames[j];
-					array[num] = text;
-					num++;
+					ports[index] = portNames[j];
+					index++;
 				}
 				comportcmb.Items.Clear();
-				for (int k = 0; k < array.Length; k++)
+				for (int k = 0; k < ports.Length; k++)
 				{
-					comportcmb.Items.Add(array[k]);
+					comportcmb.Items.Add(ports[k]);
 				}
 			}
 			catch
