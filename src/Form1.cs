@@ -281,11 +281,11 @@ namespace QrDisplayTray
 								// An unknown display setting name leaves the display list with no
 								// selection.
 								displaysetcmb.SelectedIndex = -1;
-								for (int num2 = 0; num2 < displaysetcmb.Items.Count; num2++)
+								for (int i = 0; i < displaysetcmb.Items.Count; i++)
 								{
-									if (displaysetcmb.GetItemText(displaysetcmb.Items[num2]).ToString().Trim().ToLower() == dataTable.Rows[l]["varvalue"].ToString().Trim().ToLower())
+									if (displaysetcmb.GetItemText(displaysetcmb.Items[i]).ToString().Trim().ToLower() == dataTable.Rows[l]["varvalue"].ToString().Trim().ToLower())
 									{
-										displaysetcmb.SelectedIndex = num2;
+										displaysetcmb.SelectedIndex = i;
 										break;
 									}
 								}
@@ -301,11 +301,11 @@ namespace QrDisplayTray
 								// Index 0 must exist for the fallback to work. If the audio driver
 								// list is empty, this throws and the catch leaves it unselected.
 								audiodrivercombo.SelectedIndex = 0;
-								for (int num3 = 0; num3 < audiodrivercombo.Items.Count; num3++)
+								for (int i = 0; i < audiodrivercombo.Items.Count; i++)
 								{
-									if (audiodrivercombo.GetItemText(audiodrivercombo.Items[num3]).ToString().Trim().ToLower() == dataTable.Rows[l]["varvalue"].ToString().Trim().ToLower())
+									if (audiodrivercombo.GetItemText(audiodrivercombo.Items[i]).ToString().Trim().ToLower() == dataTable.Rows[l]["varvalue"].ToString().Trim().ToLower())
 									{
-										audiodrivercombo.SelectedIndex = num3;
+										audiodrivercombo.SelectedIndex = i;
 										break;
 									}
 								}
@@ -891,11 +891,11 @@ namespace QrDisplayTray
 								catch
 								{
 								}
-								for (int num5 = 0; num5 < voicegendercombo.Items.Count; num5++)
+								for (int i = 0; i < voicegendercombo.Items.Count; i++)
 								{
-									if (voicegendercombo.GetItemText(voicegendercombo.Items[num5]).ToString().Trim().ToLower() == dataTable.Rows[l]["varvalue"].ToString().Trim().ToLower())
+									if (voicegendercombo.GetItemText(voicegendercombo.Items[i]).ToString().Trim().ToLower() == dataTable.Rows[l]["varvalue"].ToString().Trim().ToLower())
 									{
-										voicegendercombo.SelectedIndex = num5;
+										voicegendercombo.SelectedIndex = i;
 										break;
 									}
 								}
@@ -915,11 +915,11 @@ namespace QrDisplayTray
 								catch
 								{
 								}
-								for (int num6 = 0; num6 < voiceagecombo.Items.Count; num6++)
+								for (int i = 0; i < voiceagecombo.Items.Count; i++)
 								{
-									if (voiceagecombo.GetItemText(voiceagecombo.Items[num6]).ToString().Trim().ToLower() == dataTable.Rows[l]["varvalue"].ToString().Trim().ToLower())
+									if (voiceagecombo.GetItemText(voiceagecombo.Items[i]).ToString().Trim().ToLower() == dataTable.Rows[l]["varvalue"].ToString().Trim().ToLower())
 									{
-										voiceagecombo.SelectedIndex = num6;
+										voiceagecombo.SelectedIndex = i;
 										break;
 									}
 								}
