@@ -1868,11 +1868,11 @@ namespace QrDisplayTray
 
                 #endregion
             }
-            catch (Exception xx)
+            catch (Exception ex)
             {
                 // Any exception not caught by an inner handler ends the save and shows only its
                 // message.
-                System.Windows.Forms.MessageBox.Show(xx.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
 
