@@ -343,8 +343,8 @@ namespace QrDisplayTray
                 try
                 {
                     // The mp3 cache size only has to parse as an int; no range is enforced here.
-                    int to;
-                    if (int.TryParse(mp3sizetxt.Text.ToString(), out to) == false)
+                    int mp3Size;
+                    if (int.TryParse(mp3sizetxt.Text.ToString(), out mp3Size) == false)
                     {
                         System.Windows.Forms.MessageBox.Show("Please Fill Mp3 Cache Size In Number");
                         tabControl1.SelectedTab = tabControl1.TabPages["Audio Settings"];
