@@ -20,15 +20,15 @@ namespace QrDisplayTray
                 {
                     lock (GlobalStatic._lockSpeech)
                     {
-                        string essay = "";
+                        string speechText = "";
                         if (type.ToLower().Trim() == "qr")
                         {
                             if (!GlobalStatic.voiceqr)
                             {
                                 return;
                             }
-                            essay = GlobalStatic.voiceqrgrammer;
-                            essay = Regex.Replace(essay,
+                            speechText = GlobalStatic.voiceqrgrammer;
+                            speechText = Regex.Replace(speechText,
                      "{amount}", amount, RegexOptions.IgnoreCase);
                         }
                         else if (type.ToLower().Trim() == "success")
@@ -37,8 +37,8 @@ namespace QrDisplayTray
                             {
                                 return;
                             }
-                            essay = GlobalStatic.voicesuccessgrammer;
-                            essay = Regex.Replace(essay,
+                            speechText = GlobalStatic.voicesuccessgrammer;
+                            speechText = Regex.Replace(speechText,
                      "{amount}", amount, RegexOptions.IgnoreCase);
                         }
                         else if (type.ToLower().Trim() == "fail")
@@ -47,8 +47,8 @@ namespace QrDisplayTray
                             {
                                 return;
                             }
-                            essay = GlobalStatic.voicefailgrammer;
-                            essay = Regex.Replace(essay,
+                            speechText = GlobalStatic.voicefailgrammer;
+                            speechText = Regex.Replace(speechText,
                      "{amount}", amount, RegexOptions.IgnoreCase);
                         }
                         else if (type.ToLower().Trim() == "pending")
@@ -57,8 +57,8 @@ namespace QrDisplayTray
                             {
                                 return;
                             }
-                            essay = GlobalStatic.voicependinggrammer;
-                            essay = Regex.Replace(essay,
+                            speechText = GlobalStatic.voicependinggrammer;
+                            speechText = Regex.Replace(speechText,
                      "{amount}", amount, RegexOptions.IgnoreCase);
                         }
                         else if (type.ToLower().Trim() == "welcome")
@@ -67,8 +67,8 @@ namespace QrDisplayTray
                             {
                                 return;
                             }
-                            essay = GlobalStatic.voicewelcomegrammer;
-                            essay = Regex.Replace(essay,
+                            speechText = GlobalStatic.voicewelcomegrammer;
+                            speechText = Regex.Replace(speechText,
                      "{amount}", amount, RegexOptions.IgnoreCase);
                         }
                         else if (type.ToLower().Trim() == "cancel")
@@ -77,8 +77,8 @@ namespace QrDisplayTray
                             {
                                 return;
                             }
-                            essay = GlobalStatic.voicecancelgrammer;
-                            essay = Regex.Replace(essay,
+                            speechText = GlobalStatic.voicecancelgrammer;
+                            speechText = Regex.Replace(speechText,
                      "{amount}", amount, RegexOptions.IgnoreCase);
                         }
                         else
@@ -129,9 +129,9 @@ namespace QrDisplayTray
                             voice.Rate = GlobalStatic.voicerate;
                             voice.Volume = GlobalStatic.voicevolume;
                             voice.SelectVoiceByHints(voiceGenderValue, voiceAgeValue);
-                            if (!string.IsNullOrWhiteSpace(essay))
+                            if (!string.IsNullOrWhiteSpace(speechText))
                             {
-                                voice.Speak(essay.ToString());
+                                voice.Speak(speechText.ToString());
                             }
                         }
                     }
