@@ -131,7 +131,7 @@ namespace QrDisplayTray
                             voice.SelectVoiceByHints(voiceGenderValue, voiceAgeValue);
                             if (!string.IsNullOrWhiteSpace(speechText))
                             {
-                                voice.Speak(speechText.ToString());
+                                voice.Speak(speechText);
                             }
                         }
                     }
