@@ -16,7 +16,7 @@ namespace QrDisplayTray
             try
             {
                 //{type} is qr, success, fail, pending, welcome, cancel
-                var task= Task.Run(() =>
+                await Task.Run(() =>
                 {
                     lock (GlobalStatic._lockSpeech)
                     {
@@ -136,7 +136,6 @@ namespace QrDisplayTray
                         }
                     }
                 }).CancelAfter(18000*1000);
-                await task;
             }
             catch (ThreadAbortException tx)
             {
