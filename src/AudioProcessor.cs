@@ -18,7 +18,7 @@ namespace QrDisplayTray
                 if (File.Exists(filePath))
                 {
                     // Use audio driver and player to play the audio file
-                    if (GlobalStatic.audioDriver.ToString().Trim().ToLower() == "wmp")
+                    if (GlobalStatic.audioDriver.Trim().ToLower() == "wmp")
                     {
                         // Windows Media Player approach
                         try
@@ -40,7 +40,7 @@ namespace QrDisplayTray
                         GlobalStatic.player.URL = filePath;
                         GlobalStatic.player.controls.play();
                     }
-                    else if (GlobalStatic.audioDriver.ToString().Trim().ToLower() == "naudio")
+                    else if (GlobalStatic.audioDriver.Trim().ToLower() == "naudio")
                     {
                         // NAudio approach
                         try
@@ -67,7 +67,7 @@ namespace QrDisplayTray
                         GlobalStatic.waveOut.Init(GlobalStatic.audioFileReader);
                         GlobalStatic.waveOut.Play();
                     }
-                    else if (GlobalStatic.audioDriver.ToString().Trim().ToLower() == "directshow")
+                    else if (GlobalStatic.audioDriver.Trim().ToLower() == "directshow")
                     {
                         // DirectShow approach
                         try

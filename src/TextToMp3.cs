@@ -53,39 +53,39 @@ namespace QrDisplayTray
                             synth.Rate = GlobalStatic.voicerate;
                             VoiceGender voiceGenderValue = VoiceGender.Female;
                             VoiceAge voiceAgeValue = VoiceAge.Adult;
-                            if (GlobalStatic.voicegender.ToString().Trim().ToLower() == "female")
+                            if (GlobalStatic.voicegender.Trim().ToLower() == "female")
                             {
                                 voiceGenderValue = VoiceGender.Female;
                             }
-                            else if (GlobalStatic.voicegender.ToString().Trim().ToLower() == "male")
+                            else if (GlobalStatic.voicegender.Trim().ToLower() == "male")
                             {
                                 voiceGenderValue = VoiceGender.Male;
                             }
-                            else if (GlobalStatic.voicegender.ToString().Trim().ToLower() == "neutral")
+                            else if (GlobalStatic.voicegender.Trim().ToLower() == "neutral")
                             {
                                 voiceGenderValue = VoiceGender.Neutral;
                             }
-                            else if (GlobalStatic.voicegender.ToString().Trim().ToLower() == "notset")
+                            else if (GlobalStatic.voicegender.Trim().ToLower() == "notset")
                             {
                                 voiceGenderValue = VoiceGender.NotSet;
                             }
-                            if (GlobalStatic.voiceage.ToString().Trim().ToLower() == "adult")
+                            if (GlobalStatic.voiceage.Trim().ToLower() == "adult")
                             {
                                 voiceAgeValue = VoiceAge.Adult;
                             }
-                            else if (GlobalStatic.voiceage.ToString().Trim().ToLower() == "child")
+                            else if (GlobalStatic.voiceage.Trim().ToLower() == "child")
                             {
                                 voiceAgeValue = VoiceAge.Child;
                             }
-                            else if (GlobalStatic.voiceage.ToString().Trim().ToLower() == "notset")
+                            else if (GlobalStatic.voiceage.Trim().ToLower() == "notset")
                             {
                                 voiceAgeValue = VoiceAge.NotSet;
                             }
-                            else if (GlobalStatic.voiceage.ToString().Trim().ToLower() == "senior")
+                            else if (GlobalStatic.voiceage.Trim().ToLower() == "senior")
                             {
                                 voiceAgeValue = VoiceAge.Senior;
                             }
-                            else if (GlobalStatic.voiceage.ToString().Trim().ToLower() == "teen")
+                            else if (GlobalStatic.voiceage.Trim().ToLower() == "teen")
                             {
                                 voiceAgeValue = VoiceAge.Teen;
                             }
