@@ -26,8 +26,8 @@ namespace QrDisplayTray
             {
                 // Display types are compared as trimmed, lower-cased strings, so differences in
                 // case or surrounding spaces in the configured value still match.
-                if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim() ||
-                    GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
+                if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower().Trim() ||
+                    GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower().Trim())
                 {
                     if (GlobalStatic.playaudio)
                     {
@@ -38,27 +38,27 @@ namespace QrDisplayTray
                         {
                             string command = "";
 
-                            if (optype.ToString().Trim().ToLower() == "qr")
+                            if (optype.Trim().ToLower() == "qr")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_qr;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "success")
+                            else if (optype.Trim().ToLower() == "success")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_success;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "fail")
+                            else if (optype.Trim().ToLower() == "fail")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_failure;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "pending")
+                            else if (optype.Trim().ToLower() == "pending")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_pending;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "welcome")
+                            else if (optype.Trim().ToLower() == "welcome")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_welcome;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "cancel")
+                            else if (optype.Trim().ToLower() == "cancel")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_cancel;
                             }
@@ -74,27 +74,27 @@ namespace QrDisplayTray
                         {
                             string voice = "";
 
-                            if (optype.ToString().Trim().ToLower() == "qr")
+                            if (optype.Trim().ToLower() == "qr")
                             {
                                 voice = GlobalStatic.voiceqrgrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "success")
+                            else if (optype.Trim().ToLower() == "success")
                             {
                                 voice = GlobalStatic.voicesuccessgrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "fail")
+                            else if (optype.Trim().ToLower() == "fail")
                             {
                                 voice = GlobalStatic.voicefailgrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "pending")
+                            else if (optype.Trim().ToLower() == "pending")
                             {
                                 voice = GlobalStatic.voicependinggrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "welcome")
+                            else if (optype.Trim().ToLower() == "welcome")
                             {
                                 voice = GlobalStatic.voicewelcomegrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "cancel")
+                            else if (optype.Trim().ToLower() == "cancel")
                             {
                                 voice = GlobalStatic.voicecancelgrammer;
                             }
@@ -140,7 +140,7 @@ namespace QrDisplayTray
                                     // Waits up to 500 polls of 10 ms for either the no-open-file
                                     // reply or the ready reply; either one counts as ready. The raw
                                     // bytes are streamed only after one of them arrives.
-                                    if (DisplayQr.WaitCommandResponse(500, 10, new string[] { GlobalStatic.def_Image_No_Open_File, GlobalStatic.def_Image_Ready_To_Receive }, GlobalStatic.def_Image_Ready_To_Receive, false).ToLower().ToString().Trim() == GlobalStatic.def_Image_Ready_To_Receive)
+                                    if (DisplayQr.WaitCommandResponse(500, 10, new string[] { GlobalStatic.def_Image_No_Open_File, GlobalStatic.def_Image_Ready_To_Receive }, GlobalStatic.def_Image_Ready_To_Receive, false).ToLower().Trim() == GlobalStatic.def_Image_Ready_To_Receive)
                                     {
                                         // Clear the buffer again so the ready reply is not
                                         // mistaken for the transfer result.
@@ -163,8 +163,8 @@ namespace QrDisplayTray
                         }
                     }
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim() ||
-                    GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToLower().Trim() ||
+                    GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToLower().Trim())
                 {
                     // The Wi-Fi displays are driven over HTTP through GlobalStatic.api instead of
                     // the serial port.
@@ -179,7 +179,7 @@ namespace QrDisplayTray
                             apiurl += @"/";
                         }
 
-                        if (apiurl.ToString().Trim().TrimEnd('/').ToLower() != "")
+                        if (apiurl.Trim().TrimEnd('/').ToLower() != "")
                         {
                             // Three modes are possible. With neither flag set, the device plays a
                             // preset prompt. With textasmp3 set, the device synthesizes speech
@@ -187,7 +187,7 @@ namespace QrDisplayTray
                             // textasmp3 takes priority over texttomp3.
                             if (GlobalStatic.texttomp3 == false && GlobalStatic.textasmp3 == false)
                             {
-                                if (apiurl.ToString().ToLower().Contains("https"))
+                                if (apiurl.ToLower().Contains("https"))
                                 {
                                     // SecurityProtocol is process-wide, so this setting also
                                     // affects every other HTTPS call the application makes after
@@ -197,27 +197,27 @@ namespace QrDisplayTray
 
                                 string command = "";
 
-                                if (optype.ToString().Trim().ToLower() == "qr")
+                                if (optype.Trim().ToLower() == "qr")
                                 {
                                     command = apiurl + "lcd/display/voicedisplayqr";
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "success")
+                                else if (optype.Trim().ToLower() == "success")
                                 {
                                     command = apiurl + "lcd/display/voicedisplaysuccess";
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "fail")
+                                else if (optype.Trim().ToLower() == "fail")
                                 {
                                     command = apiurl + "lcd/display/voicedisplayfailure";
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "pending")
+                                else if (optype.Trim().ToLower() == "pending")
                                 {
                                     command = apiurl + "lcd/display/voicedisplaypending";
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "welcome")
+                                else if (optype.Trim().ToLower() == "welcome")
                                 {
                                     command = apiurl + "lcd/display/voicedisplaywelcome";
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "cancel")
+                                else if (optype.Trim().ToLower() == "cancel")
                                 {
                                     command = apiurl + "lcd/display/voicedisplaycancel";
                                 }
@@ -240,27 +240,27 @@ namespace QrDisplayTray
                             {
                                 string voice = "";
 
-                                if (optype.ToString().Trim().ToLower() == "qr")
+                                if (optype.Trim().ToLower() == "qr")
                                 {
                                     voice = GlobalStatic.voiceqrgrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "success")
+                                else if (optype.Trim().ToLower() == "success")
                                 {
                                     voice = GlobalStatic.voicesuccessgrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "fail")
+                                else if (optype.Trim().ToLower() == "fail")
                                 {
                                     voice = GlobalStatic.voicefailgrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "pending")
+                                else if (optype.Trim().ToLower() == "pending")
                                 {
                                     voice = GlobalStatic.voicependinggrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "welcome")
+                                else if (optype.Trim().ToLower() == "welcome")
                                 {
                                     voice = GlobalStatic.voicewelcomegrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "cancel")
+                                else if (optype.Trim().ToLower() == "cancel")
                                 {
                                     voice = GlobalStatic.voicecancelgrammer;
                                 }
@@ -297,27 +297,27 @@ namespace QrDisplayTray
                             {
                                 string voice = "";
 
-                                if (optype.ToString().Trim().ToLower() == "qr")
+                                if (optype.Trim().ToLower() == "qr")
                                 {
                                     voice = GlobalStatic.voiceqrgrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "success")
+                                else if (optype.Trim().ToLower() == "success")
                                 {
                                     voice = GlobalStatic.voicesuccessgrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "fail")
+                                else if (optype.Trim().ToLower() == "fail")
                                 {
                                     voice = GlobalStatic.voicefailgrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "pending")
+                                else if (optype.Trim().ToLower() == "pending")
                                 {
                                     voice = GlobalStatic.voicependinggrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "welcome")
+                                else if (optype.Trim().ToLower() == "welcome")
                                 {
                                     voice = GlobalStatic.voicewelcomegrammer;
                                 }
-                                else if (optype.ToString().Trim().ToLower() == "cancel")
+                                else if (optype.Trim().ToLower() == "cancel")
                                 {
                                     voice = GlobalStatic.voicecancelgrammer;
                                 }
@@ -359,7 +359,7 @@ namespace QrDisplayTray
                         }
                     }
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_Display.ToLower().Trim())
                 {
                     if (GlobalStatic.playaudio)
                     {
@@ -367,27 +367,27 @@ namespace QrDisplayTray
                         {
                             string command = "";
 
-                            if (optype.ToString().Trim().ToLower() == "qr")
+                            if (optype.Trim().ToLower() == "qr")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_qr;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "success")
+                            else if (optype.Trim().ToLower() == "success")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_success;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "fail")
+                            else if (optype.Trim().ToLower() == "fail")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_failure;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "pending")
+                            else if (optype.Trim().ToLower() == "pending")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_pending;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "welcome")
+                            else if (optype.Trim().ToLower() == "welcome")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_welcome;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "cancel")
+                            else if (optype.Trim().ToLower() == "cancel")
                             {
                                 command = GlobalStatic.def_lcd_content_voice_display_cancel;
                             }
@@ -401,27 +401,27 @@ namespace QrDisplayTray
                         {
                             string voice = "";
 
-                            if (optype.ToString().Trim().ToLower() == "qr")
+                            if (optype.Trim().ToLower() == "qr")
                             {
                                 voice = GlobalStatic.voiceqrgrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "success")
+                            else if (optype.Trim().ToLower() == "success")
                             {
                                 voice = GlobalStatic.voicesuccessgrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "fail")
+                            else if (optype.Trim().ToLower() == "fail")
                             {
                                 voice = GlobalStatic.voicefailgrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "pending")
+                            else if (optype.Trim().ToLower() == "pending")
                             {
                                 voice = GlobalStatic.voicependinggrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "welcome")
+                            else if (optype.Trim().ToLower() == "welcome")
                             {
                                 voice = GlobalStatic.voicewelcomegrammer;
                             }
-                            else if (optype.ToString().Trim().ToLower() == "cancel")
+                            else if (optype.Trim().ToLower() == "cancel")
                             {
                                 voice = GlobalStatic.voicecancelgrammer;
                             }
@@ -448,7 +448,7 @@ namespace QrDisplayTray
 
                                     SendByte.WriteWithoutNewLine("mp " + System.DateTime.Now.Ticks + " " + mp3Buffer.Length.ToString() + "\r\n");
 
-                                    if (DisplayQr.WaitCommandResponse(500, 10, new string[] { GlobalStatic.def_Image_No_Open_File, GlobalStatic.def_Image_Ready_To_Receive }, GlobalStatic.def_Image_Ready_To_Receive, false).ToLower().ToString().Trim() == GlobalStatic.def_Image_Ready_To_Receive)
+                                    if (DisplayQr.WaitCommandResponse(500, 10, new string[] { GlobalStatic.def_Image_No_Open_File, GlobalStatic.def_Image_Ready_To_Receive }, GlobalStatic.def_Image_Ready_To_Receive, false).ToLower().Trim() == GlobalStatic.def_Image_Ready_To_Receive)
                                     {
                                         GlobalStatic.readserialdata = "";
 
@@ -506,7 +506,7 @@ namespace QrDisplayTray
 
                 // Any result other than ok from Open is passed back to the caller unchanged, and
                 // nothing is written to the port.
-                if (openResult.ToString().Trim() != MessageReturnLanguage.ok)
+                if (openResult.Trim() != MessageReturnLanguage.ok)
                 {
                     return openResult;
                 }
@@ -552,7 +552,7 @@ namespace QrDisplayTray
 
                 // Waits up to 500 polls of 10 ms. The no-open-file reply counts as ready too; a
                 // timeout returns failure before any image bytes are sent.
-                if (DisplayQr.WaitCommandResponse(500, 10, new string[] { GlobalStatic.def_Image_No_Open_File, GlobalStatic.def_Image_Ready_To_Receive }, GlobalStatic.def_Image_Ready_To_Receive, false).ToLower().ToString().Trim() == GlobalStatic.def_Image_Ready_To_Receive)
+                if (DisplayQr.WaitCommandResponse(500, 10, new string[] { GlobalStatic.def_Image_No_Open_File, GlobalStatic.def_Image_Ready_To_Receive }, GlobalStatic.def_Image_Ready_To_Receive, false).ToLower().Trim() == GlobalStatic.def_Image_Ready_To_Receive)
                 {
                     GlobalStatic.readserialdata = "";
 

@@ -37,30 +37,30 @@ namespace QrDisplayTray
                 GlobalStatic.isAppLoadFirstTime = false;
 
                 // Only the USB display is on the COM port; the WiFi one is reached over HTTP.
-                string op = GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim() ? Open(showMsg) : GlobalStatic.passVal;
-                if (op.ToString().Trim() != GlobalStatic.passVal)
+                string op = GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower().Trim() ? Open(showMsg) : GlobalStatic.passVal;
+                if (op.Trim() != GlobalStatic.passVal)
                 {
                     return op;
                 }
                 if (isPortrait == true)
                 {
-                    if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
+                    if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower().Trim())
                     {
                         var cmd = UsbCmd.usb7InchSetModePortrait;
                         SendByte.WriteWithoutNewLine(cmd);
                         GlobalStatic.AddRecord("Cmd to Set Mdoe: " + cmd);
                         return GlobalStatic.passVal;
                     }
-                    else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim())
+                    else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToLower().Trim())
                     {
                         var url = GlobalStatic.api;
                         if (!url.EndsWith("/"))
                         {
                             url = url + "/";
                         }
-                        if (url.ToString().Trim().TrimEnd('/').ToLower() != "")
+                        if (url.Trim().TrimEnd('/').ToLower() != "")
                         {
-                            if (url.ToString().ToLower().Contains("https"))
+                            if (url.ToLower().Contains("https"))
                             {
                                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                             }
@@ -90,7 +90,7 @@ namespace QrDisplayTray
                             catch
                             {
                             }
-                            if (result.ToString().ToLower().Trim().Contains(WifiCmdResponse.wifi7InchModePortraitOk))
+                            if (result.ToLower().Trim().Contains(WifiCmdResponse.wifi7InchModePortraitOk))
                             {
                                 return GlobalStatic.passVal;
                             }
@@ -102,23 +102,23 @@ namespace QrDisplayTray
                 }
                 else
                 {
-                    if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
+                    if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower().Trim())
                     {
                         var cmd = UsbCmd.usb7InchSetModeLandscape;
                         SendByte.WriteWithoutNewLine(cmd);
                         GlobalStatic.AddRecord("Cmd to Set Mdoe: " + cmd);
                         return GlobalStatic.passVal;
                     }
-                    else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim())
+                    else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToLower().Trim())
                     {
                         var url = GlobalStatic.api;
                         if (!url.EndsWith("/"))
                         {
                             url = url + "/";
                         }
-                        if (url.ToString().Trim().TrimEnd('/').ToLower() != "")
+                        if (url.Trim().TrimEnd('/').ToLower() != "")
                         {
-                            if (url.ToString().ToLower().Contains("https"))
+                            if (url.ToLower().Contains("https"))
                             {
                                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                             }
@@ -148,7 +148,7 @@ namespace QrDisplayTray
                             catch
                             {
                             }
-                            if (result.ToString().ToLower().Trim().Contains(WifiCmdResponse.wifi7InchModeLandscapeOk))
+                            if (result.ToLower().Trim().Contains(WifiCmdResponse.wifi7InchModeLandscapeOk))
                             {
                                 return GlobalStatic.passVal;
                             }
@@ -174,10 +174,10 @@ namespace QrDisplayTray
         {
             try
             {
-                if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim() || GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
+                if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower().Trim() || GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower().Trim())
                 {
                     string op = Open(showMsg);
-                    if (op.ToString().Trim() != GlobalStatic.passVal)
+                    if (op.Trim() != GlobalStatic.passVal)
                     {
                         return op;
                     }
@@ -187,16 +187,16 @@ namespace QrDisplayTray
                     GlobalStatic.AddRecord("Cmd to Set Mdoe: " + cmd);
                     return GlobalStatic.passVal;
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim() || GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToLower().Trim() || GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToLower().Trim())
                 {
                     var url = GlobalStatic.api;
                     if (!url.EndsWith("/"))
                     {
                         url = url + "/";
                     }
-                    if (url.ToString().Trim().TrimEnd('/').ToLower() != "")
+                    if (url.Trim().TrimEnd('/').ToLower() != "")
                     {
-                        if (url.ToString().ToLower().Contains("https"))
+                        if (url.ToLower().Contains("https"))
                         {
                             ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                         }
@@ -226,7 +226,7 @@ namespace QrDisplayTray
                         catch
                         {
                         }
-                        if (result.ToString().ToLower().Trim().Contains(WifiCmdResponse.startSpiffsAdOk))
+                        if (result.ToLower().Trim().Contains(WifiCmdResponse.startSpiffsAdOk))
                         {
                             return GlobalStatic.passVal;
                         }
@@ -252,10 +252,10 @@ namespace QrDisplayTray
         {
             try
             {
-                if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim() || GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
+                if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower().Trim() || GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower().Trim())
                 {
                     string op = Open(showMsg);
-                    if (op.ToString().Trim() != GlobalStatic.passVal)
+                    if (op.Trim() != GlobalStatic.passVal)
                     {
                         return op;
                     }
@@ -265,16 +265,16 @@ namespace QrDisplayTray
                     GlobalStatic.AddRecord("Cmd to Set Mdoe: " + cmd);
                     return GlobalStatic.passVal;
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim() || GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToLower().Trim() || GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToLower().Trim())
                 {
                     var url = GlobalStatic.api;
                     if (!url.EndsWith("/"))
                     {
                         url = url + "/";
                     }
-                    if (url.ToString().Trim().TrimEnd('/').ToLower() != "")
+                    if (url.Trim().TrimEnd('/').ToLower() != "")
                     {
-                        if (url.ToString().ToLower().Contains("https"))
+                        if (url.ToLower().Contains("https"))
                         {
                             ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                         }
@@ -304,7 +304,7 @@ namespace QrDisplayTray
                         catch
                         {
                         }
-                        if (result.ToString().ToLower().Trim().Contains(WifiCmdResponse.stopSpiffsAdOk))
+                        if (result.ToLower().Trim().Contains(WifiCmdResponse.stopSpiffsAdOk))
                         {
                             return GlobalStatic.passVal;
                         }
@@ -335,98 +335,98 @@ namespace QrDisplayTray
                     return "App is not closing.";
                 }
 
-                if (optype.ToString().ToLower().Trim() == GlobalStatic.opTypeqr || optype.ToString().ToLower().Trim() == GlobalStatic.opTypeSuccess || optype.ToString().ToLower().Trim() == GlobalStatic.opTypeFail || optype.ToString().ToLower().Trim() == GlobalStatic.opTypeCancel || optype.ToString().ToLower().Trim() == GlobalStatic.opTypePending || optype.ToString().ToLower().Trim() == GlobalStatic.opTypeWelcome)
+                if (optype.ToLower().Trim() == GlobalStatic.opTypeqr || optype.ToLower().Trim() == GlobalStatic.opTypeSuccess || optype.ToLower().Trim() == GlobalStatic.opTypeFail || optype.ToLower().Trim() == GlobalStatic.opTypeCancel || optype.ToLower().Trim() == GlobalStatic.opTypePending || optype.ToLower().Trim() == GlobalStatic.opTypeWelcome)
                 {
                     VoiceService voice = new VoiceService();
                     voice.SpeechAsync(optype, amount);
                 }
 
-                if (optype.ToString().ToLower().Trim() == GlobalStatic.opTypeqr)
+                if (optype.ToLower().Trim() == GlobalStatic.opTypeqr)
                 {
                     playAudio = true;
                     audioType = GlobalStatic.atQr;
                 }
-                else if (optype.ToString().ToLower().Trim() == GlobalStatic.opTypeSuccess)
+                else if (optype.ToLower().Trim() == GlobalStatic.opTypeSuccess)
                 {
                     playAudio = true;
                     audioType = GlobalStatic.atSuccess;
                 }
-                else if (optype.ToString().ToLower().Trim() == GlobalStatic.opTypeFail)
+                else if (optype.ToLower().Trim() == GlobalStatic.opTypeFail)
                 {
                     playAudio = true;
                     audioType = GlobalStatic.atFail;
                 }
-                else if (optype.ToString().ToLower().Trim() == GlobalStatic.opTypeCancel)
+                else if (optype.ToLower().Trim() == GlobalStatic.opTypeCancel)
                 {
                     playAudio = true;
                     audioType = GlobalStatic.atCancel;
                 }
-                else if (optype.ToString().ToLower().Trim() == GlobalStatic.opTypePending)
+                else if (optype.ToLower().Trim() == GlobalStatic.opTypePending)
                 {
                     playAudio = true;
                     audioType = GlobalStatic.atPending;
                 }
-                else if (optype.ToString().ToLower().Trim() == GlobalStatic.opTypeWelcome)
+                else if (optype.ToLower().Trim() == GlobalStatic.opTypeWelcome)
                 {
                     playAudio = true;
                     audioType = GlobalStatic.atWelcome;
                 }
 
                 string ret = "";
-                if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_None.ToString().ToLower().Trim())
+                if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_None.ToLower().Trim())
                 {
                     GlobalStatic.checkSerialWhenClose = false;
                     return GlobalStatic.passVal;
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_Generic_320_X_480_Pixels_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_Generic_320_X_480_Pixels_Display.ToLower().Trim())
                 {
                     ret = Generic_320_X_480_Pixels_Display(type, showMsg, bitmap, bitmapByte, source);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_Generic_320_X_480_Pixels_Display_With_Audio.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_Generic_320_X_480_Pixels_Display_With_Audio.ToLower().Trim())
                 {
                     ret = Generic_320_X_480_Pixels_Display_With_Audio(type, showMsg, bitmap, bitmapByte, playAudio, audioType, source);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_Generic_240_X_320_Pixels_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_Generic_240_X_320_Pixels_Display.ToLower().Trim())
                 {
                     ret = Generic_240_X_320_Pixels_Display(type, showMsg, bitmap, bitmapByte, source);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_Android_API.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_Android_API.ToLower().Trim())
                 {
                     ret = Android_API(type, showMsg, from, qrs, amount, orderid, bankrrn, welcome, shop, company, submitbillData, vpa, totalamount, grandtotal, savingdiscount, taxamount, itemname, itemcode, qty, price, total, discount, tax, baseunit, taxrate, billid, subtotal, totaldiscount, totaltax, img);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_Android_MQTT.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_Android_MQTT.ToLower().Trim())
                 {
                     ret = Android_MQTT(type, showMsg, from, qrs, amount, orderid, bankrrn, vpa, welcome, shop, company, submitbillData, totalamount, grandtotal, savingdiscount, taxamount, itemname, itemcode, qty, price, total, discount, tax, baseunit, taxrate, billid, subtotal, totaldiscount, totaltax, img);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_Display.ToLower().Trim())
                 {
                     ret = _3_5_Inch_USB_Display(type, showMsg, from, qrs, amount, orderid, bankrrn, vpa, welcome, shop, company, submitbillData, totalamount, grandtotal, savingdiscount, taxamount, itemname, itemcode, qty, price, total, discount, tax, baseunit, taxrate, billid, subtotal, totaldiscount, totaltax, img);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_Display.ToLower().Trim())
                 {
                     ret = _7_0_Inch_USB_Display(type, showMsg, from, qrs, amount, orderid, bankrrn, vpa, welcome, shop, company, submitbillData, totalamount, grandtotal, savingdiscount, taxamount, itemname, itemcode, qty, price, total, discount, tax, baseunit, taxrate, billid, subtotal, totaldiscount, totaltax, img);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_Display_WIFI.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_Display_WIFI.ToLower().Trim())
                 {
                     ret = _3_5_Inch_USB_Display_WIFI(type, showMsg, from, qrs, amount, orderid, bankrrn, welcome, shop, company, submitbillData, vpa, totalamount, grandtotal, savingdiscount, taxamount, itemname, itemcode, qty, price, total, discount, tax, baseunit, taxrate, billid, subtotal, totaldiscount, totaltax, img);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_Display_MQTT.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_Display_MQTT.ToLower().Trim())
                 {
                     ret = _3_5_Inch_USB_Display_MQTT(type, showMsg, from, qrs, amount, orderid, bankrrn, vpa, welcome, shop, company, submitbillData, totalamount, grandtotal, savingdiscount, taxamount, itemname, itemcode, qty, price, total, discount, tax, baseunit, taxrate, billid, subtotal, totaldiscount, totaltax, img);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToLower().Trim())
                 {
                     ret = _3_5_Inch_WiFi_JPEG_Image_Display(optype, type, showMsg, bitmap, bitmapByte, source);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower().Trim())
                 {
                     ret = _3_5_Inch_USB_JPEG_Image_Display(optype, type, showMsg, bitmap, bitmapByte, source);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower().Trim())
                 {
                     ret = _7_0_Inch_USB_JPEG_Image_Display(optype, type, showMsg, bitmap, bitmapByte, source, setMode, isPortrait);
                 }
-                else if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim())
+                else if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToLower().Trim())
                 {
                     ret = _7_0_Inch_WiFi_JPEG_Image_Display(optype, type, showMsg, bitmap, bitmapByte, source, false);
                 }
@@ -442,9 +442,9 @@ namespace QrDisplayTray
 
                 try
                 {
-                    if (optype.ToString().ToLower().Trim() == GlobalStatic.opTypeqr || optype.ToString().ToLower().Trim() == GlobalStatic.opTypeSuccess || optype.ToString().ToLower().Trim() == GlobalStatic.opTypeFail || optype.ToString().ToLower().Trim() == GlobalStatic.opTypeCancel || optype.ToString().ToLower().Trim() == GlobalStatic.opTypePending || optype.ToString().ToLower().Trim() == GlobalStatic.opTypeWelcome)
+                    if (optype.ToLower().Trim() == GlobalStatic.opTypeqr || optype.ToLower().Trim() == GlobalStatic.opTypeSuccess || optype.ToLower().Trim() == GlobalStatic.opTypeFail || optype.ToLower().Trim() == GlobalStatic.opTypeCancel || optype.ToLower().Trim() == GlobalStatic.opTypePending || optype.ToLower().Trim() == GlobalStatic.opTypeWelcome)
                     {
-                        if (GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim() || GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim() || GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToString().ToLower().Trim() || GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToString().ToLower().Trim() || GlobalStatic.displayType.ToString().ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_Display.ToString().ToLower().Trim())
+                        if (GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_WiFi_JPEG_Image_Display.ToLower().Trim() || GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_JPEG_Image_Display.ToLower().Trim() || GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_WiFi_JPEG_Image_Display.ToLower().Trim() || GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_3_5_Inch_USB_JPEG_Image_Display.ToLower().Trim() || GlobalStatic.displayType.ToLower().Trim() == GlobalStatic.displayType_7_0_Inch_USB_Display.ToLower().Trim())
                         {
                             SendAudio(optype, amount, orderid, voicetext);
                         }
