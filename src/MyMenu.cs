@@ -1191,7 +1191,7 @@ namespace QrDisplayTray
             {
                 try
                 {
-                    Writer.Write(Environment.NewLine + DateTime.Now + Environment.NewLine + "Function: MyMenu -> Set1(), Port to value WARNING" + Environment.NewLine
+                    Writer.Write(Environment.NewLine + DateTime.Now + Environment.NewLine + "Function: MyMenu -> Refresh(), Port to value WARNING" + Environment.NewLine
                         + ex.Message.ToString() + Environment.NewLine + ex.GetType() + Environment.NewLine + ex.StackTrace.ToString());
                 }
                 catch { }
@@ -1346,7 +1346,7 @@ namespace QrDisplayTray
             {
                 try
                 {
-                    Writer.Write(Environment.NewLine + DateTime.Now + Environment.NewLine + "Function: MyMenu -> Set1(), Port to value WARNING" + Environment.NewLine
+                    Writer.Write(Environment.NewLine + DateTime.Now + Environment.NewLine + "Function: MyMenu -> Refresh(), Port to value WARNING" + Environment.NewLine
                         + ex.Message.ToString() + Environment.NewLine + ex.GetType() + Environment.NewLine + ex.StackTrace.ToString());
                 }
                 catch { }
